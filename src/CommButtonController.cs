@@ -11,14 +11,17 @@ namespace NORTATRA
     {
         public void OnClickHomeBtn()
         {
+            Loading.Create("HomeScene", 1f);
         }
         //快捷入口
         public void OnClickMapBtn()
         {
+            Loading.Create("MapScene", 1f);
         }
         //商城
         public void OnClickStroe()
         {
+            BasePopUp.Show<IapPopUp>(FileUtil.pathPrex + "IapPopUp", transform);
         }
     }
 }

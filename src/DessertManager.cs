@@ -53,8 +53,7 @@ namespace NORTATRA
 
         protected override void OnLoadingRemoved()
         {
-            // Lock data for this level is taken from LevelScenes[5].
-            ShowSceneLock(MyScenesConfigs.LevelScenes[5], () =>
+            ShowSceneLock(MyScenesConfigs.LevelScenes[6], () =>
             {
                 StartCoroutine(uiController.ShowUI());
             });

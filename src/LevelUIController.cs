@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
-using SyleTro.Util;
-using UnityExtension;
 using NORTATRA;
 
 namespace NORTATRA
@@ -105,6 +103,7 @@ namespace NORTATRA
 			// under toolsBar, shown or not, has reported done.
 			m_toolsCount = toolsBar.transform.GetComponentsInChildren<BaseTool> (true).Length;
 			m_tools = toolsBar.transform.GetComponentsInChildren<BaseTool> (true);
+			ProgressPopup.uiController = this;
 			foreach (var item in m_tools) {
 				// The GameObject name is the key that ProgressPopup and isToolFinished use to
 				// match a tool with its done state.

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using UGUISelectBox;
-using QFramework.Framework.Module;
 
 namespace NORTATRA
 {

@@ -89,7 +89,7 @@ namespace NORTATRA {
             // reset before this one takes over.
             if (currentTool != null)
             {
-                if (currentTool is ScribbleTool)
+                if (currentTool is MultiScribbleTool)
                 {
                     currentTool.ResetAnim();
                 }
@@ -123,14 +123,14 @@ namespace NORTATRA {
         }
 
         /// <summary>
-        /// Clears the current tool if it is a ScribbleTool and fades its hand out. The cleaning
+        /// Clears the current tool if it is a MultiScribbleTool and fades its hand out. The cleaning
         /// tool calls this before erasing.
         /// </summary>
         public static void DisableCurrentScribbleTool()
         {
             if (currentTool != null)
             {
-                if (currentTool is ScribbleTool)
+                if (currentTool is MultiScribbleTool)
                 {
                     MultiScribbleTool mst = currentTool as MultiScribbleTool;
 

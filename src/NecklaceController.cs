@@ -1,6 +1,4 @@
 using DG.Tweening;
-using DG.Tweening.Plugins;
-using DorsaLin;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using SyleTro.Util;
-using UnityExtension;
 using NORTATRA;
 
 namespace NORTATRA

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using UnityExtension;
 
 namespace NORTATRA
 {
@@ -47,7 +46,7 @@ namespace NORTATRA
 
 		void ShowVideoAlert()
 		{
-			string pathPrex = SyleTro.Util.FileUtil.pathPrex;
+			string pathPrex = FileUtil.pathPrex;
 			var path = pathPrex + "MiniIapPopup";
 			Transform trans = GameObject.Instantiate(Resources.Load<Transform>(path));
 			trans.SetParent(transform.parent);
@@ -75,14 +74,14 @@ namespace NORTATRA
 			// both the flag and the tween.
 			if(enabled && m_yoyoTween != null)
 			{
-				AudioManager.Instance.PlaySoundEffect (SyleTro.Util.FileUtil.pathPrex + "UI/button_common");
+				AudioManager.Instance.PlaySoundEffect (FileUtil.pathPrex + "UI/button_common");
 				ShowVideoAlert ();
 			}
 		}
 
 		public void Remove()
 		{
-			AudioManager.Instance.PlaySoundEffect (SyleTro.Util.FileUtil.pathPrex + "UI/KeyUnlock");
+			AudioManager.Instance.PlaySoundEffect (FileUtil.pathPrex + "UI/KeyUnlock");
 			Messenger.RemoveListener ("event_unlock_level", Remove);
 			enabled = false;
 			m_yoyoTween.Kill(false);

@@ -108,7 +108,7 @@ namespace NORTATRA {
 
             // Any active scribble tool is turned off, so its hand doesn't keep painting during
             // erasing.
-            ScribbleTool.DisableCurrentScribbleTool();
+            MultiScribbleTool.DisableCurrentScribbleTool();
 
             m_OnToolStart.Invoke();
         }

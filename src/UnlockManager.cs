@@ -65,7 +65,7 @@ namespace NORTATRA
         public void ResetMapLevel()
         {
             PlayerPrefs.SetInt("UnlockMapLevel", 1);
-            PlayerPrefs.SetInt("CurrentLv", currentLv);
+            PlayerPrefs.SetInt("CurrentLv", 1);
             PlayerPrefs.Save();
             currentLv = 1;
         }

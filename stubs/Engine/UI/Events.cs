@@ -1,0 +1,117 @@
+// Stand-in for Unity's UnityEngine.Events: UnityAction delegates and UnityEvent with runtime listeners.
+// Listeners are kept in a plain List<Delegate> field so that Object.Instantiate's copy can remap them.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+	public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+
+	[Serializable]
+	public abstract class UnityEventBase
+	{
+		private List<Delegate> m_Calls = new List<Delegate>();
+
+		protected void AddCall(Delegate call)
+		{
+			if (m_Calls == null)
+				m_Calls = new List<Delegate>();
+			m_Calls.Add(call);
+		}
+
+		protected void RemoveCall(Delegate call)
+		{
+			if (m_Calls == null || call == null)
+				return;
+			m_Calls.RemoveAll(d => d.Equals(call));
+		}
+
+		// Snapshot of the listeners whose target is not a destroyed Object (as Unity's InvokableCall skips them).
+		protected Delegate[] PrepareInvoke()
+		{
+			if (m_Calls == null || m_Calls.Count == 0)
+				return Array.Empty<Delegate>();
+			List<Delegate> calls = new List<Delegate>(m_Calls.Count);
+			foreach (Delegate d in m_Calls)
+			{
+				if (d == null)
+					continue;
+				Object target = d.Target as Object;
+				if (!ReferenceEquals(target, null) && target == null)
+					continue;
+				calls.Add(d);
+			}
+			return calls.ToArray();
+		}
+
+		public void RemoveAllListeners()
+		{
+			if (m_Calls != null)
+				m_Calls.Clear();
+		}
+	}
+
+	[Serializable]
+	public class UnityEvent : UnityEventBase
+	{
+		public void AddListener(UnityAction call)
+		{
+			AddCall(call);
+		}
+
+		public void RemoveListener(UnityAction call)
+		{
+			RemoveCall(call);
+		}
+
+		public void Invoke()
+		{
+			foreach (Delegate d in PrepareInvoke())
+				((UnityAction)d)();
+		}
+	}
+
+	[Serializable]
+	public class UnityEvent<T0> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0> call)
+		{
+			AddCall(call);
+		}
+
+		public void RemoveListener(UnityAction<T0> call)
+		{
+			RemoveCall(call);
+		}
+
+		public void Invoke(T0 arg0)
+		{
+			foreach (Delegate d in PrepareInvoke())
+				((UnityAction<T0>)d)(arg0);
+		}
+	}
+
+	[Serializable]
+	public class UnityEvent<T0, T1> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0, T1> call)
+		{
+			AddCall(call);
+		}
+
+		public void RemoveListener(UnityAction<T0, T1> call)
+		{
+			RemoveCall(call);
+		}
+
+		public void Invoke(T0 arg0, T1 arg1)
+		{
+			foreach (Delegate d in PrepareInvoke())
+				((UnityAction<T0, T1>)d)(arg0, arg1);
+		}
+	}
+}

@@ -1,0 +1,193 @@
+// Stand-in for Unity's UnityEngine.UI.ScrollRect: content moved by normalized positions and by pointer drags.
+// No inertia and no elastic or clamped pull-back (content stays where it is put).
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler
+	{
+		public enum MovementType
+		{
+			Unrestricted,
+			Elastic,
+			Clamped
+		}
+
+		[Serializable]
+		public class ScrollRectEvent : UnityEvent<Vector2>
+		{
+		}
+
+		[SerializeField] private RectTransform m_Content;
+		[SerializeField] private bool m_Horizontal = true;
+		[SerializeField] private bool m_Vertical = true;
+		[SerializeField] private MovementType m_MovementType = MovementType.Elastic;
+		[SerializeField] private float m_Elasticity = 0.1f;
+		[SerializeField] private bool m_Inertia = true;
+		[SerializeField] private float m_DecelerationRate = 0.135f;
+		[SerializeField] private float m_ScrollSensitivity = 1.0f;
+		[SerializeField] private RectTransform m_Viewport;
+		[SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
+
+		private Vector2 m_PointerStartLocalCursor;
+		private Vector2 m_ContentStartPosition;
+		private bool m_Dragging;
+		private Vector2 m_Velocity;
+
+		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
+		public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
+		public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
+		public MovementType movementType { get { return m_MovementType; } set { m_MovementType = value; } }
+		public float elasticity { get { return m_Elasticity; } set { m_Elasticity = value; } }
+		public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
+		public float decelerationRate { get { return m_DecelerationRate; } set { m_DecelerationRate = value; } }
+		public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
+		public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
+		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+		public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
+
+		protected RectTransform viewRect
+		{
+			get { return m_Viewport != null ? m_Viewport : transform as RectTransform; }
+		}
+
+		public Vector2 normalizedPosition
+		{
+			get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
+			set
+			{
+				SetNormalizedPosition(value.x, 0);
+				SetNormalizedPosition(value.y, 1);
+			}
+		}
+
+		public float horizontalNormalizedPosition
+		{
+			get { return GetNormalizedPosition(0); }
+			set { SetNormalizedPosition(value, 0); }
+		}
+
+		public float verticalNormalizedPosition
+		{
+			get { return GetNormalizedPosition(1); }
+			set { SetNormalizedPosition(value, 1); }
+		}
+
+		public virtual void StopMovement()
+		{
+			m_Velocity = Vector2.zero;
+		}
+
+		// Content and view bounds in the view's local space, the content grown to at least the view's size around its pivot.
+		private bool GetBounds(int axis, out float viewMin, out float viewSize, out float contentMin, out float contentSize)
+		{
+			viewMin = viewSize = contentMin = contentSize = 0;
+			RectTransform view = viewRect;
+			if (m_Content == null || view == null)
+				return false;
+			Rect viewR = view.rect;
+			viewMin = axis == 0 ? viewR.xMin : viewR.yMin;
+			viewSize = axis == 0 ? viewR.width : viewR.height;
+			Rect r = m_Content.rect;
+			float min = float.MaxValue;
+			float max = float.MinValue;
+			Vector2[] corners = { new Vector2(r.xMin, r.yMin), new Vector2(r.xMin, r.yMax), new Vector2(r.xMax, r.yMax), new Vector2(r.xMax, r.yMin) };
+			foreach (Vector2 corner in corners)
+			{
+				Vector3 p = view.InverseTransformPoint(m_Content.TransformPoint(new Vector3(corner.x, corner.y, 0)));
+				float v = axis == 0 ? p.x : p.y;
+				min = Mathf.Min(min, v);
+				max = Mathf.Max(max, v);
+			}
+			contentMin = min;
+			contentSize = max - min;
+			float excess = viewSize - contentSize;
+			if (excess > 0)
+			{
+				float pivot = axis == 0 ? m_Content.pivot.x : m_Content.pivot.y;
+				contentMin -= excess * pivot;
+				contentSize = viewSize;
+			}
+			return true;
+		}
+
+		private float GetNormalizedPosition(int axis)
+		{
+			float viewMin, viewSize, contentMin, contentSize;
+			if (!GetBounds(axis, out viewMin, out viewSize, out contentMin, out contentSize))
+				return 0;
+			if (contentSize <= viewSize)
+				return viewMin > contentMin ? 1 : 0;
+			return (viewMin - contentMin) / (contentSize - viewSize);
+		}
+
+		protected virtual void SetNormalizedPosition(float value, int axis)
+		{
+			float viewMin, viewSize, contentMin, contentSize;
+			if (!GetBounds(axis, out viewMin, out viewSize, out contentMin, out contentSize))
+				return;
+			float hiddenLength = contentSize - viewSize;
+			float contentBoundsMinPosition = viewMin - value * hiddenLength;
+			Vector2 anchoredPosition = m_Content.anchoredPosition;
+			float current = axis == 0 ? anchoredPosition.x : anchoredPosition.y;
+			float newAnchoredPosition = current + contentBoundsMinPosition - contentMin;
+			if (Mathf.Abs(current - newAnchoredPosition) > 0.01f)
+			{
+				if (axis == 0)
+					anchoredPosition.x = newAnchoredPosition;
+				else
+					anchoredPosition.y = newAnchoredPosition;
+				m_Content.anchoredPosition = anchoredPosition;
+				m_Velocity = Vector2.zero;
+				m_OnValueChanged.Invoke(normalizedPosition);
+			}
+		}
+
+		public virtual void OnInitializePotentialDrag(PointerEventData eventData)
+		{
+			if (eventData.button != PointerEventData.InputButton.Left)
+				return;
+			m_Velocity = Vector2.zero;
+		}
+
+		public virtual void OnBeginDrag(PointerEventData eventData)
+		{
+			if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || m_Content == null)
+				return;
+			m_PointerStartLocalCursor = Vector2.zero;
+			RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out m_PointerStartLocalCursor);
+			m_ContentStartPosition = m_Content.anchoredPosition;
+			m_Dragging = true;
+		}
+
+		public virtual void OnEndDrag(PointerEventData eventData)
+		{
+			if (eventData.button != PointerEventData.InputButton.Left)
+				return;
+			m_Dragging = false;
+		}
+
+		public virtual void OnDrag(PointerEventData eventData)
+		{
+			if (!m_Dragging || eventData.button != PointerEventData.InputButton.Left || !IsActive() || m_Content == null)
+				return;
+			Vector2 localCursor;
+			if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out localCursor))
+				return;
+			Vector2 position = m_ContentStartPosition + (localCursor - m_PointerStartLocalCursor);
+			Vector2 old = m_Content.anchoredPosition;
+			if (!m_Horizontal)
+				position.x = old.x;
+			if (!m_Vertical)
+				position.y = old.y;
+			if (position != old)
+			{
+				m_Content.anchoredPosition = position;
+				m_OnValueChanged.Invoke(normalizedPosition);
+			}
+		}
+	}
+}

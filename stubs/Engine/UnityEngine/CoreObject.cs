@@ -1,0 +1,279 @@
+// Stand-in for Unity's UnityEngine.Object: names, instance ids, destroyed-equals-null comparison,
+// Destroy / DestroyImmediate / DontDestroyOnLoad / Instantiate and FindObject(s)OfType.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum HideFlags
+	{
+		None = 0,
+		HideInHierarchy = 1,
+		HideInInspector = 2,
+		DontSaveInEditor = 4,
+		NotEditable = 8,
+		DontSaveInBuild = 16,
+		DontUnloadUnusedAsset = 32,
+		DontSave = 52,
+		HideAndDontSave = 61
+	}
+
+	public class Object
+	{
+		static int s_NextId = 1;
+
+		internal bool m_Destroyed;
+		string m_Name = "";
+		int m_InstanceId;
+
+		public Object()
+		{
+			m_InstanceId = s_NextId++;
+		}
+
+		public HideFlags hideFlags { get; set; }
+
+		public string name
+		{
+			get { return GetName(); }
+			set { SetName(value); }
+		}
+
+		internal virtual string GetName()
+		{
+			return m_Name;
+		}
+
+		internal virtual void SetName(string value)
+		{
+			m_Name = value ?? "";
+		}
+
+		public int GetInstanceID()
+		{
+			return m_InstanceId;
+		}
+
+		public override int GetHashCode()
+		{
+			return m_InstanceId;
+		}
+
+		public override bool Equals(object other)
+		{
+			Object o = other as Object;
+			if (o == null && other != null && !(other is Object))
+			{
+				return false;
+			}
+			return CompareBaseObjects(this, o);
+		}
+
+		public override string ToString()
+		{
+			return name + " (" + GetType().FullName + ")";
+		}
+
+		/// <summary>True when o is a C# null or an object that has been destroyed.</summary>
+		internal static bool IsNull(Object o)
+		{
+			return (object)o == null || o.m_Destroyed;
+		}
+
+		static bool CompareBaseObjects(Object a, Object b)
+		{
+			bool aNull = IsNull(a);
+			bool bNull = IsNull(b);
+			if (aNull && bNull)
+			{
+				return true;
+			}
+			if (aNull || bNull)
+			{
+				return false;
+			}
+			return ReferenceEquals(a, b);
+		}
+
+		public static bool operator ==(Object a, Object b)
+		{
+			return CompareBaseObjects(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b)
+		{
+			return !CompareBaseObjects(a, b);
+		}
+
+		public static implicit operator bool(Object o)
+		{
+			return !IsNull(o);
+		}
+
+		// ---- destruction ----
+
+		public static void Destroy(Object obj)
+		{
+			Destroy(obj, 0f);
+		}
+
+		public static void Destroy(Object obj, float t)
+		{
+			if (IsNull(obj))
+			{
+				return;
+			}
+			Engine.QueueDestroy(obj, t);
+		}
+
+		public static void DestroyImmediate(Object obj)
+		{
+			DestroyImmediate(obj, false);
+		}
+
+		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+		{
+			if (IsNull(obj))
+			{
+				return;
+			}
+			Engine.DestroyNow(obj);
+		}
+
+		public static void DontDestroyOnLoad(Object target)
+		{
+			if (IsNull(target))
+			{
+				return;
+			}
+			GameObject go = target as GameObject;
+			if (go == null && target is Component)
+			{
+				go = ((Component)target).gameObject;
+			}
+			if (go == null)
+			{
+				return;
+			}
+			if (go.transform.parent != null)
+			{
+				Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+				return;
+			}
+			go.SetSceneRecursive(SceneManagement.SceneManager.DontDestroyHandle);
+		}
+
+		// ---- instantiation ----
+
+		public static Object Instantiate(Object original)
+		{
+			return Engine.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
+		}
+
+		public static Object Instantiate(Object original, Transform parent)
+		{
+			return Engine.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
+		}
+
+		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
+		{
+			return Engine.Instantiate(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity);
+		}
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			return Engine.Instantiate(original, null, true, true, position, rotation);
+		}
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+		{
+			return Engine.Instantiate(original, parent, true, true, position, rotation);
+		}
+
+		public static T Instantiate<T>(T original) where T : Object
+		{
+			return (T)Engine.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
+		}
+
+		public static T Instantiate<T>(T original, Transform parent) where T : Object
+		{
+			return (T)Engine.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
+		}
+
+		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
+		{
+			return (T)Engine.Instantiate(original, parent, worldPositionStays, false, Vector3.zero, Quaternion.identity);
+		}
+
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+		{
+			return (T)Engine.Instantiate(original, null, true, true, position, rotation);
+		}
+
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+		{
+			return (T)Engine.Instantiate(original, parent, true, true, position, rotation);
+		}
+
+		/// <summary>A copy of a plain (non scene) object such as a material or texture.</summary>
+		internal Object CloneAsset()
+		{
+			Object copy = (Object)MemberwiseClone();
+			copy.m_InstanceId = s_NextId++;
+			copy.m_Destroyed = false;
+			copy.m_Name = m_Name + "(Clone)";
+			return copy;
+		}
+
+		// ---- lookup ----
+
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			T[] all = FindObjectsOfType<T>();
+			return all.Length > 0 ? all[0] : null;
+		}
+
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			List<T> result = new List<T>();
+			foreach (GameObject go in Engine.AllLiveObjects())
+			{
+				if (!go.activeInHierarchy)
+				{
+					continue;
+				}
+				if (go is T)
+				{
+					result.Add(go as T);
+				}
+				foreach (Component c in go.m_Components)
+				{
+					if (c is T && !c.m_Destroyed)
+					{
+						result.Add(c as T);
+					}
+				}
+			}
+			return result.ToArray();
+		}
+
+		public static Object FindObjectOfType(Type type)
+		{
+			foreach (GameObject go in Engine.AllLiveObjects())
+			{
+				if (!go.activeInHierarchy)
+				{
+					continue;
+				}
+				foreach (Component c in go.m_Components)
+				{
+					if (type.IsInstanceOfType(c) && !c.m_Destroyed)
+					{
+						return c;
+					}
+				}
+			}
+			return null;
+		}
+	}
+}

@@ -1,0 +1,177 @@
+// Stand-in for Unity's Time, Screen and Application on an Android device: frames of 1/60 s of game
+// time, a 1280x720 screen, isEditor false, platform Android, data folders on this machine.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0,
+		OSXPlayer = 1,
+		WindowsPlayer = 2,
+		WindowsEditor = 7,
+		IPhonePlayer = 8,
+		Android = 11,
+		LinuxPlayer = 13,
+		LinuxEditor = 16,
+		WebGLPlayer = 17
+	}
+
+	public enum NetworkReachability
+	{
+		NotReachable = 0,
+		ReachableViaCarrierDataNetwork = 1,
+		ReachableViaLocalAreaNetwork = 2
+	}
+
+	public static class Time
+	{
+		internal static float s_DeltaTime;
+		internal static float s_UnscaledDeltaTime;
+		internal static double s_Time;
+		internal static double s_UnscaledTime;
+		internal static int s_FrameCount;
+		internal static float s_TimeScale = 1f;
+
+		public static float deltaTime { get { return s_DeltaTime; } }
+		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
+		public static float smoothDeltaTime { get { return s_DeltaTime; } }
+		public static float time { get { return (float)s_Time; } }
+		public static float unscaledTime { get { return (float)s_UnscaledTime; } }
+		public static float realtimeSinceStartup { get { return (float)s_UnscaledTime; } }
+		public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
+		public static int frameCount { get { return s_FrameCount; } }
+		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedTime { get { return (float)s_Time; } }
+		public static float maximumDeltaTime { get; set; } = 0.3333333f;
+
+		internal static double s_LevelLoadTime;
+
+		public static float timeScale
+		{
+			get { return s_TimeScale; }
+			set
+			{
+				if (value < 0f)
+				{
+					Debug.LogError("Time.timeScale is out of range. Needs to be between 0 and 100.");
+					return;
+				}
+				s_TimeScale = value;
+			}
+		}
+
+		/// <summary>Start of a frame: unscaled time moves by one frame, scaled time by that times timeScale.</summary>
+		internal static void Advance(float frameTime)
+		{
+			s_UnscaledDeltaTime = frameTime;
+			s_DeltaTime = frameTime * s_TimeScale;
+			s_UnscaledTime += frameTime;
+			s_Time += s_DeltaTime;
+		}
+
+		internal static void ResetState()
+		{
+			s_DeltaTime = 0f;
+			s_UnscaledDeltaTime = 0f;
+			s_Time = 0;
+			s_UnscaledTime = 0;
+			s_FrameCount = 0;
+			s_TimeScale = 1f;
+			s_LevelLoadTime = 0;
+			fixedDeltaTime = 0.02f;
+		}
+	}
+
+	public static class Screen
+	{
+		public static int width { get { return 1280; } }
+		public static int height { get { return 720; } }
+		public static float dpi { get { return 160f; } }
+	}
+
+	public static class Application
+	{
+		static string s_StreamingAssetsPath;
+
+		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
+		public static bool isMobilePlatform { get { return true; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		public static string version { get { return "1.0"; } }
+		public static int targetFrameRate { get; set; } = -1;
+		public static bool runInBackground { get; set; }
+
+		/// <summary>The folder in the environment variable PLAYER_DATA, else ".player" in the working folder (created on demand).</summary>
+		public static string persistentDataPath
+		{
+			get
+			{
+				string path = Environment.GetEnvironmentVariable("PLAYER_DATA");
+				if (string.IsNullOrEmpty(path))
+				{
+					path = Path.Combine(Directory.GetCurrentDirectory(), ".player");
+				}
+				path = Path.GetFullPath(path);
+				Directory.CreateDirectory(path);
+				return path;
+			}
+		}
+
+		/// <summary>The repository's StreamingAssets folder (the first folder up that holds it and Game.csproj).</summary>
+		public static string streamingAssetsPath
+		{
+			get
+			{
+				if (s_StreamingAssetsPath == null)
+				{
+					s_StreamingAssetsPath = FindRepoFolder("StreamingAssets");
+				}
+				return s_StreamingAssetsPath;
+			}
+		}
+
+		/// <summary>The game's data folder; on the device it is read-only, here it is "Assets" beside StreamingAssets.</summary>
+		public static string dataPath
+		{
+			get { return Path.Combine(Path.GetDirectoryName(streamingAssetsPath), "Assets"); }
+		}
+
+		public static string temporaryCachePath
+		{
+			get { return persistentDataPath; }
+		}
+
+		static string FindRepoFolder(string sub)
+		{
+			foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+			{
+				for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+				{
+					if (Directory.Exists(Path.Combine(dir.FullName, sub)) && File.Exists(Path.Combine(dir.FullName, "Game.csproj")))
+					{
+						return Path.Combine(dir.FullName, sub);
+					}
+				}
+			}
+			return Path.Combine(Directory.GetCurrentDirectory(), sub);
+		}
+
+		public static void OpenURL(string url)
+		{
+			Console.Out.WriteLine("Application.OpenURL: " + url);
+		}
+
+		public static void Quit()
+		{
+			Console.Out.WriteLine("Application.Quit");
+		}
+
+		public static void Quit(int exitCode)
+		{
+			Quit();
+		}
+	}
+}
