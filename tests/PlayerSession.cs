@@ -26,9 +26,21 @@ namespace Tests
 			File.WriteAllText(Path.Combine(m_dataDir, "prefs.json"), json);
 		}
 
-		protected void Boot(string scene = null)
+		/// <summary>Starts the player on scene (null: the launch screen); returns what the first frame printed.</summary>
+		protected string Boot(string scene = null)
 		{
-			Host.Boot(scene);
+			TextWriter console = Console.Out;
+			StringWriter output = new StringWriter();
+			Console.SetOut(output);
+			try
+			{
+				Host.Boot(scene);
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+			return output.ToString();
 		}
 
 		/// <summary>Runs the commands; returns all they printed.</summary>
