@@ -76,14 +76,14 @@ namespace NORTATRA
 
         public void ClothesToolEnable()
         {
-            // This runs only when exactly seven tools are finished. It lights the sixth circle
-            // icon and makes tools[7] clickable.
-            if (toolsFinishedCount == 7)
+            // This runs only when exactly six tools are finished. It lights the sixth circle
+            // icon and makes tools[6] clickable.
+            if (toolsFinishedCount == 6)
             {
                 Image[] icon = GameObject.Find("Canvas/Left_Anchor/FirstBar/Circle").GetComponentsInChildren<Image>();
                 icon[5].color = Color.white;
-                tools[7].GetComponent<Image>().raycastTarget = true;
-                tools[7].transform.GetChild(0).GetComponent<Image>().color = Color.white;
+                tools[6].GetComponent<Image>().raycastTarget = true;
+                tools[6].transform.GetChild(0).GetComponent<Image>().color = Color.white;
             }
         }
     }

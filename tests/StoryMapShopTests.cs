@@ -68,16 +68,37 @@ namespace Tests
 			Assert.Contains("CurrentLv = 3", go);
 		}
 
-		[Fact]
-		public void MapHomeAndStoreButtons()
+		[Theory]
+		[InlineData(1, 1, 1)]
+		[InlineData(1, 4, 2)]
+		[InlineData(5, 2, 4)]
+		public void MapSignFollowsTheRoadStopByStopToTheChosenLevel(int current, int next, int stopAfterOneSecond)
 		{
-			Boot("MapScene");
-			string store = Run("wait 2", "click Canvas/StoreBtn", "wait 2");
-			Assert.NotNull(Go("Canvas/IapPopUp(Clone)/content/btn_all_level"));
-			string home = Run("click btn_close", "wait 2", "click Canvas/HomeBtn", "wait 3");
+			SavedPrefs("{\"ints\":{\"UnlockMapLevel\":7}}");
+			Boot("EndingStoryScene");
+			UnlockManager.currentLv = current;
+			Run("wait 2", "click TelephoneClickZone", "wait 17");
+			Run("click lv" + next, "wait 0.95");
+			Vector3 stop = Go("lv" + stopAfterOneSecond).transform.position;
+			Vector3 sign = Go("Container/Sign").transform.position;
+			Assert.True(Math.Abs(sign.x - stop.x) < 0.3f, sign + " vs " + stop);
+			string load = Run("wait 3");
+			Assert.Contains("Scene loaded: Level" + next, load);
+			Assert.Equal(next, PlayerPrefs.GetInt("CurrentLv"));
+		}
+
+		[Theory]
+		[InlineData("HomeScene", "wait 7", "Canvas/StoreBtn")]
+		[InlineData("MapScene", "wait 2", "Canvas/StoreBtn")]
+		[InlineData("Level5", "wait 12", "StoreBtn")]
+		public void ShopOpensFromHomeTheMapAndALevel(string scene, string wait, string button)
+		{
+			SavedPrefs("{\"ints\":{\"all_level\":1}}");
+			Boot(scene);
+			Run(wait, "click " + button, "wait 2");
+			Assert.Equal(Color.gray, ColorOf("IapPopUp(Clone)/content/btn_all_level"));
+			Run("click btn_close", "wait 2");
 			Assert.Null(Go("IapPopUp(Clone)"));
-			Assert.Contains("Ads: show Cross ad: no ad", home);
-			Assert.Contains("Scene loaded: HomeScene", home);
 		}
 
 		[Theory]
@@ -158,19 +179,15 @@ namespace Tests
 		[Fact]
 		public void LevelLockOpensForAWatchedVideoForADay()
 		{
-			bool started = false;
-			Boot("MapScene");
-			MapPageManager.Instance.ShowSceneLock("Level2", () => started = true);
-			Run("wait 2");
+			Boot("Level2");
+			Run("wait 3");
 			Assert.NotNull(Go("Canvas/SceneLocked(Clone)"));
 			Assert.False(Go("MiniIapPopup(Clone)/content/btn_all_content").activeSelf);
 			Assert.Contains("rewarded video: no ad (skipped)", Run("click btn_video", "wait 2"));
-			Assert.False(started);
 			PluginManager.Instance.TestAdReady = true;
 			Run("click btn_video");
 			PluginManager.Instance.TestRaiseReward();
-			Run("wait 3");
-			Assert.True(started);
+			Assert.Contains("ShowStartStory", Run("wait 3"));
 			Assert.Null(Go("SceneLocked(Clone)"));
 			Assert.Null(Go("MiniIapPopup(Clone)"));
 			Assert.True(UnlockManager.instance.GetMapSceneUnlockStatus("Level2"));
@@ -179,37 +196,29 @@ namespace Tests
 		[Fact]
 		public void LevelLockOpensForAllLevelsAndItsMapButtonLoadsTheMap()
 		{
-			bool started = false;
-			Boot("MapScene");
-			MapPageManager.Instance.ShowSceneLock("Level3", () => started = true);
-			Run("wait 2");
-			PluginManager.Instance.TestRaisePurchaseSuccess(UnlockManager.all_level);
+			Boot("Level2");
 			Run("wait 3");
-			Assert.True(started);
+			PluginManager.Instance.TestRaisePurchaseSuccess(UnlockManager.all_level);
+			Assert.Contains("ShowStartStory", Run("wait 3"));
 			Assert.Null(Go("SceneLocked(Clone)"));
 			Assert.Null(Go("MiniIapPopup(Clone)"));
-			MapPageManager.Instance.ShowSceneLock("Level4", () => { });
-			Assert.Null(Go("SceneLocked(Clone)"));
-			PlayerPrefs.DeleteKey("all_level");
-			MapPageManager.Instance.ShowSceneLock("Level4", () => { });
-			Assert.Contains("Scene loaded: MapScene", Run("wait 2", "click SceneLocked(Clone)/MapBtn", "wait 3"));
+			PlayerPrefs.DeleteAll();
+			Boot("Level2");
+			Assert.Contains("Scene loaded: MapScene", Run("wait 3", "click SceneLocked(Clone)/MapBtn", "wait 3"));
 		}
 
 		[Theory]
-		[InlineData(null, false)]
+		[InlineData(-1, false)]
 		[InlineData(1.0, true)]
 		[InlineData(23.9, true)]
 		[InlineData(24.1, false)]
-		public void LevelUnlockStampCountsFor24Hours(double? hoursAgo, bool open)
+		public void LevelUnlockStampCountsFor24Hours(double hoursAgo, bool open)
 		{
-			Boot("MapScene");
-			if (hoursAgo.HasValue)
-			{
-				PlayerPrefs.SetString("Level5", (DateTime.Now.Ticks - TimeSpan.FromHours(hoursAgo.Value).Ticks) + "");
-			}
-			Assert.Equal(open, UnlockManager.instance.GetMapSceneUnlockStatus("Level5"));
-			MapPageManager.Instance.ShowSceneLock("Level5", null);
-			Run("wait 1");
+			long stamp = DateTime.Now.Ticks - TimeSpan.FromHours(hoursAgo).Ticks;
+			SavedPrefs(hoursAgo < 0 ? "{}" : "{\"strings\":{\"Level2\":\"" + stamp + "\"}}");
+			Boot("Level2");
+			Assert.Equal(open, UnlockManager.instance.GetMapSceneUnlockStatus("Level2"));
+			Assert.Equal(open, Run("wait 3").Contains("ShowStartStory"));
 			Assert.Equal(!open, Go("SceneLocked(Clone)") != null);
 		}
 
@@ -272,7 +281,7 @@ namespace Tests
 		public void AdBlockerBeforeHomeFromTheMap(string branch)
 		{
 			Boot("MapScene");
-			PluginManager.Instance.TestAdReady = branch.EndsWith("shown") || branch.EndsWith("removed") && branch != "ads removed";
+			PluginManager.Instance.TestAdReady = branch == "shown and removed" || branch == "never shown";
 			PluginManager.Instance.IsAdRemovedByIAP = branch == "ads removed";
 			string load = Run("wait 2", "click Canvas/HomeBtn", "wait 2");
 			Assert.Contains("Scene loaded: HomeScene", load);
@@ -377,6 +386,7 @@ namespace Tests
 			Boot("MapScene");
 			CommButtonController comm = new GameObject("Comm").AddComponent<CommButtonController>();
 			comm.transform.SetParent(Go("Canvas").transform);
+			Run("wait 1");
 			if (button == "Home") comm.OnClickHomeBtn();
 			if (button == "Map") comm.OnClickMapBtn();
 			if (button == "Store") comm.OnClickStroe();

@@ -146,7 +146,7 @@ namespace Player
 				case "drag":
 					if (args.Length < 3)
 					{
-						Console.WriteLine("usage: drag PATH TARGET [S]");
+						Console.WriteLine("usage: drag PATH TARGET[,TARGET...] [S]");
 						return;
 					}
 					Drag(args[1], args[2], Number(args, 3, 1));
@@ -242,14 +242,24 @@ namespace Player
 		static void Drag(string path, string targetPath, double seconds)
 		{
 			GameObject go = FindOrReport(path);
-			GameObject target = FindOrReport(targetPath);
-			if (go == null || target == null)
+			// "A,B": one drag that visits the targets in turn (pick up on A, put down on B), rubbing S seconds on each.
+			string[] targetPaths = targetPath.Split(',');
+			GameObject[] targets = new GameObject[targetPaths.Length];
+			for (int t = 0; t < targets.Length; t++)
+			{
+				targets[t] = FindOrReport(targetPaths[t]);
+				if (targets[t] == null)
+				{
+					return;
+				}
+			}
+			if (go == null)
 			{
 				return;
 			}
 			bool ui = IsUi(go);
 			Vector2 from = ScreenPoint(go);
-			Vector2 to = ScreenPoint(target);
+			Vector2 to = from;
 			Input.SetMousePosition(new Vector3(from.x, from.y, 0));
 			Input.SetMouseButton(0, true);
 			if (ui)
@@ -258,29 +268,43 @@ namespace Player
 				PointerDispatch.BeginDrag(go, from);
 			}
 			Engine.Frame();
-			const int steps = 10;
-			for (int i = 1; i <= steps; i++)
+			foreach (GameObject target in targets)
 			{
-				MoveTo(go, ui, Vector2.Lerp(from, to, i / (float)steps));
+				Vector2 start = to;
+				const int steps = 10;
+				for (int i = 1; i <= steps; i++)
+				{
+					to = Aim(target, to);
+					MoveTo(go, ui, Vector2.Lerp(start, to, i / (float)steps));
+				}
+				int rub = (int)Math.Round(seconds * 60);
+				for (int i = 0; i < rub; i++)
+				{
+					// Back and forth around the target, a few pixels each frame, so rubbing and hover scripts see motion.
+					float dx = (i % 4 < 2 ? 6f : -6f);
+					float dy = (i % 8 < 4 ? 3f : -3f);
+					to = Aim(target, to);
+					MoveTo(go, ui, to + new Vector2(dx, dy));
+				}
 			}
-			int rub = (int)Math.Round(seconds * 60);
-			for (int i = 0; i < rub; i++)
-			{
-				// Back and forth around the target, a few pixels each frame, so rubbing and hover scripts see motion.
-				float dx = (i % 4 < 2 ? 6f : -6f);
-				float dy = (i % 8 < 4 ? 3f : -3f);
-				MoveTo(go, ui, to + new Vector2(dx, dy));
-			}
+			GameObject last = targets[targets.Length - 1];
 			Input.SetMousePosition(new Vector3(to.x, to.y, 0));
 			Input.SetMouseButton(0, false);
 			if (ui)
 			{
 				// Unity's order on release: PointerUp to the pressed object, Drop under the pointer, EndDrag to the dragged one.
 				PointerDispatch.Up(go, to);
-				PointerDispatch.Drop(target, to);
+				PointerDispatch.Drop(last, to);
 				PointerDispatch.EndDrag(go, to);
 			}
 			Frames(4);
+		}
+
+		/// <summary>The target's screen point now: the hand follows a target that moves (a zooming character), and
+		/// keeps its last point once the target is gone.</summary>
+		static Vector2 Aim(GameObject target, Vector2 last)
+		{
+			return target != null ? ScreenPoint(target) : last;
 		}
 
 		static void MoveTo(GameObject go, bool ui, Vector2 p)

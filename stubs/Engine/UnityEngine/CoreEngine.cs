@@ -1629,8 +1629,63 @@ namespace UnityEngine
 					{
 					}
 				}
+				else if (parts[i].Target != null && parts[i].Target.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false))
+				{
+					// A lambda (how layouts bind a persistent call with an argument): its captured objects inside the
+					// copied hierarchy point to the copies, as Unity remaps a persistent call's argument.
+					object closure = RemapClosure(parts[i].Target, map);
+					if (closure != parts[i].Target)
+					{
+						try
+						{
+							parts[i] = Delegate.CreateDelegate(parts[i].GetType(), closure, parts[i].Method);
+							changed = true;
+						}
+						catch (Exception)
+						{
+						}
+					}
+				}
 			}
 			return changed ? Delegate.Combine(parts) : d;
+		}
+
+		/// <summary>A lambda's captured state with its objects remapped into the copy (itself when none is).</summary>
+		static object RemapClosure(object closure, Dictionary<object, object> map)
+		{
+			object mapped;
+			if (map.TryGetValue(closure, out mapped))
+			{
+				return mapped;
+			}
+			FieldInfo[] fields = closure.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			object[] values = new object[fields.Length];
+			bool changed = false;
+			for (int i = 0; i < fields.Length; i++)
+			{
+				object v = fields[i].GetValue(closure);
+				values[i] = v;
+				if (v is Object && map.TryGetValue(v, out mapped))
+				{
+					values[i] = mapped;
+				}
+				else if (v != null && v.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false))
+				{
+					values[i] = RemapClosure(v, map);
+				}
+				changed |= values[i] != v;
+			}
+			if (!changed)
+			{
+				return closure;
+			}
+			object copy = RuntimeHelpers.GetUninitializedObject(closure.GetType());
+			map[closure] = copy;
+			for (int i = 0; i < fields.Length; i++)
+			{
+				fields[i].SetValue(copy, values[i]);
+			}
+			return copy;
 		}
 	}
 }

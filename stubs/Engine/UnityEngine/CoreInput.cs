@@ -88,8 +88,8 @@ namespace UnityEngine
 	public static class Input
 	{
 		const int Buttons = 3;
-		/// <summary>"Mouse X"/"Mouse Y": screen pixels moved since the previous frame times this.</summary>
-		public const float MouseAxisScale = 0.05f;
+		/// <summary>"Mouse X"/"Mouse Y": screen pixels moved since the previous frame times this (the axes' default sensitivity, 0.1).</summary>
+		public const float MouseAxisScale = 0.1f;
 
 		static Vector3 s_MousePosition;
 		static Vector3 s_MouseAtLastFrame;
