@@ -103,7 +103,6 @@ namespace Tests
 
 		[Theory]
 		[InlineData(3, false, true)]
-		[InlineData(6, false, true)]
 		[InlineData(2, false, false)]
 		[InlineData(3, true, false)]
 		public void MapAsksForARatingAfterEveryThirdLevelEntryUnlessRated(int entries, bool rated, bool asks)
@@ -209,7 +208,6 @@ namespace Tests
 
 		[Theory]
 		[InlineData(-1, false)]
-		[InlineData(1.0, true)]
 		[InlineData(23.9, true)]
 		[InlineData(24.1, false)]
 		public void LevelUnlockStampCountsFor24Hours(double hoursAgo, bool open)

@@ -2,7 +2,7 @@
 // exists here; the scenes and prefabs are laid out in code (Layouts/*.cs, registered by Host). Starts the
 // game (the Launch scene, or the scene named as the first argument, as Play in the editor does with that
 // scene open) and reads commands from standard input, one a line, until end of input, printing the game's
-// output as it goes. Commands: wait S · click PATH · drag PATH TARGET [S] · key NAME · resume · show PATH · prefs.
+// output as it goes. Commands: wait S · click PATH · drag PATH TARGET[,TARGET...] [S] · key NAME · resume · show PATH · prefs.
 // Usage: dotnet run --project stubs/Player [-- SCENE]
 using System;
 
