@@ -1,14 +1,7 @@
-// Stand-in for DOTween: the DOTween class (Sequence, To, Kill) and the tween manager that plays every tween on Engine.OnFrame.
+// Stand-in for DOTween: the DOTween class (Sequence, Kill) and the tween manager that plays every tween on Engine.OnFrame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening.Core;
-
-namespace DG.Tweening.Core
-{
-	public delegate T DOGetter<out T>();
-	public delegate void DOSetter<in T>(T pNewValue);
-}
 
 namespace DG.Tweening
 {
@@ -29,27 +22,7 @@ namespace DG.Tweening
 			return s;
 		}
 
-		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-		{
-			return Make(null, () => getter(), v => setter(v), endValue, duration, Lerp, (a, b) => a + b);
-		}
-
-		public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
-		{
-			return Make(null, () => getter(), v => setter(v), endValue, duration, Lerp, (a, b) => a + b);
-		}
-
-		public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-		{
-			return Make(null, () => getter(), v => setter(v), endValue, duration, Lerp, (a, b) => a + b);
-		}
-
-		public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
-		{
-			return Make(null, () => getter(), v => setter(v), endValue, duration, Lerp, (a, b) => a + b);
-		}
-
-		// Kills the top-level tweens whose target or id is `targetOrId`; returns how many.
+		// Kills the top-level tweens whose target is `targetOrId`; returns how many.
 		public static int Kill(object targetOrId, bool complete = false)
 		{
 			if (targetOrId == null)
@@ -57,7 +30,7 @@ namespace DG.Tweening
 			int n = 0;
 			foreach (Tween t in tweens.ToArray())
 			{
-				if (t.active && t.parent == null && (t.target == targetOrId || (t.id != null && t.id.Equals(targetOrId))))
+				if (t.active && t.parent == null && t.target == targetOrId)
 				{
 					t.DoKill(complete);
 					n++;
@@ -68,17 +41,15 @@ namespace DG.Tweening
 
 		// A tween of one value from getter() (read when it starts) to endValue; lerp is unclamped.
 		internal static Tweener Make<T>(object target, Func<T> getter, Action<T> setter, T endValue, float duration,
-			Func<T, T, float, T> lerp, Func<T, T, T> add)
+			Func<T, T, float, T> lerp)
 		{
 			Tweener t = new Tweener();
 			T start = default(T);
-			T end = endValue;
 			t.startup = () =>
 			{
 				start = getter();
-				end = t.isRelative ? add(start, endValue) : endValue;
 			};
-			t.apply = (e, loop) => setter(lerp(start, end, e + loop));
+			t.apply = (e, loop) => setter(lerp(start, endValue, e + loop));
 			return Register(t, target, duration);
 		}
 
@@ -95,17 +66,7 @@ namespace DG.Tweening
 			return a + (b - a) * e;
 		}
 
-		internal static Vector2 Lerp(Vector2 a, Vector2 b, float e)
-		{
-			return a + (b - a) * e;
-		}
-
 		internal static Vector3 Lerp(Vector3 a, Vector3 b, float e)
-		{
-			return a + (b - a) * e;
-		}
-
-		internal static Color Lerp(Color a, Color b, float e)
 		{
 			return a + (b - a) * e;
 		}
@@ -114,12 +75,11 @@ namespace DG.Tweening
 		static void Update()
 		{
 			float dt = Time.deltaTime;
-			float unscaled = Time.unscaledDeltaTime;
 			for (int i = 0; i < tweens.Count; i++)
 			{
 				Tween t = tweens[i];
 				if (t.active && t.parent == null)
-					t.Update(t.isIndependentUpdate ? unscaled : dt);
+					t.Update(dt);
 			}
 			tweens.RemoveAll(t => !t.active || t.parent != null);
 		}

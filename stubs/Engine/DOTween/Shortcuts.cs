@@ -23,11 +23,6 @@ namespace DG.Tweening
 			return F(target, () => target.position.x, v => { Vector3 p = target.position; p.x = v; target.position = p; }, endValue, duration);
 		}
 
-		public static Tweener DOMoveY(this Transform target, float endValue, float duration)
-		{
-			return F(target, () => target.position.y, v => { Vector3 p = target.position; p.y = v; target.position = p; }, endValue, duration);
-		}
-
 		public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
 		{
 			return V3(target, () => target.localPosition, v => target.localPosition = v, endValue, duration);
@@ -79,7 +74,7 @@ namespace DG.Tweening
 		}
 
 		// Euler angles from the start: Fast takes the short way round each axis, FastBeyond360 goes to the given
-		// angles as written (a full turn for 360), the Add modes and SetRelative add the angles.
+		// angles as written (a full turn for 360).
 		static Tweener Rotate(Transform target, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration, RotateMode mode)
 		{
 			Tweener t = new Tweener();
@@ -88,9 +83,7 @@ namespace DG.Tweening
 			t.startup = () =>
 			{
 				start = getter();
-				if (t.isRelative || mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd)
-					change = endValue;
-				else if (mode == RotateMode.FastBeyond360)
+				if (mode == RotateMode.FastBeyond360)
 					change = endValue - start;
 				else
 					change = new Vector3(ShortAngle(endValue.x - start.x), ShortAngle(endValue.y - start.y), ShortAngle(endValue.z - start.z));
@@ -111,17 +104,12 @@ namespace DG.Tweening
 
 		internal static Tweener F(object target, Func<float> getter, Action<float> setter, float endValue, float duration)
 		{
-			return DOTween.Make(target, getter, setter, endValue, duration, DOTween.Lerp, (a, b) => a + b);
-		}
-
-		internal static Tweener V2(object target, Func<Vector2> getter, Action<Vector2> setter, Vector2 endValue, float duration)
-		{
-			return DOTween.Make(target, getter, setter, endValue, duration, DOTween.Lerp, (a, b) => a + b);
+			return DOTween.Make(target, getter, setter, endValue, duration, DOTween.Lerp);
 		}
 
 		internal static Tweener V3(object target, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration)
 		{
-			return DOTween.Make(target, getter, setter, endValue, duration, DOTween.Lerp, (a, b) => a + b);
+			return DOTween.Make(target, getter, setter, endValue, duration, DOTween.Lerp);
 		}
 	}
 
@@ -139,11 +127,6 @@ namespace DG.Tweening
 		public static Tweener DOFade(this Graphic target, float endValue, float duration)
 		{
 			return ShortcutExtensions.F(target, () => target.color.a, v => { Color c = target.color; c.a = v; target.color = c; }, endValue, duration);
-		}
-
-		public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
-		{
-			return ShortcutExtensions.V2(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration);
 		}
 
 		public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)

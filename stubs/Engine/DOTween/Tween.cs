@@ -10,75 +10,40 @@ namespace DG.Tweening
 	public enum LoopType
 	{
 		Restart,
-		Yoyo,
-		Incremental
+		Yoyo
 	}
 
 	public enum RotateMode
 	{
 		Fast,
-		FastBeyond360,
-		WorldAxisAdd,
-		LocalAxisAdd
-	}
-
-	public enum PathType
-	{
-		Linear,
-		CatmullRom
+		FastBeyond360
 	}
 
 	public enum Ease
 	{
-		Unset,
 		Linear,
 		InSine,
-		OutSine,
 		InOutSine,
-		InQuad,
 		OutQuad,
-		InOutQuad,
-		InCubic,
-		OutCubic,
-		InOutCubic,
 		InQuart,
 		OutQuart,
 		InOutQuart,
-		InQuint,
-		OutQuint,
-		InOutQuint,
-		InExpo,
-		OutExpo,
-		InOutExpo,
-		InCirc,
-		OutCirc,
-		InOutCirc,
-		InElastic,
-		OutElastic,
-		InOutElastic,
 		InBack,
-		OutBack,
-		InOutBack,
-		InBounce,
-		OutBounce,
-		InOutBounce
+		OutBack
 	}
 
-	// A tween's life: created playing (autoplay), waits its delay, starts (start values read, OnStart), runs its loops
-	// in game time, completes (OnComplete), then is killed (OnKill) unless autoKill is off.
+	// A tween's life: created playing (autoplay), waits its delay, starts (start values read), runs its loops
+	// in game time, completes (OnComplete), then is killed unless autoKill is off.
 	public abstract class Tween
 	{
 		internal object target;
-		internal object id;
 		internal float duration;
 		internal float delay;
 		internal int loops = 1;
 		internal LoopType loopType;
 		internal Ease ease;
-		internal bool isRelative;
 		internal bool autoKill = true;
-		internal bool isIndependentUpdate;
-		internal TweenCallback onStart, onUpdate, onComplete, onKill;
+		internal TweenCallback onComplete;
 		internal Sequence parent;
 		internal bool active = true;
 		internal bool isPlaying = true;
@@ -107,7 +72,7 @@ namespace DG.Tweening
 		// Shows the state at `position` (0..duration) of loop number `loop`.
 		internal abstract void Apply(int loop, float position);
 
-		// Back to the start without callbacks (Restart, and a sequence's next loop).
+		// Back to the start without callbacks (a sequence's next loop).
 		internal abstract void Rewind();
 
 		internal bool TargetGone()
@@ -126,9 +91,6 @@ namespace DG.Tweening
 			if (!started)
 			{
 				started = true;
-				Fire(onStart);
-				if (!active)
-					return;
 			}
 			float full = FullDuration;
 			bool done = time >= full;
@@ -147,7 +109,6 @@ namespace DG.Tweening
 				position = time - loop * duration;
 			}
 			Apply(loop, position);
-			Fire(onUpdate);
 			if (done && !isComplete && active)
 			{
 				isComplete = true;
@@ -208,17 +169,6 @@ namespace DG.Tweening
 					return;
 			}
 			Stop();
-			Fire(onKill);
-		}
-
-		internal void DoRestart(bool includeDelay)
-		{
-			if (!active || parent != null)
-				return;
-			if (includeDelay)
-				delayElapsed = 0f;
-			Rewind();
-			isPlaying = true;
 		}
 
 		// Ends the tween without callbacks (killed, or its target destroyed).
@@ -250,8 +200,7 @@ namespace DG.Tweening
 		}
 	}
 
-	// A tween of one value: `startup` reads the start value, `apply` sets the value for an eased progress (plus the loops
-	// done, for LoopType.Incremental).
+	// A tween of one value: `startup` reads the start value, `apply` sets the value for an eased progress.
 	public class Tweener : Tween
 	{
 		internal Action startup;
@@ -273,7 +222,7 @@ namespace DG.Tweening
 			float p = duration > 0f ? position / duration : 1f;
 			if (loopType == LoopType.Yoyo && loop % 2 == 1)
 				p = 1f - p;
-			apply(EaseCurve.Evaluate(ease, p), loopType == LoopType.Incremental ? loop : 0);
+			apply(EaseCurve.Evaluate(ease, p), 0);
 		}
 
 		internal override void Rewind()
@@ -296,7 +245,6 @@ namespace DG.Tweening
 		}
 
 		readonly List<Item> items = new List<Item>();
-		internal float lastAppendAt;
 		int loopsRun;
 
 		internal Sequence()
@@ -411,11 +359,10 @@ namespace DG.Tweening
 		}
 	}
 
-	// Robert Penner's easing equations, on a progress 0..1 (Unset and OutQuad: DOTween's default ease).
+	// Robert Penner's easing equations, on a progress 0..1 (OutQuad: DOTween's default ease).
 	internal static class EaseCurve
 	{
 		const float Overshoot = 1.70158f;
-		const float TwoPi = (float)(Math.PI * 2);
 
 		internal static float Evaluate(Ease ease, float t)
 		{
@@ -425,24 +372,8 @@ namespace DG.Tweening
 					return t;
 				case Ease.InSine:
 					return 1f - (float)Math.Cos(t * Math.PI / 2);
-				case Ease.OutSine:
-					return (float)Math.Sin(t * Math.PI / 2);
 				case Ease.InOutSine:
 					return -0.5f * ((float)Math.Cos(Math.PI * t) - 1f);
-				case Ease.InQuad:
-					return t * t;
-				case Ease.InOutQuad:
-					return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
-				case Ease.InCubic:
-					return t * t * t;
-				case Ease.OutCubic:
-					t -= 1f;
-					return t * t * t + 1f;
-				case Ease.InOutCubic:
-					if (t < 0.5f)
-						return 4f * t * t * t;
-					t -= 1f;
-					return 4f * t * t * t + 1f;
 				case Ease.InQuart:
 					return t * t * t * t;
 				case Ease.OutQuart:
@@ -453,93 +384,14 @@ namespace DG.Tweening
 						return 8f * t * t * t * t;
 					t -= 1f;
 					return 1f - 8f * t * t * t * t;
-				case Ease.InQuint:
-					return t * t * t * t * t;
-				case Ease.OutQuint:
-					t -= 1f;
-					return t * t * t * t * t + 1f;
-				case Ease.InOutQuint:
-					if (t < 0.5f)
-						return 16f * t * t * t * t * t;
-					t -= 1f;
-					return 16f * t * t * t * t * t + 1f;
-				case Ease.InExpo:
-					return t <= 0f ? 0f : (float)Math.Pow(2, 10 * (t - 1f));
-				case Ease.OutExpo:
-					return t >= 1f ? 1f : 1f - (float)Math.Pow(2, -10 * t);
-				case Ease.InOutExpo:
-					if (t <= 0f || t >= 1f)
-						return t <= 0f ? 0f : 1f;
-					if (t < 0.5f)
-						return 0.5f * (float)Math.Pow(2, 20 * t - 10);
-					return 1f - 0.5f * (float)Math.Pow(2, -20 * t + 10);
-				case Ease.InCirc:
-					return 1f - (float)Math.Sqrt(Math.Max(0f, 1f - t * t));
-				case Ease.OutCirc:
-					t -= 1f;
-					return (float)Math.Sqrt(Math.Max(0f, 1f - t * t));
-				case Ease.InOutCirc:
-					if (t < 0.5f)
-						return 0.5f * (1f - (float)Math.Sqrt(Math.Max(0f, 1f - 4f * t * t)));
-					t = 2f * t - 2f;
-					return 0.5f * ((float)Math.Sqrt(Math.Max(0f, 1f - t * t)) + 1f);
-				case Ease.InElastic:
-					if (t <= 0f || t >= 1f)
-						return t <= 0f ? 0f : 1f;
-					t -= 1f;
-					return -(float)(Math.Pow(2, 10 * t) * Math.Sin((t - 0.075f) * TwoPi / 0.3f));
-				case Ease.OutElastic:
-					if (t <= 0f || t >= 1f)
-						return t <= 0f ? 0f : 1f;
-					return (float)(Math.Pow(2, -10 * t) * Math.Sin((t - 0.075f) * TwoPi / 0.3f)) + 1f;
-				case Ease.InOutElastic:
-					if (t <= 0f || t >= 1f)
-						return t <= 0f ? 0f : 1f;
-					t = 2f * t - 1f;
-					if (t < 0f)
-						return -0.5f * (float)(Math.Pow(2, 10 * t) * Math.Sin((t - 0.1125f) * TwoPi / 0.45f));
-					return 0.5f * (float)(Math.Pow(2, -10 * t) * Math.Sin((t - 0.1125f) * TwoPi / 0.45f)) + 1f;
 				case Ease.InBack:
 					return t * t * ((Overshoot + 1f) * t - Overshoot);
 				case Ease.OutBack:
 					t -= 1f;
 					return t * t * ((Overshoot + 1f) * t + Overshoot) + 1f;
-				case Ease.InOutBack:
-				{
-					float s = Overshoot * 1.525f;
-					t *= 2f;
-					if (t < 1f)
-						return 0.5f * (t * t * ((s + 1f) * t - s));
-					t -= 2f;
-					return 0.5f * (t * t * ((s + 1f) * t + s) + 2f);
-				}
-				case Ease.InBounce:
-					return 1f - OutBounce(1f - t);
-				case Ease.OutBounce:
-					return OutBounce(t);
-				case Ease.InOutBounce:
-					return t < 0.5f ? 0.5f * (1f - OutBounce(1f - 2f * t)) : 0.5f * (1f + OutBounce(2f * t - 1f));
 				default:
 					return -t * (t - 2f);
 			}
-		}
-
-		static float OutBounce(float t)
-		{
-			if (t < 1f / 2.75f)
-				return 7.5625f * t * t;
-			if (t < 2f / 2.75f)
-			{
-				t -= 1.5f / 2.75f;
-				return 7.5625f * t * t + 0.75f;
-			}
-			if (t < 2.5f / 2.75f)
-			{
-				t -= 2.25f / 2.75f;
-				return 7.5625f * t * t + 0.9375f;
-			}
-			t -= 2.625f / 2.75f;
-			return 7.5625f * t * t + 0.984375f;
 		}
 	}
 }

@@ -90,12 +90,6 @@ public class RenderTexturePainter : MonoBehaviour
 		m_hasLast = true;
 	}
 
-	/// <summary>One stamp at the screen point, not joined to the stroke.</summary>
-	public void ClickDraw(Vector3 screenPos, Camera camera = null, bool isLerp = false)
-	{
-		Drawing(screenPos, camera, false);
-	}
-
 	/// <summary>Ends the stroke: the next point starts a new line.</summary>
 	public void EndDraw()
 	{
@@ -109,31 +103,6 @@ public class RenderTexturePainter : MonoBehaviour
 			Init();
 		for (int i = 0; i < m_mask.Length; i++)
 			m_mask[i] = 1f;
-	}
-
-	/// <summary>The painted alpha (0..1) of one source pixel; 0 outside or before Init.</summary>
-	public float GetAlpha(int x, int y)
-	{
-		if (!isInited || x < 0 || y < 0 || x >= m_width || y >= m_height)
-			return 0f;
-		return m_mask[y * m_width + x];
-	}
-
-	/// <summary>The share of the source pixels painted more than half.</summary>
-	public float PaintedShare
-	{
-		get
-		{
-			if (!isInited || m_mask.Length == 0)
-				return 0f;
-			int n = 0;
-			foreach (var a in m_mask)
-			{
-				if (a > 0.5f)
-					n++;
-			}
-			return (float)n / m_mask.Length;
-		}
 	}
 
 	void Stamp(Vector2 center, PainterMath.PenShape pen)

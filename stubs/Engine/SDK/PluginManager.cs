@@ -9,7 +9,6 @@ using UnityEngine;
 
 public enum AdType
 {
-	Banner = 0,
 	Interstitial = 1,
 	RewardedVideo = 2,
 	Cross = 3,
@@ -18,7 +17,6 @@ public enum AdType
 public enum SkuType
 {
 	Inapp,
-	Subs,
 }
 
 /// <summary>The ad side of the SDK: no ad is ever ready unless a test says so (PluginManager.TestAdReady).</summary>

@@ -16,45 +16,21 @@ namespace Spine
 			this.name = name;
 			this.duration = duration;
 		}
-
-		public string Name { get { return name; } }
-		public float Duration { get { return duration; } }
-
-		public override string ToString()
-		{
-			return name;
-		}
 	}
 
 	public class TrackEntry
 	{
-		internal int trackIndex;
 		internal Animation animation;
 		internal float trackTime;
 		internal int completions;
 
 		public bool Loop;
-		public float TimeScale = 1f;
 
-		public event AnimationState.TrackEntryDelegate Start;
-		public event AnimationState.TrackEntryDelegate End;
 		public event AnimationState.TrackEntryDelegate Complete;
 
 		public Animation Animation { get { return animation; } }
-		public int TrackIndex { get { return trackIndex; } }
-		public float TrackTime { get { return trackTime; } set { trackTime = value; } }
-		public float AnimationTime { get { return Loop ? trackTime % animation.duration : Math.Min(trackTime, animation.duration); } }
-		public float AnimationEnd { get { return animation.duration; } }
-		public bool IsComplete { get { return trackTime >= animation.duration; } }
 
-		internal void OnStart() { if (Start != null) Start(this); }
-		internal void OnEnd() { if (End != null) End(this); }
 		internal void OnComplete() { if (Complete != null) Complete(this); }
-
-		public override string ToString()
-		{
-			return animation == null ? "<none>" : animation.name;
-		}
 	}
 
 	public class AnimationState
@@ -72,10 +48,6 @@ namespace Spine
 
 		public float TimeScale = 1f;
 
-		public event TrackEntryDelegate Start;
-		public event TrackEntryDelegate End;
-		public event TrackEntryDelegate Complete;
-
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
 		{
 			return SetAnimation(trackIndex, new Animation(animationName, AnimationDuration), loop);
@@ -87,14 +59,11 @@ namespace Spine
 				throw new ArgumentNullException("animation");
 			EndTrack(trackIndex);
 			var entry = new TrackEntry();
-			entry.trackIndex = trackIndex;
 			entry.animation = animation;
 			entry.Loop = loop;
 			while (tracks.Count <= trackIndex)
 				tracks.Add(null);
 			tracks[trackIndex] = entry;
-			entry.OnStart();
-			if (Start != null) Start(entry);
 			return entry;
 		}
 
@@ -108,23 +77,15 @@ namespace Spine
 			EndTrack(trackIndex);
 		}
 
-		public void ClearTracks()
-		{
-			for (int i = 0; i < tracks.Count; i++)
-				EndTrack(i);
-		}
-
 		void EndTrack(int trackIndex)
 		{
 			var entry = GetCurrent(trackIndex);
 			if (entry == null)
 				return;
 			tracks[trackIndex] = null;
-			entry.OnEnd();
-			if (End != null) End(entry);
 		}
 
-		/// <summary>Advances every track by delta seconds (times this state's and each entry's TimeScale).</summary>
+		/// <summary>Advances every track by delta seconds (times this state's TimeScale).</summary>
 		public void Update(float delta)
 		{
 			delta *= TimeScale;
@@ -133,7 +94,7 @@ namespace Spine
 				var entry = tracks[i];
 				if (entry == null)
 					continue;
-				entry.trackTime += delta * entry.TimeScale;
+				entry.trackTime += delta;
 				float duration = entry.animation.duration;
 				// A handler may replace or clear the track: stop with this entry then.
 				while (tracks.Count > i && tracks[i] == entry && (entry.Loop || entry.completions == 0)
@@ -141,20 +102,8 @@ namespace Spine
 				{
 					entry.completions++;
 					entry.OnComplete();
-					if (Complete != null) Complete(entry);
 				}
 			}
-		}
-
-		public override string ToString()
-		{
-			var names = new List<string>();
-			foreach (var t in tracks)
-			{
-				if (t != null)
-					names.Add(t.trackIndex + ":" + t.animation.name + (t.Loop ? " (loop)" : ""));
-			}
-			return names.Count == 0 ? "<none>" : string.Join(", ", names);
 		}
 	}
 }

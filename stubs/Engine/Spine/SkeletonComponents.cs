@@ -59,10 +59,8 @@ namespace Spine.Unity
 		bool valid { get { return m_state != null && ReferenceEquals(m_state.owner, this); } }
 
 		public Spine.AnimationState state { get { Initialize(false); return m_state; } }
-		public Spine.AnimationState AnimationState { get { return state; } }
+
 		public Skeleton skeleton { get { Initialize(false); return m_skeleton; } }
-		public Skeleton Skeleton { get { return skeleton; } }
-		public bool IsValid { get { return valid; } }
 
 		/// <summary>Setting it on an initialized component plays it on track 0 (an empty name clears the track).</summary>
 		public string AnimationName
@@ -121,11 +119,6 @@ namespace Spine.Unity
 				return;
 			m_state.Update(deltaTime * timeScale);
 		}
-
-		public override string ToString()
-		{
-			return base.ToString() + " [" + (valid ? m_state.ToString() : "not initialized") + "]";
-		}
 	}
 
 	public class SkeletonGraphic : MonoBehaviour, ISkeletonTicked
@@ -133,7 +126,6 @@ namespace Spine.Unity
 		public float timeScale = 1f;
 		public string startingAnimation;
 		public bool startingLoop;
-		public bool freeze;
 
 		Spine.AnimationState m_state;
 		Skeleton m_skeleton;
@@ -142,7 +134,6 @@ namespace Spine.Unity
 
 		public Spine.AnimationState AnimationState { get { Initialize(false); return m_state; } }
 		public Skeleton Skeleton { get { Initialize(false); return m_skeleton; } }
-		public bool IsValid { get { return valid; } }
 
 		/// <summary>Makes the skeleton and state (again when overwrite, or when copied by Instantiate) and starts startingAnimation.</summary>
 		public void Initialize(bool overwrite)
@@ -175,14 +166,9 @@ namespace Spine.Unity
 		/// <summary>One frame: the state advances by deltaTime times timeScale.</summary>
 		public void Advance(float deltaTime)
 		{
-			if (!valid || freeze)
+			if (!valid)
 				return;
 			m_state.Update(deltaTime * timeScale);
-		}
-
-		public override string ToString()
-		{
-			return base.ToString() + " [" + (valid ? m_state.ToString() : "not initialized") + "]";
 		}
 	}
 }

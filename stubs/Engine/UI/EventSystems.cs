@@ -30,21 +30,11 @@ namespace UnityEngine.EventSystems
 		{
 			return enabled && gameObject.activeInHierarchy;
 		}
-
-		public bool IsDestroyed()
-		{
-			return this == null;
-		}
 	}
 
 	public class EventSystem : UIBehaviour
 	{
 		private static List<EventSystem> s_EventSystems = new List<EventSystem>();
-
-		public bool sendNavigationEvents = true;
-		public int pixelDragThreshold = 10;
-		public GameObject firstSelectedGameObject;
-		private GameObject m_CurrentSelected;
 
 		static EventSystem()
 		{
@@ -60,32 +50,8 @@ namespace UnityEngine.EventSystems
 			}
 		}
 
-		public GameObject currentSelectedGameObject
-		{
-			get { return m_CurrentSelected; }
-		}
-
-		public void SetSelectedGameObject(GameObject selected)
-		{
-			SetSelectedGameObject(selected, new BaseEventData(this));
-		}
-
-		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
-		{
-			if (selected == m_CurrentSelected)
-				return;
-			ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.deselectHandler);
-			m_CurrentSelected = selected;
-			ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.selectHandler);
-		}
-
 		// No raycasts here: the player targets objects by path, so the pointer is never "over" UI for scripts.
 		public bool IsPointerOverGameObject()
-		{
-			return false;
-		}
-
-		public bool IsPointerOverGameObject(int pointerId)
 		{
 			return false;
 		}
@@ -112,63 +78,27 @@ namespace UnityEngine.EventSystems
 		{
 			m_Used = false;
 		}
-
-		public virtual void Use()
-		{
-			m_Used = true;
-		}
-
-		public virtual bool used
-		{
-			get { return m_Used; }
-		}
 	}
 
 	public class BaseEventData : AbstractEventData
 	{
-		private readonly EventSystem m_EventSystem;
-
 		public BaseEventData(EventSystem eventSystem)
 		{
-			m_EventSystem = eventSystem;
-		}
-
-		public GameObject selectedObject
-		{
-			get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-			set
-			{
-				if (m_EventSystem != null)
-					m_EventSystem.SetSelectedGameObject(value, this);
-			}
 		}
 	}
 
 	public struct RaycastResult
 	{
 		public GameObject gameObject;
-		public float distance;
 		public Vector3 worldPosition;
 		public Vector2 screenPosition;
-
-		public bool isValid
-		{
-			get { return gameObject != null; }
-		}
-
-		public void Clear()
-		{
-			this = new RaycastResult();
-		}
 	}
 
 	public class PointerEventData : BaseEventData
 	{
 		public enum InputButton
 		{
-			Left = 0,
-			Right = 1,
-			Middle = 2
+			Left = 0
 		}
 
 		public GameObject pointerEnter;
@@ -179,13 +109,11 @@ namespace UnityEngine.EventSystems
 		public RaycastResult pointerCurrentRaycast;
 		public RaycastResult pointerPressRaycast;
 		public bool eligibleForClick;
-		public int pointerId;
 		public Vector2 position;
 		public Vector2 delta;
 		public Vector2 pressPosition;
 		public float clickTime;
 		public int clickCount;
-		public Vector2 scrollDelta;
 		public bool useDragThreshold;
 		public bool dragging;
 		public InputButton button;
@@ -193,7 +121,6 @@ namespace UnityEngine.EventSystems
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
 		{
 			eligibleForClick = false;
-			pointerId = -1;
 			useDragThreshold = true;
 			button = InputButton.Left;
 		}
@@ -211,60 +138,14 @@ namespace UnityEngine.EventSystems
 		}
 
 		// No raycaster modules: every canvas is seen through the main camera.
-		public Camera enterEventCamera
-		{
-			get { return Camera.main; }
-		}
-
 		public Camera pressEventCamera
 		{
 			get { return Camera.main; }
-		}
-
-		public bool IsPointerMoving()
-		{
-			return delta.sqrMagnitude > 0.0f;
-		}
-
-		public bool IsScrolling()
-		{
-			return scrollDelta.sqrMagnitude > 0.0f;
-		}
-	}
-
-	public enum MoveDirection
-	{
-		Left,
-		Up,
-		Right,
-		Down,
-		None
-	}
-
-	public class AxisEventData : BaseEventData
-	{
-		public Vector2 moveVector;
-		public MoveDirection moveDir;
-
-		public AxisEventData(EventSystem eventSystem) : base(eventSystem)
-		{
-			moveVector = Vector2.zero;
-			moveDir = MoveDirection.None;
 		}
 	}
 
 	public interface IEventSystemHandler
 	{
-	}
-
-	public interface IPointerEnterHandler : IEventSystemHandler
-	{
-		void OnPointerEnter(PointerEventData eventData);
-	}
-
-	public interface IPointerExitHandler : IEventSystemHandler
-	{
-		void OnPointerExit(PointerEventData eventData);
 	}
 
 	public interface IPointerDownHandler : IEventSystemHandler
@@ -305,40 +186,5 @@ namespace UnityEngine.EventSystems
 	public interface IDropHandler : IEventSystemHandler
 	{
 		void OnDrop(PointerEventData eventData);
-	}
-
-	public interface IScrollHandler : IEventSystemHandler
-	{
-		void OnScroll(PointerEventData eventData);
-	}
-
-	public interface IUpdateSelectedHandler : IEventSystemHandler
-	{
-		void OnUpdateSelected(BaseEventData eventData);
-	}
-
-	public interface ISelectHandler : IEventSystemHandler
-	{
-		void OnSelect(BaseEventData eventData);
-	}
-
-	public interface IDeselectHandler : IEventSystemHandler
-	{
-		void OnDeselect(BaseEventData eventData);
-	}
-
-	public interface IMoveHandler : IEventSystemHandler
-	{
-		void OnMove(AxisEventData eventData);
-	}
-
-	public interface ISubmitHandler : IEventSystemHandler
-	{
-		void OnSubmit(BaseEventData eventData);
-	}
-
-	public interface ICancelHandler : IEventSystemHandler
-	{
-		void OnCancel(BaseEventData eventData);
 	}
 }

@@ -7,9 +7,6 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-	public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
 	[Serializable]
 	public abstract class UnityEventBase
@@ -21,13 +18,6 @@ namespace UnityEngine.Events
 			if (m_Calls == null)
 				m_Calls = new List<Delegate>();
 			m_Calls.Add(call);
-		}
-
-		protected void RemoveCall(Delegate call)
-		{
-			if (m_Calls == null || call == null)
-				return;
-			m_Calls.RemoveAll(d => d.Equals(call));
 		}
 
 		// Snapshot of the listeners whose target is not a destroyed Object (as Unity's InvokableCall skips them).
@@ -47,12 +37,6 @@ namespace UnityEngine.Events
 			}
 			return calls.ToArray();
 		}
-
-		public void RemoveAllListeners()
-		{
-			if (m_Calls != null)
-				m_Calls.Clear();
-		}
 	}
 
 	[Serializable]
@@ -61,11 +45,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction call)
 		{
 			AddCall(call);
-		}
-
-		public void RemoveListener(UnityAction call)
-		{
-			RemoveCall(call);
 		}
 
 		public void Invoke()
@@ -83,35 +62,10 @@ namespace UnityEngine.Events
 			AddCall(call);
 		}
 
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			RemoveCall(call);
-		}
-
 		public void Invoke(T0 arg0)
 		{
 			foreach (Delegate d in PrepareInvoke())
 				((UnityAction<T0>)d)(arg0);
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1> call)
-		{
-			AddCall(call);
-		}
-
-		public void RemoveListener(UnityAction<T0, T1> call)
-		{
-			RemoveCall(call);
-		}
-
-		public void Invoke(T0 arg0, T1 arg1)
-		{
-			foreach (Delegate d in PrepareInvoke())
-				((UnityAction<T0, T1>)d)(arg0, arg1);
 		}
 	}
 }

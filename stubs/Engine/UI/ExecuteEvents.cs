@@ -15,10 +15,6 @@ namespace UnityEngine.EventSystems
 			return data as T;
 		}
 
-		public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } =
-			(h, e) => h.OnPointerEnter(ValidateEventData<PointerEventData>(e));
-		public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } =
-			(h, e) => h.OnPointerExit(ValidateEventData<PointerEventData>(e));
 		public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } =
 			(h, e) => h.OnPointerDown(ValidateEventData<PointerEventData>(e));
 		public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } =
@@ -35,20 +31,6 @@ namespace UnityEngine.EventSystems
 			(h, e) => h.OnEndDrag(ValidateEventData<PointerEventData>(e));
 		public static EventFunction<IDropHandler> dropHandler { get; } =
 			(h, e) => h.OnDrop(ValidateEventData<PointerEventData>(e));
-		public static EventFunction<IScrollHandler> scrollHandler { get; } =
-			(h, e) => h.OnScroll(ValidateEventData<PointerEventData>(e));
-		public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler { get; } =
-			(h, e) => h.OnUpdateSelected(e);
-		public static EventFunction<ISelectHandler> selectHandler { get; } =
-			(h, e) => h.OnSelect(e);
-		public static EventFunction<IDeselectHandler> deselectHandler { get; } =
-			(h, e) => h.OnDeselect(e);
-		public static EventFunction<IMoveHandler> moveHandler { get; } =
-			(h, e) => h.OnMove(ValidateEventData<AxisEventData>(e));
-		public static EventFunction<ISubmitHandler> submitHandler { get; } =
-			(h, e) => h.OnSubmit(e);
-		public static EventFunction<ICancelHandler> cancelHandler { get; } =
-			(h, e) => h.OnCancel(e);
 
 		// The components of `go` that take events of type T: enabled Behaviours (or other Components) on an active object.
 		private static List<T> GetEventList<T>(GameObject go) where T : IEventSystemHandler

@@ -9,59 +9,18 @@ namespace UnityEngine.UI
 {
 	public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler
 	{
-		public enum MovementType
-		{
-			Unrestricted,
-			Elastic,
-			Clamped
-		}
-
-		[Serializable]
-		public class ScrollRectEvent : UnityEvent<Vector2>
-		{
-		}
-
 		[SerializeField] private RectTransform m_Content;
 		[SerializeField] private bool m_Horizontal = true;
 		[SerializeField] private bool m_Vertical = true;
-		[SerializeField] private MovementType m_MovementType = MovementType.Elastic;
-		[SerializeField] private float m_Elasticity = 0.1f;
-		[SerializeField] private bool m_Inertia = true;
-		[SerializeField] private float m_DecelerationRate = 0.135f;
-		[SerializeField] private float m_ScrollSensitivity = 1.0f;
 		[SerializeField] private RectTransform m_Viewport;
-		[SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
 		private Vector2 m_PointerStartLocalCursor;
 		private Vector2 m_ContentStartPosition;
 		private bool m_Dragging;
-		private Vector2 m_Velocity;
-
-		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-		public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-		public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
-		public MovementType movementType { get { return m_MovementType; } set { m_MovementType = value; } }
-		public float elasticity { get { return m_Elasticity; } set { m_Elasticity = value; } }
-		public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
-		public float decelerationRate { get { return m_DecelerationRate; } set { m_DecelerationRate = value; } }
-		public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
-		public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 
 		protected RectTransform viewRect
 		{
 			get { return m_Viewport != null ? m_Viewport : transform as RectTransform; }
-		}
-
-		public Vector2 normalizedPosition
-		{
-			get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-			set
-			{
-				SetNormalizedPosition(value.x, 0);
-				SetNormalizedPosition(value.y, 1);
-			}
 		}
 
 		public float horizontalNormalizedPosition
@@ -74,11 +33,6 @@ namespace UnityEngine.UI
 		{
 			get { return GetNormalizedPosition(1); }
 			set { SetNormalizedPosition(value, 1); }
-		}
-
-		public virtual void StopMovement()
-		{
-			m_Velocity = Vector2.zero;
 		}
 
 		// Content and view bounds in the view's local space, the content grown to at least the view's size around its pivot.
@@ -141,8 +95,6 @@ namespace UnityEngine.UI
 				else
 					anchoredPosition.y = newAnchoredPosition;
 				m_Content.anchoredPosition = anchoredPosition;
-				m_Velocity = Vector2.zero;
-				m_OnValueChanged.Invoke(normalizedPosition);
 			}
 		}
 
@@ -150,7 +102,6 @@ namespace UnityEngine.UI
 		{
 			if (eventData.button != PointerEventData.InputButton.Left)
 				return;
-			m_Velocity = Vector2.zero;
 		}
 
 		public virtual void OnBeginDrag(PointerEventData eventData)
@@ -186,7 +137,6 @@ namespace UnityEngine.UI
 			if (position != old)
 			{
 				m_Content.anchoredPosition = position;
-				m_OnValueChanged.Invoke(normalizedPosition);
 			}
 		}
 	}

@@ -1,5 +1,5 @@
-// Stand-in for Unity's UnityEngine.UI selectables: Selectable, Button (+ButtonClickedEvent), Toggle (+ToggleEvent),
-// ToggleGroup and Slider (+SliderEvent). No transitions are drawn; the interaction rules and events are Unity's.
+// Stand-in for Unity's UnityEngine.UI selectables: Selectable, Button (+ButtonClickedEvent), Toggle,
+// ToggleGroup and Slider. No transitions are drawn; the interaction rules and events are Unity's.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -7,28 +7,14 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler,
-		ISelectHandler, IDeselectHandler
+	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
 	{
 		[SerializeField] private bool m_Interactable = true;
-		[SerializeField] private Graphic m_TargetGraphic;
 
 		public bool interactable
 		{
 			get { return m_Interactable; }
 			set { m_Interactable = value; }
-		}
-
-		public Graphic targetGraphic
-		{
-			get { return m_TargetGraphic; }
-			set { m_TargetGraphic = value; }
-		}
-
-		public Image image
-		{
-			get { return m_TargetGraphic as Image; }
-			set { m_TargetGraphic = value; }
 		}
 
 		// Interactable, and no enabled CanvasGroup above (up to one that ignores parent groups) forbids interaction.
@@ -52,12 +38,6 @@ namespace UnityEngine.UI
 			return true;
 		}
 
-		public virtual void Select()
-		{
-			if (EventSystem.current != null)
-				EventSystem.current.SetSelectedGameObject(gameObject);
-		}
-
 		public virtual void OnPointerDown(PointerEventData eventData)
 		{
 		}
@@ -65,25 +45,9 @@ namespace UnityEngine.UI
 		public virtual void OnPointerUp(PointerEventData eventData)
 		{
 		}
-
-		public virtual void OnPointerEnter(PointerEventData eventData)
-		{
-		}
-
-		public virtual void OnPointerExit(PointerEventData eventData)
-		{
-		}
-
-		public virtual void OnSelect(BaseEventData eventData)
-		{
-		}
-
-		public virtual void OnDeselect(BaseEventData eventData)
-		{
-		}
 	}
 
-	public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+	public class Button : Selectable, IPointerClickHandler
 	{
 		[Serializable]
 		public class ButtonClickedEvent : UnityEvent
@@ -111,22 +75,10 @@ namespace UnityEngine.UI
 				return;
 			Press();
 		}
-
-		public virtual void OnSubmit(BaseEventData eventData)
-		{
-			Press();
-		}
 	}
 
-	public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+	public class Toggle : Selectable, IPointerClickHandler
 	{
-		[Serializable]
-		public class ToggleEvent : UnityEvent<bool>
-		{
-		}
-
-		public Graphic graphic;
-		public ToggleEvent onValueChanged = new ToggleEvent();
 		[SerializeField] private ToggleGroup m_Group;
 		[SerializeField] private bool m_IsOn;
 
@@ -187,8 +139,6 @@ namespace UnityEngine.UI
 					m_Group.NotifyToggleOn(this, sendCallback);
 				}
 			}
-			if (sendCallback)
-				onValueChanged.Invoke(m_IsOn);
 		}
 
 		private void InternalToggle()
@@ -202,11 +152,6 @@ namespace UnityEngine.UI
 		{
 			if (eventData.button != PointerEventData.InputButton.Left)
 				return;
-			InternalToggle();
-		}
-
-		public virtual void OnSubmit(BaseEventData eventData)
-		{
 			InternalToggle();
 		}
 	}
@@ -250,52 +195,20 @@ namespace UnityEngine.UI
 		{
 			return m_Toggles.Find(t => t.isOn) != null;
 		}
-
-		public IEnumerable<Toggle> ActiveToggles()
-		{
-			return m_Toggles.FindAll(t => t.isOn);
-		}
-
-		public void SetAllTogglesOff(bool sendCallback = true)
-		{
-			bool oldAllowSwitchOff = m_AllowSwitchOff;
-			m_AllowSwitchOff = true;
-			foreach (Toggle toggle in m_Toggles.ToArray())
-			{
-				if (sendCallback)
-					toggle.isOn = false;
-				else
-					toggle.SetIsOnWithoutNotify(false);
-			}
-			m_AllowSwitchOff = oldAllowSwitchOff;
-		}
 	}
 
 	public class Slider : Selectable
 	{
-		[Serializable]
-		public class SliderEvent : UnityEvent<float>
-		{
-		}
-
 		[SerializeField] private RectTransform m_FillRect;
-		[SerializeField] private RectTransform m_HandleRect;
 		[SerializeField] private float m_MinValue = 0f;
 		[SerializeField] private float m_MaxValue = 1f;
 		[SerializeField] private bool m_WholeNumbers;
 		[SerializeField] protected float m_Value;
-		[SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
 		public RectTransform fillRect
 		{
 			get { return m_FillRect; }
 			set { m_FillRect = value; }
-		}
-
-		public RectTransform handleRect
-		{
-			get { return m_HandleRect; }
-			set { m_HandleRect = value; }
 		}
 
 		public float minValue
@@ -334,28 +247,6 @@ namespace UnityEngine.UI
 			set { Set(value); }
 		}
 
-		public float normalizedValue
-		{
-			get
-			{
-				if (Mathf.Approximately(minValue, maxValue))
-					return 0;
-				return Mathf.InverseLerp(minValue, maxValue, value);
-			}
-			set { this.value = Mathf.Lerp(minValue, maxValue, value); }
-		}
-
-		public SliderEvent onValueChanged
-		{
-			get { return m_OnValueChanged; }
-			set { m_OnValueChanged = value; }
-		}
-
-		public virtual void SetValueWithoutNotify(float input)
-		{
-			Set(input, false);
-		}
-
 		private float ClampValue(float input)
 		{
 			float newValue = Mathf.Clamp(input, minValue, maxValue);
@@ -364,14 +255,12 @@ namespace UnityEngine.UI
 			return newValue;
 		}
 
-		protected virtual void Set(float input, bool sendCallback = true)
+		protected virtual void Set(float input)
 		{
 			float newValue = ClampValue(input);
 			if (m_Value == newValue)
 				return;
 			m_Value = newValue;
-			if (sendCallback)
-				m_OnValueChanged.Invoke(newValue);
 		}
 	}
 }

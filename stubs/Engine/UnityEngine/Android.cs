@@ -17,36 +17,9 @@ namespace UnityEngine
 		{
 		}
 
-		public ReturnType Call<ReturnType>(string methodName, params object[] args)
-		{
-			return default(ReturnType);
-		}
-
-		public void CallStatic(string methodName, params object[] args)
-		{
-		}
-
-		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
-		{
-			return default(ReturnType);
-		}
-
-		public FieldType Get<FieldType>(string fieldName)
-		{
-			return Bridge<FieldType>(fieldName);
-		}
-
-		public void Set<FieldType>(string fieldName, FieldType val)
-		{
-		}
-
 		public FieldType GetStatic<FieldType>(string fieldName)
 		{
 			return Bridge<FieldType>(fieldName);
-		}
-
-		public void SetStatic<FieldType>(string fieldName, FieldType val)
-		{
 		}
 
 		static T Bridge<T>(string fieldName)
@@ -60,11 +33,6 @@ namespace UnityEngine
 				return (T)(object)new AndroidJavaClass(fieldName);
 			}
 			return default(T);
-		}
-
-		public IntPtr GetRawObject()
-		{
-			return IntPtr.Zero;
 		}
 
 		public void Dispose()

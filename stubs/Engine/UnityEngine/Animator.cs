@@ -12,28 +12,11 @@ namespace UnityEngine
 		internal float m_Speed;
 
 		public float normalizedTime { get { return m_NormalizedTime; } }
-		public float length { get { return 1f; } }
-		public float speed { get { return m_Speed; } }
-		public float speedMultiplier { get { return 1f; } }
-		public bool loop { get { return false; } }
-		public int shortNameHash { get { return Animator.StringToHash(m_Name ?? ""); } }
-		public int fullPathHash { get { return Animator.StringToHash("Base Layer." + (m_Name ?? "")); } }
-
-		// Accepts the state's name alone or with its layer ("Base Layer.Name").
-		public bool IsName(string name)
-		{
-			if (name == null || m_Name == null)
-			{
-				return false;
-			}
-			return name == m_Name || name == "Base Layer." + m_Name;
-		}
 	}
 
 	public class Animator : Behaviour
 	{
 		public float speed = 1f;
-		public bool applyRootMotion;
 		string m_State = "";
 		float m_Time;
 		// Parameters by name (bools and triggers as 0/1); lists so a copied Animator gets its own.
@@ -43,19 +26,6 @@ namespace UnityEngine
 		static Animator()
 		{
 			Engine.OnFrame += Tick;
-		}
-
-		public static int StringToHash(string name)
-		{
-			unchecked
-			{
-				int hash = (int)2166136261;
-				foreach (char c in name ?? "")
-				{
-					hash = (hash ^ c) * 16777619;
-				}
-				return hash;
-			}
 		}
 
 		// Unity: the default normalizedTime (-infinity) keeps the time when the state is already playing, else starts at 0.
@@ -80,11 +50,6 @@ namespace UnityEngine
 			m_State = state;
 		}
 
-		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
-		{
-			Play(stateName, layer, normalizedTimeOffset);
-		}
-
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			AnimatorStateInfo info = new AnimatorStateInfo();
@@ -92,12 +57,6 @@ namespace UnityEngine
 			info.m_NormalizedTime = m_Time;
 			info.m_Speed = speed;
 			return info;
-		}
-
-		float GetParam(string name)
-		{
-			int index = m_ParamNames.IndexOf(name);
-			return index >= 0 ? m_ParamValues[index] : 0f;
 		}
 
 		void SetParam(string name, float value)
@@ -115,13 +74,6 @@ namespace UnityEngine
 		}
 
 		public void SetBool(string name, bool value) { SetParam(name, value ? 1f : 0f); }
-		public bool GetBool(string name) { return GetParam(name) != 0f; }
-		public void SetTrigger(string name) { SetParam(name, 1f); }
-		public void ResetTrigger(string name) { SetParam(name, 0f); }
-		public void SetInteger(string name, int value) { SetParam(name, value); }
-		public int GetInteger(string name) { return (int)GetParam(name); }
-		public void SetFloat(string name, float value) { SetParam(name, value); }
-		public float GetFloat(string name) { return GetParam(name); }
 
 		static void Tick()
 		{

@@ -25,9 +25,6 @@ namespace UnityEngine
 		}
 
 		public float length { get { return m_Length; } }
-		public int channels { get { return 1; } }
-		public int frequency { get { return 44100; } }
-		public int samples { get { return (int)(m_Length * 44100); } }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
@@ -47,10 +44,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
-		public float spatialBlend;
-		public int priority = 128;
 		bool m_Playing;
 		bool m_Paused;
 		float m_Time;
@@ -69,12 +62,6 @@ namespace UnityEngine
 		}
 
 		public bool isPlaying { get { return m_Playing && !m_Paused; } }
-
-		public float time
-		{
-			get { return m_Time; }
-			set { m_Time = value; }
-		}
 
 		static void Record(AudioClip clip)
 		{
@@ -100,56 +87,12 @@ namespace UnityEngine
 			Record(clip);
 		}
 
-		public void Play(ulong delay)
-		{
-			Play();
-		}
-
-		public void PlayDelayed(float delay)
-		{
-			Play();
-		}
-
-		public void PlayOneShot(AudioClip clip)
-		{
-			PlayOneShot(clip, 1f);
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
-			if ((object)clip != null)
-			{
-				Record(clip);
-			}
-		}
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
-		{
-			if ((object)clip != null)
-			{
-				Record(clip);
-			}
-		}
-
 		public void Stop()
 		{
 			m_Playing = false;
 			m_Paused = false;
 			m_Time = 0f;
 			s_Playing.Remove(this);
-		}
-
-		public void Pause()
-		{
-			if (m_Playing)
-			{
-				m_Paused = true;
-			}
-		}
-
-		public void UnPause()
-		{
-			m_Paused = false;
 		}
 
 		static void Tick()

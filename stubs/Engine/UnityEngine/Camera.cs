@@ -5,26 +5,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		Color = 2,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4,
-	}
-
 	public class Camera : Behaviour
 	{
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public float depth;
-		public int cullingMask = -1;
-		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-		public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
 		public RenderTexture targetTexture;
 
 		// The first enabled camera on an active object tagged "MainCamera" (scene and DontDestroyOnLoad objects).
@@ -42,8 +27,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-
-		public static Camera current { get { return null; } }
 
 		public static Camera[] allCameras
 		{
@@ -68,11 +51,8 @@ namespace UnityEngine
 			}
 		}
 
-		public static int allCamerasCount { get { return allCameras.Length; } }
-
 		public int pixelWidth { get { return (object)targetTexture != null ? targetTexture.width : Screen.width; } }
 		public int pixelHeight { get { return (object)targetTexture != null ? targetTexture.height : Screen.height; } }
-		public Rect pixelRect { get { return new Rect(0f, 0f, pixelWidth, pixelHeight); } }
 		public float aspect { get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; } }
 
 		// Half the view's height in world units at distance `distance` in front of the camera.

@@ -811,17 +811,6 @@ namespace UnityEngine
 			return m == null ? null : Invoke(m, mb, null);
 		}
 
-		/// <summary>Calls a method by name with no argument, or with value (StartCoroutine(string), Invoke).</summary>
-		internal static object CallByName(MonoBehaviour mb, string name, object value, bool withValue)
-		{
-			MethodInfo m = FindMethod(mb.GetType(), name, value, withValue && value != null);
-			if (m == null)
-			{
-				return null;
-			}
-			return Invoke(m, mb, Args(m, value));
-		}
-
 		/// <summary>SendMessage to one object: every behaviour (enabled or not) with a method of that name gets it.</summary>
 		internal static bool SendMessageTo(GameObject go, string name, object value)
 		{
@@ -1164,18 +1153,6 @@ namespace UnityEngine
 				}
 			}
 			s_Invokes.RemoveAll(e => e.done);
-		}
-
-		internal static bool IsInvoking(MonoBehaviour mb, string methodName)
-		{
-			foreach (InvokeEntry e in s_Invokes)
-			{
-				if (!e.done && ReferenceEquals(e.owner, mb) && (methodName == null || e.method == methodName))
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		static void InvokePass()

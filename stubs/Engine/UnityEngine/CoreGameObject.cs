@@ -1,5 +1,5 @@
 // Stand-in for Unity's GameObject: components, active state, tag and layer, scene membership,
-// Find / FindWithTag, GetComponent(s)(InChildren/InParent), AddComponent, SendMessage / BroadcastMessage.
+// Find / FindWithTag, GetComponent(s)(InChildren), AddComponent, SendMessage.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
@@ -22,10 +22,6 @@ namespace UnityEngine
 		internal int m_SceneHandle;
 		string m_Tag = "Untagged";
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -34,26 +30,9 @@ namespace UnityEngine
 			Engine.AttachComponent(this, typeof(Transform));
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-			{
-				if (t == typeof(Transform))
-				{
-					continue;
-				}
-				AddComponent(t);
-			}
-		}
-
 		public Transform transform
 		{
 			get { return m_Transform; }
-		}
-
-		public GameObject gameObject
-		{
-			get { return this; }
 		}
 
 		public string tag
@@ -65,16 +44,6 @@ namespace UnityEngine
 		public int layer { get; set; }
 
 		public bool isStatic { get; set; }
-
-		public Scene scene
-		{
-			get { return new Scene(m_SceneHandle); }
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return m_Tag == tag;
-		}
 
 		// ---- active state ----
 
@@ -103,13 +72,6 @@ namespace UnityEngine
 		public bool activeInHierarchy
 		{
 			get { return !m_Destroyed && !m_IsAsset && ActiveInTree; }
-		}
-
-		[Obsolete("use activeSelf / activeInHierarchy")]
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
 		}
 
 		public void SetActive(bool value)
@@ -171,24 +133,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components)
-			{
-				if ((c.GetType().Name == type || c.GetType().FullName == type) && !c.m_Destroyed)
-				{
-					return c;
-				}
-			}
-			return null;
-		}
-
-		public bool TryGetComponent<T>(out T component)
-		{
-			component = GetComponent<T>();
-			return component != null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> result = new List<T>();
@@ -208,36 +152,11 @@ namespace UnityEngine
 			}
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> result = new List<Component>();
-			foreach (Component c in m_Components)
-			{
-				if (type.IsInstanceOfType(c) && !c.m_Destroyed)
-				{
-					result.Add(c);
-				}
-			}
-			return result.ToArray();
-		}
-
-		public T GetComponentInChildren<T>()
-		{
-			return GetComponentInChildren<T>(false);
-		}
-
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			List<T> all = new List<T>();
 			CollectInChildren(this, includeInactive, all, true);
 			return all.Count > 0 ? all[0] : default(T);
-		}
-
-		public Component GetComponentInChildren(Type type, bool includeInactive = false)
-		{
-			List<Component> all = new List<Component>();
-			CollectInChildren(this, type, includeInactive, all, true);
-			return all.Count > 0 ? all[0] : null;
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -250,86 +169,6 @@ namespace UnityEngine
 			List<T> all = new List<T>();
 			CollectInChildren(this, includeInactive, all, false);
 			return all.ToArray();
-		}
-
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-		{
-			results.Clear();
-			CollectInChildren(this, includeInactive, results, false);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			List<Component> all = new List<Component>();
-			CollectInChildren(this, type, includeInactive, all, false);
-			return all.ToArray();
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			return GetComponentInParent<T>(false);
-		}
-
-		public T GetComponentInParent<T>(bool includeInactive)
-		{
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-			{
-				GameObject go = t.m_GameObject;
-				if (!includeInactive && !go.ActiveInTree)
-				{
-					continue;
-				}
-				T c = go.GetComponent<T>();
-				if (c != null)
-				{
-					return c;
-				}
-			}
-			return default(T);
-		}
-
-		public Component GetComponentInParent(Type type, bool includeInactive = false)
-		{
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-			{
-				GameObject go = t.m_GameObject;
-				if (!includeInactive && !go.ActiveInTree)
-				{
-					continue;
-				}
-				Component c = go.GetComponent(type);
-				if (c != null)
-				{
-					return c;
-				}
-			}
-			return null;
-		}
-
-		public T[] GetComponentsInParent<T>()
-		{
-			return GetComponentsInParent<T>(false);
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			List<T> result = new List<T>();
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-			{
-				GameObject go = t.m_GameObject;
-				if (!includeInactive && !go.ActiveInTree)
-				{
-					continue;
-				}
-				foreach (Component c in go.m_Components)
-				{
-					if (c is T && !c.m_Destroyed)
-					{
-						result.Add((T)(object)c);
-					}
-				}
-			}
-			return result.ToArray();
 		}
 
 		static void CollectInChildren<T>(GameObject go, bool includeInactive, List<T> into, bool firstOnly)
@@ -359,44 +198,7 @@ namespace UnityEngine
 			}
 		}
 
-		static void CollectInChildren(GameObject go, Type type, bool includeInactive, List<Component> into, bool firstOnly)
-		{
-			if (!includeInactive && !go.ActiveInTree)
-			{
-				return;
-			}
-			foreach (Component c in go.m_Components)
-			{
-				if (type.IsInstanceOfType(c) && !c.m_Destroyed)
-				{
-					into.Add(c);
-					if (firstOnly)
-					{
-						return;
-					}
-				}
-			}
-			foreach (Transform child in go.m_Transform.m_Children.ToArray())
-			{
-				CollectInChildren(child.m_GameObject, type, includeInactive, into, firstOnly);
-				if (firstOnly && into.Count > 0)
-				{
-					return;
-				}
-			}
-		}
-
 		// ---- messages ----
-
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
 
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
@@ -410,62 +212,6 @@ namespace UnityEngine
 			{
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 			}
-		}
-
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool received = false;
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-			{
-				received |= Engine.SendMessageTo(t.m_GameObject, methodName, value);
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			}
-		}
-
-		public void SendMessageUpwards(string methodName, SendMessageOptions options)
-		{
-			SendMessageUpwards(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool received = Broadcast(this, methodName, parameter, true);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-			}
-		}
-
-		static bool Broadcast(GameObject go, string methodName, object parameter, bool isRoot)
-		{
-			if (!isRoot && !go.ActiveInTree)
-			{
-				return false;
-			}
-			bool received = Engine.SendMessageTo(go, methodName, parameter);
-			foreach (Transform child in go.m_Transform.m_Children.ToArray())
-			{
-				received |= Broadcast(child.m_GameObject, methodName, parameter, false);
-			}
-			return received;
 		}
 
 		// ---- static lookup ----
@@ -522,19 +268,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> result = new List<GameObject>();
-			foreach (GameObject go in Engine.AllLiveObjects())
-			{
-				if (go.m_Tag == tag && go.activeInHierarchy)
-				{
-					result.Add(go);
-				}
-			}
-			return result.ToArray();
 		}
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Input, driven by the player: the mouse position and buttons and key presses it
 // sets become this frame's state at the start of the next Engine.Frame (Down/Up edges last that frame).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -103,23 +102,10 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
 
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool simulateMouseWithTouches { get; set; } = true;
-		public static bool mousePresent { get { return true; } }
-		public static int touchCount { get { return 0; } }
 
 		public static Vector3 mousePosition
 		{
 			get { return s_MousePosition; }
-		}
-
-		public static bool anyKey
-		{
-			get { return s_Keys.Count > 0 || s_Held[0] || s_Held[1] || s_Held[2]; }
-		}
-
-		public static bool anyKeyDown
-		{
-			get { return s_Keys.Count > 0 || s_Down[0] || s_Down[1] || s_Down[2]; }
 		}
 
 		// ---- driven by the player ----
@@ -174,38 +160,6 @@ namespace UnityEngine
 			return s_Keys.Contains(key);
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return s_Keys.Contains(key);
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return false;
-		}
-
-		public static bool GetKeyDown(string name)
-		{
-			KeyCode key;
-			return TryKey(name, out key) && GetKeyDown(key);
-		}
-
-		public static bool GetKey(string name)
-		{
-			KeyCode key;
-			return TryKey(name, out key) && GetKey(key);
-		}
-
-		public static bool GetKeyUp(string name)
-		{
-			return false;
-		}
-
-		static bool TryKey(string name, out KeyCode key)
-		{
-			return Enum.TryParse(name, true, out key);
-		}
-
 		public static float GetAxis(string axisName)
 		{
 			switch (axisName)
@@ -217,11 +171,6 @@ namespace UnityEngine
 				default:
 					return 0f;
 			}
-		}
-
-		public static float GetAxisRaw(string axisName)
-		{
-			return GetAxis(axisName);
 		}
 
 		// ---- engine ----

@@ -1,21 +1,11 @@
 // Stand-in for Unity's UnityEngine.Object: names, instance ids, destroyed-equals-null comparison,
 // Destroy / DestroyImmediate / DontDestroyOnLoad / Instantiate and FindObject(s)OfType.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum HideFlags
 	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
-		HideAndDontSave = 61
 	}
 
 	public class Object
@@ -47,11 +37,6 @@ namespace UnityEngine
 		internal virtual void SetName(string value)
 		{
 			m_Name = value ?? "";
-		}
-
-		public int GetInstanceID()
-		{
-			return m_InstanceId;
 		}
 
 		public override int GetHashCode()
@@ -165,54 +150,14 @@ namespace UnityEngine
 
 		// ---- instantiation ----
 
-		public static Object Instantiate(Object original)
-		{
-			return Engine.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Engine.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Engine.Instantiate(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Engine.Instantiate(original, null, true, true, position, rotation);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return Engine.Instantiate(original, parent, true, true, position, rotation);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Engine.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
 		}
 
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Engine.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			return (T)Engine.Instantiate(original, parent, worldPositionStays, false, Vector3.zero, Quaternion.identity);
-		}
-
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Engine.Instantiate(original, null, true, true, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Engine.Instantiate(original, parent, true, true, position, rotation);
 		}
 
 		/// <summary>A copy of a plain (non scene) object such as a material or texture.</summary>
@@ -255,25 +200,6 @@ namespace UnityEngine
 				}
 			}
 			return result.ToArray();
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach (GameObject go in Engine.AllLiveObjects())
-			{
-				if (!go.activeInHierarchy)
-				{
-					continue;
-				}
-				foreach (Component c in go.m_Components)
-				{
-					if (type.IsInstanceOfType(c) && !c.m_Destroyed)
-					{
-						return c;
-					}
-				}
-			}
-			return null;
 		}
 	}
 }

@@ -81,13 +81,6 @@ namespace UnityEngine
 			Write();
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			RemoveKey(key);
-			Data.floats[key] = value;
-			Write();
-		}
-
 		public static void SetString(string key, string value)
 		{
 			RemoveKey(key);
@@ -104,17 +97,6 @@ namespace UnityEngine
 		{
 			int value;
 			return Data.ints.TryGetValue(key, out value) ? value : defaultValue;
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			float value;
-			return Data.floats.TryGetValue(key, out value) ? value : defaultValue;
 		}
 
 		public static string GetString(string key)

@@ -18,11 +18,6 @@ namespace UnityEngine
 			s_Templates.Remove(path);
 		}
 
-		public static Object Load(string path)
-		{
-			return Load(path, typeof(Object));
-		}
-
 		public static T Load<T>(string path) where T : Object
 		{
 			return Load(path, typeof(T)) as T;
@@ -92,23 +87,6 @@ namespace UnityEngine
 			}
 			s_Templates[path] = template;
 			return template;
-		}
-
-		public static T[] LoadAll<T>(string path) where T : Object
-		{
-			T one = Load<T>(path);
-			return one != null ? new T[] { one } : new T[0];
-		}
-
-		public static void UnloadAsset(Object assetToUnload)
-		{
-		}
-
-		public static AsyncOperation UnloadUnusedAssets()
-		{
-			AsyncOperation op = new AsyncOperation();
-			op.Complete();
-			return op;
 		}
 
 		internal static void ResetState()

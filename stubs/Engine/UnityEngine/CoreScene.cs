@@ -8,8 +8,7 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode
 	{
-		Single = 0,
-		Additive = 1
+		Single = 0
 	}
 
 	public struct Scene : IEquatable<Scene>
@@ -21,8 +20,6 @@ namespace UnityEngine.SceneManagement
 			m_Handle = handle;
 		}
 
-		public int handle { get { return m_Handle; } }
-
 		public string name
 		{
 			get { return SceneManager.InfoOf(m_Handle).name; }
@@ -33,44 +30,9 @@ namespace UnityEngine.SceneManagement
 			get { return SceneManager.InfoOf(m_Handle).buildIndex; }
 		}
 
-		public string path
-		{
-			get { return name; }
-		}
-
-		public bool isLoaded
-		{
-			get { return SceneManager.InfoOf(m_Handle).loaded; }
-		}
-
-		public int rootCount
-		{
-			get { return GetRootGameObjects().Length; }
-		}
-
-		public bool IsValid()
-		{
-			return SceneManager.InfoOf(m_Handle).loaded;
-		}
-
-		public GameObject[] GetRootGameObjects()
-		{
-			List<GameObject> roots = new List<GameObject>();
-			foreach (GameObject go in Engine.AllRoots())
-			{
-				if (go.m_SceneHandle == m_Handle)
-				{
-					roots.Add(go);
-				}
-			}
-			return roots.ToArray();
-		}
-
 		public bool Equals(Scene other) { return m_Handle == other.m_Handle; }
 		public override bool Equals(object other) { return other is Scene && Equals((Scene)other); }
 		public override int GetHashCode() { return m_Handle; }
-		public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
-		public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }
 	}
 
 	public static class SceneManager
@@ -90,7 +52,6 @@ namespace UnityEngine.SceneManagement
 		}
 
 		internal const int DontDestroyHandle = -1;
-		const int InvalidHandle = int.MinValue;
 
 		static readonly List<string> s_Names = new List<string>();
 		static readonly List<Action> s_Builders = new List<Action>();
@@ -103,27 +64,6 @@ namespace UnityEngine.SceneManagement
 		static SceneManager()
 		{
 			ResetState();
-		}
-
-		public static int sceneCountInBuildSettings
-		{
-			get { return s_Names.Count; }
-		}
-
-		public static int sceneCount
-		{
-			get
-			{
-				int n = 0;
-				foreach (KeyValuePair<int, SceneInfo> p in s_Infos)
-				{
-					if (p.Value.loaded && p.Key != DontDestroyHandle)
-					{
-						n++;
-					}
-				}
-				return n;
-			}
 		}
 
 		/// <summary>Registers a scene's builder; build index = registration order (a name registered again keeps its index).</summary>
@@ -156,45 +96,6 @@ namespace UnityEngine.SceneManagement
 			return new Scene(s_ActiveHandle);
 		}
 
-		public static bool SetActiveScene(Scene scene)
-		{
-			if (!scene.isLoaded || scene.handle == DontDestroyHandle)
-			{
-				return false;
-			}
-			s_ActiveHandle = scene.handle;
-			return true;
-		}
-
-		public static Scene GetSceneByName(string name)
-		{
-			foreach (KeyValuePair<int, SceneInfo> p in s_Infos)
-			{
-				if (p.Value.loaded && p.Value.name == name)
-				{
-					return new Scene(p.Key);
-				}
-			}
-			return new Scene(InvalidHandle);
-		}
-
-		public static Scene GetSceneAt(int index)
-		{
-			int n = 0;
-			foreach (KeyValuePair<int, SceneInfo> p in s_Infos)
-			{
-				if (p.Value.loaded && p.Key != DontDestroyHandle)
-				{
-					if (n == index)
-					{
-						return new Scene(p.Key);
-					}
-					n++;
-				}
-			}
-			return new Scene(InvalidHandle);
-		}
-
 		static int IndexOf(string sceneName)
 		{
 			int i = s_Names.IndexOf(sceneName);
@@ -219,26 +120,6 @@ namespace UnityEngine.SceneManagement
 			}
 		}
 
-		public static void LoadScene(int sceneBuildIndex)
-		{
-			LoadScene(sceneBuildIndex, LoadSceneMode.Single);
-		}
-
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
-		{
-			if (sceneBuildIndex < 0 || sceneBuildIndex >= s_Names.Count)
-			{
-				Debug.LogError("Cannot load scene: Invalid scene index " + sceneBuildIndex);
-				return;
-			}
-			Queue(sceneBuildIndex, mode, null);
-		}
-
-		public static AsyncOperation LoadSceneAsync(string sceneName)
-		{
-			return LoadSceneAsync(sceneName, LoadSceneMode.Single);
-		}
-
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
 			int i = IndexOf(sceneName);
@@ -248,23 +129,6 @@ namespace UnityEngine.SceneManagement
 			}
 			AsyncOperation op = new AsyncOperation();
 			Queue(i, mode, op);
-			return op;
-		}
-
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-		{
-			return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
-		}
-
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
-		{
-			if (sceneBuildIndex < 0 || sceneBuildIndex >= s_Names.Count)
-			{
-				Debug.LogError("Cannot load scene: Invalid scene index " + sceneBuildIndex);
-				return null;
-			}
-			AsyncOperation op = new AsyncOperation();
-			Queue(sceneBuildIndex, mode, op);
 			return op;
 		}
 

@@ -8,21 +8,8 @@ namespace UnityEngine
 	public enum RuntimePlatform
 	{
 		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
 		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16,
-		WebGLPlayer = 17
-	}
-
-	public enum NetworkReachability
-	{
-		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
-		ReachableViaLocalAreaNetwork = 2
+		Android = 11
 	}
 
 	public static class Time
@@ -36,15 +23,9 @@ namespace UnityEngine
 
 		public static float deltaTime { get { return s_DeltaTime; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-		public static float smoothDeltaTime { get { return s_DeltaTime; } }
-		public static float time { get { return (float)s_Time; } }
 		public static float unscaledTime { get { return (float)s_UnscaledTime; } }
-		public static float realtimeSinceStartup { get { return (float)s_UnscaledTime; } }
-		public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
 		public static int frameCount { get { return s_FrameCount; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime { get { return (float)s_Time; } }
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
 		internal static double s_LevelLoadTime;
 
@@ -88,7 +69,6 @@ namespace UnityEngine
 	{
 		public static int width { get { return 1280; } }
 		public static int height { get { return 720; } }
-		public static float dpi { get { return 160f; } }
 	}
 
 	public static class Application
@@ -96,13 +76,8 @@ namespace UnityEngine
 		static string s_StreamingAssetsPath;
 
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-		public static string version { get { return "1.0"; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 
 		/// <summary>The folder in the environment variable PLAYER_DATA, else ".player" in the working folder (created on demand).</summary>
 		public static string persistentDataPath
@@ -139,11 +114,6 @@ namespace UnityEngine
 			get { return Path.Combine(Path.GetDirectoryName(streamingAssetsPath), "Assets"); }
 		}
 
-		public static string temporaryCachePath
-		{
-			get { return persistentDataPath; }
-		}
-
 		static string FindRepoFolder(string sub)
 		{
 			foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
@@ -167,11 +137,6 @@ namespace UnityEngine
 		public static void Quit()
 		{
 			Console.Out.WriteLine("Application.Quit");
-		}
-
-		public static void Quit(int exitCode)
-		{
-			Quit();
 		}
 	}
 }

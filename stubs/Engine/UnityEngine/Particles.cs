@@ -1,6 +1,6 @@
 // Stand-in for Unity's ParticleSystem: no particles, only the play state. A system plays on becoming active in a
 // scene when playOnAwake (default), runs for `duration` seconds of game time (1 s by default) and then stops
-// unless it loops; Play/Stop/Pause/Clear act on the children's systems too, as in Unity.
+// unless it loops; Play/Stop act on the children's systems too, as in Unity.
 using System;
 using System.Collections.Generic;
 
@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public enum ParticleSystemStopBehavior
 	{
-		StopEmittingAndClear = 0,
 		StopEmitting = 1,
 	}
 
@@ -37,18 +36,6 @@ namespace UnityEngine
 				m_System = system;
 			}
 
-			public float duration
-			{
-				get { return m_System.m_Duration; }
-				set { m_System.m_Duration = value; }
-			}
-
-			public bool loop
-			{
-				get { return m_System.m_Loop; }
-				set { m_System.m_Loop = value; }
-			}
-
 			public bool playOnAwake
 			{
 				get { return m_System.m_PlayOnAwake; }
@@ -57,14 +44,9 @@ namespace UnityEngine
 		}
 
 		public MainModule main { get { return new MainModule(this); } }
-		public float duration { get { return m_Duration; } }
-		public float time { get { return m_Time; } set { m_Time = value; } }
-		public int particleCount { get { return 0; } }
 
 		public bool isPlaying { get { Touch(); return m_Playing && !m_Paused; } }
-		public bool isPaused { get { Touch(); return m_Playing && m_Paused; } }
 		public bool isStopped { get { Touch(); return !m_Playing; } }
-		public bool isEmitting { get { return isPlaying; } }
 
 		public void Play(bool withChildren = true)
 		{
@@ -89,26 +71,6 @@ namespace UnityEngine
 				system.m_Paused = false;
 				system.m_Time = 0f;
 			}
-		}
-
-		public void Pause(bool withChildren = true)
-		{
-			foreach (ParticleSystem system in Family(withChildren))
-			{
-				system.Touch();
-				if (system.m_Playing)
-				{
-					system.m_Paused = true;
-				}
-			}
-		}
-
-		public void Clear(bool withChildren = true)
-		{
-		}
-
-		public void Emit(int count)
-		{
 		}
 
 		List<ParticleSystem> Family(bool withChildren)

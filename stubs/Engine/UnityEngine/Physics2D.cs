@@ -76,9 +76,7 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
 
 		// Every enabled Collider2D on an active object of the loaded scenes (and DontDestroyOnLoad), in hierarchy order.
 		static List<Collider2D> LiveColliders()
@@ -144,12 +142,6 @@ namespace UnityEngine
 				sorted[i] = result[order[i]];
 			}
 			return sorted;
-		}
-
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
-		{
-			Collider2D[] hits = OverlapPointAll(point, layerMask);
-			return hits.Length > 0 ? hits[0] : null;
 		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's textures and low-level drawing: Texture, Texture2D (real RGBA pixels, PNG through
 // StbImageSharp/StbImageWriteSharp), RenderTexture, GL and Graphics as a renderer that draws nothing
-// (only clears and Blit copies move pixels).
+// (only clears move pixels).
 using System;
 using System.IO;
 
@@ -8,55 +8,18 @@ namespace UnityEngine
 {
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		ARGB4444 = 2,
-		RGB24 = 3,
 		RGBA32 = 4,
 		ARGB32 = 5,
-		RGB565 = 7,
-		R16 = 9,
-		DXT1 = 10,
-		DXT5 = 12,
-		RGBA4444 = 13,
-		BGRA32 = 14,
-		RHalf = 15,
-		RGHalf = 16,
-		RGBAHalf = 17,
-		RFloat = 18,
-		RGFloat = 19,
-		RGBAFloat = 20,
-		ETC_RGB4 = 34,
-		ETC2_RGBA8 = 47,
-	}
-
-	public enum FilterMode
-	{
-		Point = 0,
-		Bilinear = 1,
-		Trilinear = 2,
 	}
 
 	public enum TextureWrapMode
 	{
 		Repeat = 0,
-		Clamp = 1,
-		Mirror = 2,
-		MirrorOnce = 3,
 	}
 
 	public enum RenderTextureFormat
 	{
-		ARGB32 = 0,
-		Depth = 1,
-		ARGBHalf = 2,
-		Shadowmap = 3,
-		RGB565 = 4,
-		ARGB4444 = 5,
-		ARGB1555 = 6,
 		Default = 7,
-		ARGBFloat = 11,
-		RFloat = 14,
-		R8 = 16,
 	}
 
 	public class Texture : Object
@@ -66,30 +29,10 @@ namespace UnityEngine
 
 		public virtual int width { get { return m_Width; } set { m_Width = value; } }
 		public virtual int height { get { return m_Height; } set { m_Height = value; } }
-		public FilterMode filterMode = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-		public int anisoLevel = 1;
 
 		// The pixels (bottom row first) when this texture has any, else null.
 		internal virtual Color32[] PixelData { get { return null; } }
-
-		// Copies the pixels of `source` (scaled, nearest pixel) into `dest`; used by Graphics.Blit.
-		internal static void CopyScaled(Color32[] source, int sw, int sh, Color32[] dest, int dw, int dh)
-		{
-			if (sw <= 0 || sh <= 0)
-			{
-				return;
-			}
-			for (int y = 0; y < dh; y++)
-			{
-				int sy = (int)((long)y * sh / dh);
-				for (int x = 0; x < dw; x++)
-				{
-					int sx = (int)((long)x * sw / dw);
-					dest[y * dw + x] = source[sy * sw + sx];
-				}
-			}
-		}
 	}
 
 	public class Texture2D : Texture
@@ -106,14 +49,6 @@ namespace UnityEngine
 			m_Format = textureFormat;
 			Allocate(width, height);
 		}
-
-		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain)
-		{
-		}
-
-		public TextureFormat format { get { return m_Format; } }
-		public bool isReadable { get { return true; } }
-		public int mipmapCount { get { return 1; } }
 
 		internal override Color32[] PixelData { get { return m_Pixels; } }
 
@@ -148,23 +83,6 @@ namespace UnityEngine
 			return m_Pixels[Index(x, y)];
 		}
 
-		public Color GetPixelBilinear(float u, float v)
-		{
-			if (m_Pixels.Length == 0)
-			{
-				return Color.clear;
-			}
-			float fx = u * m_Width - 0.5f;
-			float fy = v * m_Height - 0.5f;
-			int x0 = (int)Math.Floor(fx);
-			int y0 = (int)Math.Floor(fy);
-			float tx = fx - x0;
-			float ty = fy - y0;
-			Color bottom = Color.LerpUnclamped(GetPixel(x0, y0), GetPixel(x0 + 1, y0), tx);
-			Color top = Color.LerpUnclamped(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), tx);
-			return Color.LerpUnclamped(bottom, top, ty);
-		}
-
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x < 0 || y < 0 || x >= m_Width || y >= m_Height)
@@ -192,11 +110,6 @@ namespace UnityEngine
 			return result;
 		}
 
-		public Color32[] GetPixels32()
-		{
-			return (Color32[])m_Pixels.Clone();
-		}
-
 		public void SetPixels(Color[] colors)
 		{
 			SetPixels(0, 0, m_Width, m_Height, colors);
@@ -217,37 +130,12 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetPixels32(Color32[] colors)
-		{
-			if (colors == null || colors.Length < m_Pixels.Length)
-			{
-				throw new ArgumentException("Array size must be at least width*height");
-			}
-			Array.Copy(colors, m_Pixels, m_Pixels.Length);
-		}
-
 		public void Apply()
-		{
-		}
-
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false)
 		{
 		}
 
 		public void Compress(bool highQuality)
 		{
-		}
-
-		public bool Resize(int width, int height)
-		{
-			Allocate(width, height);
-			return true;
-		}
-
-		public bool Reinitialize(int width, int height)
-		{
-			Allocate(width, height);
-			return true;
 		}
 
 		// Reads from RenderTexture.active (the screen when null, which the stand-in never draws: blank pixels).
@@ -348,7 +236,6 @@ namespace UnityEngine
 	{
 		static RenderTexture s_Active;
 		Color32[] m_Pixels;
-		bool m_Created;
 
 		static RenderTexture()
 		{
@@ -369,7 +256,6 @@ namespace UnityEngine
 
 		public int depth;
 		public RenderTextureFormat format;
-		public int antiAliasing = 1;
 
 		public static RenderTexture active
 		{
@@ -389,51 +275,10 @@ namespace UnityEngine
 			}
 			return m_Pixels;
 		}
-
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default)
-		{
-			return new RenderTexture(width, height, depthBuffer, format);
-		}
-
-		public static void ReleaseTemporary(RenderTexture temp)
-		{
-			if ((object)temp != null)
-			{
-				temp.Release();
-			}
-		}
-
-		public bool Create()
-		{
-			m_Created = true;
-			return true;
-		}
-
-		public void Release()
-		{
-			m_Created = false;
-			m_Pixels = null;
-		}
-
-		public bool IsCreated()
-		{
-			return m_Created;
-		}
-
-		public void DiscardContents()
-		{
-			m_Pixels = null;
-		}
 	}
 
 	public static class GL
 	{
-		public const int TRIANGLES = 4;
-		public const int TRIANGLE_STRIP = 5;
-		public const int QUADS = 7;
-		public const int LINES = 1;
-		public const int LINE_STRIP = 2;
-
 		// Clears the active render texture (the screen, when none is active, is never drawn).
 		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor, float depth = 1f)
 		{
@@ -448,72 +293,13 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public static void PushMatrix() { }
-		public static void PopMatrix() { }
-		public static void LoadOrtho() { }
-		public static void LoadPixelMatrix() { }
-		public static void LoadPixelMatrix(float left, float right, float bottom, float top) { }
-		public static void Begin(int mode) { }
-		public static void End() { }
-		public static void Vertex3(float x, float y, float z) { }
-		public static void Vertex(Vector3 v) { }
-		public static void TexCoord2(float x, float y) { }
-		public static void Color(Color c) { }
-		public static void Flush() { }
 	}
 
 	public static class Graphics
 	{
-		// Copies the source's pixels (scaled) into dest when the source has pixels; to the screen (dest null)
-		// nothing is drawn. A material's shader is not run: the copy is what an identity shader would give.
-		public static void Blit(Texture source, RenderTexture dest)
-		{
-			if ((object)source == null || (object)dest == null)
-			{
-				return;
-			}
-			Color32[] src = source.PixelData;
-			if (src == null)
-			{
-				return;
-			}
-			if (ReferenceEquals(source, dest))
-			{
-				return;
-			}
-			Texture.CopyScaled(src, source.width, source.height, dest.WritablePixels(), dest.width, dest.height);
-		}
-
-		public static void Blit(Texture source, RenderTexture dest, Material mat)
-		{
-			Blit(source, dest);
-		}
-
-		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
-		{
-			Blit(source, dest);
-		}
-
-		public static void Blit(Texture source, Material mat)
-		{
-		}
-
-		public static void Blit(Texture source, Material mat, int pass)
-		{
-		}
-
 		public static void SetRenderTarget(RenderTexture rt)
 		{
 			RenderTexture.active = rt;
-		}
-
-		public static void DrawTexture(Rect screenRect, Texture texture)
-		{
-		}
-
-		public static void DrawTexture(Rect screenRect, Texture texture, Material mat)
-		{
 		}
 	}
 }
