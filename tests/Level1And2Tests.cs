@@ -132,6 +132,26 @@ namespace Tests
 			Assert.DoesNotContain("Error", output);
 		}
 
+		[Fact]
+		public void LockedToolOpensTheMiniShopAndTheAllLevelsPurchaseUnlocksIt()
+		{
+			Boot("Level1");
+			GameObject sandpaper = Go("SandpaperTool");
+			BaseTool tool = UnityEngine.Object.Instantiate(sandpaper.GetComponent<BaseTool>());
+			tool.transform.SetParent(sandpaper.transform.parent, false);
+			tool.name = "LockedTool";
+			tool.lockType = BaseTool.LockType.IAP;
+			Play(Story1 + "|click LockedTool|wait 1");
+			Assert.True(tool.isLocked);
+			Assert.False(tool.drager.enabled);
+			Assert.NotNull(Go("Canvas/MiniIapPopup(Clone)"));
+			PluginManager.Instance.TestRaisePurchaseSuccess(UnlockManager.all_level);
+			Run("wait 2");
+			Assert.False(tool.isLocked);
+			Assert.True(tool.drager.enabled);
+			Assert.Null(Go("Canvas/MiniIapPopup(Clone)"));
+		}
+
 		/// <summary>LevelUIController: a name counts once; the last tool ends the level two seconds later, saving
 		/// the next map level only when it is higher than the saved one.</summary>
 		[Theory]
