@@ -196,35 +196,46 @@ namespace NORTATRA
 			{
 				m_drag.enabled = true;
 			}
-			Transform lockMark = transform.Find("Lock");
-			if (lockMark)
+			HideLockMark(transform, showEffect);
+		}
+
+		/// <summary>
+		/// Hides the "Lock" child of a tool or icon: shrinking away with the unlock sound when
+		/// showEffect is set, else at once.
+		/// </summary>
+		internal static void HideLockMark(Transform owner, bool showEffect)
+		{
+			Transform lockMark = owner.Find("Lock");
+			if (!lockMark)
 			{
-				if (showEffect)
-				{
-					AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "UI/KeyUnlock");
-					lockMark.DOScale(Vector3.zero, 0.4f).SetEase(Ease.InBack).OnComplete(() =>
-					{
-						lockMark.gameObject.SetActive(false);
-					});
-				}
-				else
+				return;
+			}
+			if (showEffect)
+			{
+				AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "UI/KeyUnlock");
+				lockMark.DOScale(Vector3.zero, 0.4f).SetEase(Ease.InBack).OnComplete(() =>
 				{
 					lockMark.gameObject.SetActive(false);
-				}
+				});
+			}
+			else
+			{
+				lockMark.gameObject.SetActive(false);
 			}
 		}
 
 		/// <summary>
-		/// The mini shop for this tool; its video button unlocks a Video tool.
+		/// The mini shop of a locked tool or icon at owner; its video button (videoId, null for
+		/// none) calls onVideoUnlocked.
 		/// </summary>
-		void ShowMiniShop()
+		internal static void ShowMiniShop(Transform owner, IapPopUp.IapShopType shopType, string videoId, System.Action onVideoUnlocked)
 		{
 			AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "UI/button_common");
-			IapPopUp shop = BasePopUp.Show<IapPopUp>(FileUtil.pathPrex + "MiniIapPopup", transform);
+			IapPopUp shop = BasePopUp.Show<IapPopUp>(FileUtil.pathPrex + "MiniIapPopup", owner);
 			if (shop)
 			{
-				shop.shopType = iapShopType;
-				shop.SetVideoUnlockCallback(lockType == LockType.Video ? id : null, OnVideoUnlocked);
+				shop.shopType = shopType;
+				shop.SetVideoUnlockCallback(videoId, onVideoUnlocked);
 			}
 		}
 
@@ -244,7 +255,7 @@ namespace NORTATRA
 			}
 			if (m_isLocked)
 			{
-				ShowMiniShop();
+				ShowMiniShop(transform, iapShopType, lockType == LockType.Video ? id : null, OnVideoUnlocked);
 				return;
 			}
 			OnClickTool();

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using DG.Tweening;
 
 namespace NORTATRA
 {
@@ -84,22 +83,7 @@ namespace NORTATRA
 			{
 				toggle.interactable = true;
 			}
-			Transform lockMark = transform.Find("Lock");
-			if (lockMark)
-			{
-				if (showEffect)
-				{
-					AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "UI/KeyUnlock");
-					lockMark.DOScale(Vector3.zero, 0.4f).SetEase(Ease.InBack).OnComplete(() =>
-					{
-						lockMark.gameObject.SetActive(false);
-					});
-				}
-				else
-				{
-					lockMark.gameObject.SetActive(false);
-				}
-			}
+			BaseTool.HideLockMark(transform, showEffect);
 		}
 
 		public void OnPointerClick(PointerEventData eventData)
@@ -110,13 +94,7 @@ namespace NORTATRA
 			}
 			if (m_isLocked)
 			{
-				AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "UI/button_common");
-				IapPopUp shop = BasePopUp.Show<IapPopUp>(FileUtil.pathPrex + "MiniIapPopup", transform);
-				if (shop)
-				{
-					shop.shopType = iapShopType;
-					shop.SetVideoUnlockCallback(lockType == LockType.Video ? id : null, OnVideoUnlocked);
-				}
+				BaseTool.ShowMiniShop(transform, iapShopType, lockType == LockType.Video ? id : null, OnVideoUnlocked);
 				return;
 			}
 			onClick.Invoke();
