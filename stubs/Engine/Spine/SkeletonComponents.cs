@@ -10,7 +10,7 @@ namespace Spine.Unity
 	/// <summary>Ticks the live skeleton components once a frame; cleared on Engine.OnReset.</summary>
 	internal static class SkeletonTicker
 	{
-		static readonly List<ISkeletonTicked> live = new List<ISkeletonTicked>();
+		static readonly List<SkeletonComponent> live = new List<SkeletonComponent>();
 
 		static SkeletonTicker()
 		{
@@ -18,7 +18,7 @@ namespace Spine.Unity
 			Engine.OnReset += live.Clear;
 		}
 
-		public static void Register(ISkeletonTicked c)
+		public static void Register(SkeletonComponent c)
 		{
 			if (!live.Contains(c))
 				live.Add(c);
@@ -29,34 +29,71 @@ namespace Spine.Unity
 			float dt = Time.deltaTime;
 			foreach (var c in live.ToArray())
 			{
-				var mb = c as MonoBehaviour;
-				if (mb == null)
+				if (c == null)
 				{
 					live.Remove(c);
 					continue;
 				}
-				if (mb.enabled && mb.gameObject.activeInHierarchy)
-					c.Tick(dt);
+				if (c.enabled && c.gameObject.activeInHierarchy)
+					c.Advance(dt);
 			}
 		}
 	}
 
-	internal interface ISkeletonTicked
-	{
-		void Tick(float deltaTime);
-	}
-
-	public class SkeletonAnimation : MonoBehaviour, ISkeletonTicked
+	/// <summary>What both skeleton components share: the skeleton, the state and the frame tick.</summary>
+	public abstract class SkeletonComponent : MonoBehaviour
 	{
 		public float timeScale = 1f;
+
+		protected Spine.AnimationState m_state;
+		protected Skeleton m_skeleton;
+
+		protected bool valid { get { return m_state != null && ReferenceEquals(m_state.owner, this); } }
+
+		/// <summary>The animation (and its loop) started on track 0 when initialized.</summary>
+		protected abstract string StartingAnimation { get; }
+		protected abstract bool StartingLoop { get; }
+
+		/// <summary>Makes the skeleton and state (again when overwrite, or when copied by Instantiate) and starts the starting animation.</summary>
+		public void Initialize(bool overwrite)
+		{
+			if (valid && !overwrite)
+				return;
+			m_skeleton = new Skeleton();
+			m_state = new Spine.AnimationState();
+			m_state.owner = this;
+			if (!string.IsNullOrEmpty(StartingAnimation))
+				m_state.SetAnimation(0, StartingAnimation, StartingLoop);
+		}
+
+		void Awake()
+		{
+			Initialize(false);
+			SkeletonTicker.Register(this);
+		}
+
+		void OnEnable()
+		{
+			SkeletonTicker.Register(this);
+		}
+
+		/// <summary>One frame: the state advances by deltaTime times timeScale.</summary>
+		public void Advance(float deltaTime)
+		{
+			if (!valid)
+				return;
+			m_state.Update(deltaTime * timeScale);
+		}
+	}
+
+	public class SkeletonAnimation : SkeletonComponent
+	{
 		public bool loop;
 		[SerializeField]
 		string _animationName;
 
-		Spine.AnimationState m_state;
-		Skeleton m_skeleton;
-
-		bool valid { get { return m_state != null && ReferenceEquals(m_state.owner, this); } }
+		protected override string StartingAnimation { get { return _animationName; } }
+		protected override bool StartingLoop { get { return loop; } }
 
 		public Spine.AnimationState state { get { Initialize(false); return m_state; } }
 
@@ -83,92 +120,17 @@ namespace Spine.Unity
 					m_state.SetAnimation(0, value, loop);
 			}
 		}
-
-		/// <summary>Makes the skeleton and state (again when overwrite, or when copied by Instantiate) and starts AnimationName.</summary>
-		public void Initialize(bool overwrite)
-		{
-			if (valid && !overwrite)
-				return;
-			m_skeleton = new Skeleton();
-			m_state = new Spine.AnimationState();
-			m_state.owner = this;
-			if (!string.IsNullOrEmpty(_animationName))
-				m_state.SetAnimation(0, _animationName, loop);
-		}
-
-		void Awake()
-		{
-			Initialize(false);
-			SkeletonTicker.Register(this);
-		}
-
-		void OnEnable()
-		{
-			SkeletonTicker.Register(this);
-		}
-
-		void ISkeletonTicked.Tick(float deltaTime)
-		{
-			Advance(deltaTime);
-		}
-
-		/// <summary>One frame: the state advances by deltaTime times timeScale.</summary>
-		public void Advance(float deltaTime)
-		{
-			if (!valid)
-				return;
-			m_state.Update(deltaTime * timeScale);
-		}
 	}
 
-	public class SkeletonGraphic : MonoBehaviour, ISkeletonTicked
+	public class SkeletonGraphic : SkeletonComponent
 	{
-		public float timeScale = 1f;
 		public string startingAnimation;
 		public bool startingLoop;
 
-		Spine.AnimationState m_state;
-		Skeleton m_skeleton;
-
-		bool valid { get { return m_state != null && ReferenceEquals(m_state.owner, this); } }
+		protected override string StartingAnimation { get { return startingAnimation; } }
+		protected override bool StartingLoop { get { return startingLoop; } }
 
 		public Spine.AnimationState AnimationState { get { Initialize(false); return m_state; } }
 		public Skeleton Skeleton { get { Initialize(false); return m_skeleton; } }
-
-		/// <summary>Makes the skeleton and state (again when overwrite, or when copied by Instantiate) and starts startingAnimation.</summary>
-		public void Initialize(bool overwrite)
-		{
-			if (valid && !overwrite)
-				return;
-			m_skeleton = new Skeleton();
-			m_state = new Spine.AnimationState();
-			m_state.owner = this;
-			if (!string.IsNullOrEmpty(startingAnimation))
-				m_state.SetAnimation(0, startingAnimation, startingLoop);
-		}
-
-		void Awake()
-		{
-			Initialize(false);
-			SkeletonTicker.Register(this);
-		}
-
-		void OnEnable()
-		{
-			SkeletonTicker.Register(this);
-		}
-
-		void ISkeletonTicked.Tick(float deltaTime)
-		{
-			Advance(deltaTime);
-		}
-
-		/// <summary>One frame: the state advances by deltaTime times timeScale.</summary>
-		public void Advance(float deltaTime)
-		{
-			if (!valid)
-				return;
-			m_state.Update(deltaTime * timeScale);
-		}
 	}
 }
