@@ -181,6 +181,15 @@ namespace Player
 			return go.AddComponent<T>();
 		}
 
+		/// <summary>A tool dragged over the colliders under container, its working point ("TriggerPos") at its tip.</summary>
+		static CollisionTriggerTool LvTriggerTool(GameObject tools, string name, float x, float y, Transform container)
+		{
+			CollisionTriggerTool tool = LvTool<CollisionTriggerTool>(tools, name, x, y);
+			tool.GetComponent<UGUIDrag>().triggerPos = Build.Rect("TriggerPos", tool.gameObject, 0, 40, 10, 10).transform;
+			tool.collidersContainer = container;
+			return tool;
+		}
+
 		/// <summary>A tool that waits to be opened: grey picture, no raycasts.</summary>
 		static void LvGrey(BaseTool tool)
 		{

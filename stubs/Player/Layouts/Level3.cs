@@ -49,10 +49,10 @@ namespace Player
 			foreach (float x in new[] { -0.8f, 0.8f })
 			{
 				SpriteRenderer whisker = Build.Sprite(x < 0 ? "Whisker1" : "Whisker2", vibrissa, x, 0);
-				whisker.sprite = Level3Sprite(x < 0 ? "whisker1" : "whisker2", 0.6f);
+				whisker.sprite = Build.BlankSprite(x < 0 ? "whisker1" : "whisker2", 0.6f);
 				Build.Box(whisker.gameObject, 0.6f, 0.3f);
 			}
-			ctrl.moveingSprite = Level3Sprite("tweezers_whisker", 1);
+			ctrl.moveingSprite = Build.BlankSprite("tweezers_whisker", 1);
 
 			// The finger hint every blob shows when its rubbing starts.
 			GameObject hand = Build.Sprite("Hand", view2, 0, 0).gameObject;
@@ -99,7 +99,7 @@ namespace Player
 
 			// The plate slides in from the right while the tweezers carry a whisker; it starts just off screen.
 			SpriteRenderer plateSr = Build.Sprite("Plate", view2, 10.4f, -3.5f);
-			plateSr.sprite = Level3Sprite("plate", 3);
+			plateSr.sprite = Build.BlankSprite("plate", 3);
 			Build.Box(plateSr.gameObject, 3, 1.5f);
 			Plate plate = plateSr.gameObject.AddComponent<Plate>();
 			plate.plateType = Plate.PlateType.Right;
@@ -121,38 +121,39 @@ namespace Player
 			// ---- UI ----
 			GameObject canvas = Build.Canvas("Canvas", camera);
 			RenewUiController ui = canvas.AddComponent<RenewUiController>();
-			ui.talkUI = Level3TalkUI(canvas);
-			GameObject tools = Level3Bars(canvas, ui);
+			ui.talkUI = LvTalkUI(canvas);
+			GameObject tools;
+			LvBars(canvas, ui, 5, false, out tools);
 
-			CollisionTriggerTool tweezers = Level3Tool(tools, "TweezersTool", 250, vibrissa.transform);
+			CollisionTriggerTool tweezers = LvTriggerTool(tools, "TweezersTool", 0, 250, vibrissa.transform);
 			tweezers.m_OnToolStart += () => ctrl.ZoomIn(tweezers);
 			tweezers.m_OnToolStart += () => ctrl.OnTweezersToolBegin(tweezers);
 			tweezers.onHoverCollisionsEvt.AddListener(() => ctrl.OnTweezersToolHover(tweezers));
 			tweezers.m_OnToolEnd += () => ctrl.OnTweezersToolEnd(tweezers);
 			tweezers.m_OnToolEnd += () => ctrl.ZoomOut(tweezers);
 
-			CollisionTriggerTool cream = Level3Tool(tools, "CreamTool", 150, wrinkle.transform);
+			CollisionTriggerTool cream = LvTriggerTool(tools, "CreamTool", 0, 150, wrinkle.transform);
 			cream.m_OnToolStart += () => ctrl.ZoomIn(cream);
 			cream.onHoverCollisionsEvt.AddListener(() => ctrl.OnCreamToolHover(cream));
 			cream.m_OnToolEnd += () => ctrl.ZoomOut(cream);
 			ui.creamTool = cream;
 
-			CollisionTriggerTool needle = Level3Tool(tools, "NeedleTool", 50, holes.transform);
+			CollisionTriggerTool needle = LvTriggerTool(tools, "NeedleTool", 0, 50, holes.transform);
 			needle.m_OnToolStart += () => ctrl.ZoomIn(needle);
 			needle.onHoverCollisionsEvt.AddListener(() => ctrl.OnNeedleToolHover(needle));
 			needle.m_OnToolEnd += () => ctrl.ZoomOut(needle);
 
-			CollisionTriggerTool emptyCup = Level3Tool(tools, "EmptyCupTool", -50, spring.transform);
+			CollisionTriggerTool emptyCup = LvTriggerTool(tools, "EmptyCupTool", 0, -50, spring.transform);
 			emptyCup.onHoverCollisionsEvt.AddListener(() => ctrl.OnEmptyCupToolHover(emptyCup));
 			ui.emptyCupTool = emptyCup;
 			// The filled cup takes the empty one's place once the water is collected (WaterCollectPopup).
-			CollisionTriggerTool cup = Level3Tool(tools, "CupTool", -50, mouth.transform);
+			CollisionTriggerTool cup = LvTriggerTool(tools, "CupTool", 0, -50, mouth.transform);
 			cup.onHoverCollisionsEvt.AddListener(() => ctrl.OnFilledCupToolHover(cup));
 			cup.gameObject.SetActive(false);
 			ui.cupTool = cup;
 
 			// Broken (grey) until its pieces are joined in MagicStickJointPopup.
-			CollisionTriggerTool magic = Level3Tool(tools, "MagicTool", -150, body.transform);
+			CollisionTriggerTool magic = LvTriggerTool(tools, "MagicTool", 0, -150, body.transform);
 			magic.transform.Find("Image").GetComponent<Image>().color = Color.grey;
 			magic.onHoverCollisionsEvt.AddListener(() => ctrl.OnMagicStickToolHover(magic));
 			ui.magicTool = magic;
@@ -230,74 +231,6 @@ namespace Player
 				tool.m_OnToolEnd += () => popUp.OnToolEnd(tool);
 			}
 			return popUp.gameObject;
-		}
-
-		/// <summary>The talk box, hidden until the story: portrait, line and Next button.</summary>
-		static TalkUIController Level3TalkUI(GameObject canvas)
-		{
-			GameObject box = Build.Ui("TalkUI", canvas, 0, -230, 1000, 220);
-			TalkUIController talk = box.AddComponent<TalkUIController>();
-			talk.icon = Build.Ui("Icon", box, -400, 0, 180, 180).GetComponent<Image>();
-			talk.text = Build.Text("Text", box, 60, 0, 700, 180, "", 30);
-			talk.btnNext = Build.Ui("NextBtn", box, 420, -60, 140, 90).transform;
-			talk.btnNext.gameObject.SetActive(false);
-			box.SetActive(false);
-			return talk;
-		}
-
-		/// <summary>
-		/// Left_Anchor with the first bar (off screen until ShowUI; its "Circle" has one dot per tool place and
-		/// "Tools" is the tools bar), Top_Anchor with the Map, Store and MoreGame buttons (above the screen until
-		/// ShowUI). Returns the tools bar.
-		/// </summary>
-		static GameObject Level3Bars(GameObject canvas, LevelUIController ui)
-		{
-			GameObject left = Build.Rect("Left_Anchor", canvas, -640, 0, 0, 720);
-			GameObject first = Build.Rect("FirstBar", left, -110, 0, 170, 720);
-			first.SetActive(false);
-			ui.firstBar = first.GetComponent<RectTransform>();
-			GameObject circle = Build.Rect("Circle", first, -60, 0, 30, 600);
-			for (int i = 0; i < 5; i++)
-			{
-				Build.Ui("Dot" + (i + 1), circle, 0, 250 - i * 100, 24, 24);
-			}
-			GameObject tools = Build.Rect("Tools", first, 10, 0, 150, 720);
-			ui.toolsBar = tools.transform;
-
-			GameObject top = Build.Rect("Top_Anchor", canvas, 0, 360, 1280, 0);
-			ui.btnMap = Build.Ui("MapBtn", top, -560, 100, 110, 110).GetComponent<RectTransform>();
-			ui.btnStore = Build.Ui("StoreBtn", top, 560, 100, 110, 110).GetComponent<RectTransform>();
-			ui.btnMoreGame = Build.Ui("MoreGameBtn", top, 560, 50, 110, 110).GetComponent<RectTransform>();
-			return tools;
-		}
-
-		/// <summary>
-		/// A tool in the first bar over the colliders under container: picture ("Image"), working point ("TriggerPos",
-		/// its tip), the hidden "Done" tick, UGUIDrag and CollisionTriggerTool.
-		/// </summary>
-		static CollisionTriggerTool Level3Tool(GameObject tools, string name, float y, Transform container)
-		{
-			GameObject go = Build.Ui(name, tools, 0, y, 110, 90);
-			go.GetComponent<Image>().color = new Color(1, 1, 1, 0);
-			Build.Ui("Image", go, 0, 0, 110, 90);
-			Transform trigger = Build.Rect("TriggerPos", go, 0, 40, 10, 10).transform;
-			GameObject done = Build.Ui("Done", go, 40, -30, 40, 40);
-			done.transform.localScale = Vector3.zero;
-			done.SetActive(false);
-			UGUIDrag drag = go.AddComponent<UGUIDrag>();
-			drag.triggerPos = trigger;
-			CollisionTriggerTool tool = go.AddComponent<CollisionTriggerTool>();
-			tool.collidersContainer = container;
-			return tool;
-		}
-
-		/// <summary>An editor-assigned picture: a blank 4x4 sprite with its asset name, width world units wide.</summary>
-		static Sprite Level3Sprite(string name, float width)
-		{
-			Texture2D texture = new Texture2D(4, 4);
-			Sprite sprite = Sprite.Create(texture, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f), 4 / width);
-			sprite.name = name;
-			return sprite;
 		}
 	}
 }

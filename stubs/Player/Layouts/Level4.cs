@@ -70,9 +70,9 @@ namespace Player
 			GameObject featherCol = Build.Sprite("FeatherCol", view2, -3.5f, -2.5f).gameObject;
 			Build.Box(featherCol, 1.2f, 1);
 			ctrl.featherCol = featherCol.transform;
-			ctrl.moveingSprite = Level3Sprite("tweezers_feather", 1);
-			ctrl.emptyGlass = Level3Sprite("glass_empty", 1);
-			ctrl.filledBottle = Level3Sprite("bottle_filled", 1);
+			ctrl.moveingSprite = Build.BlankSprite("tweezers_feather", 1);
+			ctrl.emptyGlass = Build.BlankSprite("glass_empty", 1);
+			ctrl.filledBottle = Build.BlankSprite("bottle_filled", 1);
 
 			// The stick as the player stirs it in the pot (shown in place of the stick tool).
 			GameObject stirGo = Build.Sprite("StickDrag", view2, 0, -0.5f).gameObject;
@@ -95,8 +95,9 @@ namespace Player
 			MakeAntidoteUiController ui = canvas.AddComponent<MakeAntidoteUiController>();
 			// All six tools done leads to the closing story (ShowOtherContentAction), which ends the level.
 			ui.isFinishedShowOtherContent = true;
-			ui.talkUI = Level3TalkUI(canvas);
-			GameObject tools = Level3Bars(canvas, ui);
+			ui.talkUI = LvTalkUI(canvas);
+			GameObject tools;
+			LvBars(canvas, ui, 5, false, out tools);
 			// Only the glass's place is lit at first (CupToolFinished and BottleToolEnable light the others).
 			Transform circle = ui.firstBar.Find("Circle");
 			for (int i = 1; i < circle.childCount; i++)
@@ -105,32 +106,32 @@ namespace Player
 			}
 
 			// The glass pours, playing its animation (toolSkeleton) once.
-			CollisionTriggerTool glass = Level3Tool(tools, "GlassTool", 250, null);
+			CollisionTriggerTool glass = LvTriggerTool(tools, "GlassTool", 0, 250, null);
 			glass.colliders = new Collider2D[] { potBox };
 			glass.toolSkeleton = Level4Skeleton(glass.gameObject);
 			glass.onHoverCollisionsEvt.AddListener(() => ctrl.OnGlassFilledToolHover(glass));
 
-			CollisionTriggerTool tweezers = Level3Tool(tools, "TweezersTool", 150, featherCol.transform);
+			CollisionTriggerTool tweezers = LvTriggerTool(tools, "TweezersTool", 0, 150, featherCol.transform);
 			tweezers.m_OnToolStart += () => ctrl.OnTweezersToolBegin(tweezers);
 			tweezers.onHoverCollisionsEvt.AddListener(() => ctrl.OnTweezersToolHover(tweezers));
 
-			CollisionTriggerTool grassTool = Level3Tool(tools, "GrassTool", 50, null);
+			CollisionTriggerTool grassTool = LvTriggerTool(tools, "GrassTool", 0, 50, null);
 			grassTool.colliders = new Collider2D[] { potBox };
 			grassTool.onHoverCollisionsEvt.AddListener(() => ctrl.OnGrassToolHover(grassTool));
 
-			CollisionTriggerTool doll = Level3Tool(tools, "DollTool", -50, null);
+			CollisionTriggerTool doll = LvTriggerTool(tools, "DollTool", 0, -50, null);
 			doll.colliders = new Collider2D[] { potBox };
 			doll.toolSkeleton = Level4Skeleton(doll.gameObject);
 			Build.Rect("Particle", doll.gameObject, 0, 0, 10, 10).AddComponent<ParticleSystem>();
 			doll.onHoverCollisionsEvt.AddListener(() => ctrl.OnDollToolHover(doll));
 
-			CollisionTriggerTool stick = Level3Tool(tools, "StickTool", -150, null);
+			CollisionTriggerTool stick = LvTriggerTool(tools, "StickTool", 0, -150, null);
 			stick.colliders = new Collider2D[] { potBox };
 			stick.onHoverCollisionsEvt.AddListener(() => ctrl.OnStickToolHover(stick));
 			stir.onDragEvt.AddListener(() => ctrl.OnStickSpriteDrag(stir));
 
 			// The empty bottle takes the stick's place once the stirring is done (OnStickToolBack).
-			CollisionTriggerTool bottleTool = Level3Tool(tools, "BottleTool", -150, null);
+			CollisionTriggerTool bottleTool = LvTriggerTool(tools, "BottleTool", 0, -150, null);
 			bottleTool.colliders = new Collider2D[] { potBox };
 			bottleTool.onHoverCollisionsEvt.AddListener(() => ctrl.OnBottleToolHover(bottleTool));
 			bottleTool.gameObject.SetActive(false);

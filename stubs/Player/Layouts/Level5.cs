@@ -94,13 +94,13 @@ namespace Player
 			GameObject firstBar = Build.Ui("FirstBar", bottom, 0, -110, 1100, 200);
 			ui.firstBar = firstBar.GetComponent<RectTransform>();
 			ui.toolsBar = firstBar.transform;
-			CollisionTriggerTool soap = Level5Tool("SoapTool", firstBar, -400, foams.transform);
-			CollisionTriggerTool shower = Level5Tool("ShowerTool", firstBar, -400, foams.transform);
+			CollisionTriggerTool soap = LvTriggerTool(firstBar, "SoapTool", -400, 0, foams.transform);
+			CollisionTriggerTool shower = LvTriggerTool(firstBar, "ShowerTool", -400, 0, foams.transform);
 			shower.gameObject.SetActive(false);
-			CollisionTriggerTool towel = Level5Tool("TowelTool", firstBar, -240, water.transform);
-			CollisionTriggerTool swab = Level5Tool("SwabTool", firstBar, -80, wounds.transform);
-			CollisionTriggerTool comb = Level5Tool("CombTool", firstBar, 80, messy.transform);
-			CollisionTriggerTool diamond = Level5Tool("DiamondTool", firstBar, 240, null);
+			CollisionTriggerTool towel = LvTriggerTool(firstBar, "TowelTool", -240, 0, water.transform);
+			CollisionTriggerTool swab = LvTriggerTool(firstBar, "SwabTool", -80, 0, wounds.transform);
+			CollisionTriggerTool comb = LvTriggerTool(firstBar, "CombTool", 80, 0, messy.transform);
+			CollisionTriggerTool diamond = LvTriggerTool(firstBar, "DiamondTool", 240, 0, null);
 			diamond.colliders = new Collider2D[] { wingCol };
 			diamond.sendHoverEvtOnce = true;
 			// Greyed and not draggable until the five care tools are done (DiamondToolEnable).
@@ -130,7 +130,7 @@ namespace Player
 					button.id = "lv5_gem" + i;
 					Build.Ui("Lock", item, 30, -30, 50, 50);
 				}
-				Build.Ui("Icon", item, 0, 0, 90, 90).GetComponent<Image>().sprite = Level5Sprite("gem" + i);
+				Build.Ui("Icon", item, 0, 0, 90, 90).GetComponent<Image>().sprite = Build.BlankSprite("gem" + i, 0.04f);
 				button.onClick.AddListener(() => ctrl.AddAccessory(item));
 			}
 			icons.SetActive(false);
@@ -175,32 +175,5 @@ namespace Player
 			return skeleton;
 		}
 
-		/// <summary>
-		/// A bar tool dragged onto the wing: picture ("Image"), working point ("TriggerPos"), the hidden "Done" tick,
-		/// UGUIDrag and CollisionTriggerTool over the colliders under container.
-		/// </summary>
-		static CollisionTriggerTool Level5Tool(string name, GameObject bar, float x, Transform container)
-		{
-			GameObject go = Build.Ui(name, bar, x, 0, 140, 140);
-			Build.Ui("Image", go, 0, 0, 140, 140);
-			Transform trigger = Build.Rect("TriggerPos", go, 0, 50, 10, 10).transform;
-			GameObject done = Build.Ui("Done", go, 45, -45, 50, 50);
-			done.transform.localScale = Vector3.zero;
-			done.SetActive(false);
-			UGUIDrag drag = go.AddComponent<UGUIDrag>();
-			drag.triggerPos = trigger;
-			CollisionTriggerTool tool = go.AddComponent<CollisionTriggerTool>();
-			tool.collidersContainer = container;
-			return tool;
-		}
-
-		/// <summary>An editor-assigned picture (gem icons): a blank 4x4 sprite with its asset name.</summary>
-		static Sprite Level5Sprite(string name)
-		{
-			Texture2D texture = new Texture2D(4, 4);
-			Sprite sprite = Sprite.Create(texture, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
-			sprite.name = name;
-			return sprite;
-		}
 	}
 }
