@@ -33,11 +33,6 @@ namespace Tests
 			return Run(script.Split('|'));
 		}
 
-		static GameObject Go(string path)
-		{
-			return Player.Host.Find(path);
-		}
-
 		/// <summary>Level 2's video unlock saved now, as the lock's reward saves it.</summary>
 		void SaveLevel2Unlock()
 		{
@@ -84,15 +79,8 @@ namespace Tests
 		[Fact]
 		public void Level2PassedByTheLocksRewardPlayedThroughUnlocksLevel3()
 		{
-			Boot("Level2");
-			Run("wait 3");
-			Assert.NotNull(Go("Canvas/SceneLocked(Clone)"));
-			Assert.False(Go("Canvas/TalkUI").activeSelf);
-			PluginManager.Instance.TestAdReady = true;
-			Run("click MiniIapPopup(Clone)/content/btn_video");
-			PluginManager.Instance.TestRaiseReward();
 			// The mini shop closes, then the lock fades away.
-			string output = Run("wait 3");
+			string output = OpenThroughLock("Level2", 3);
 			Assert.Null(Go("Canvas/SceneLocked(Clone)"));
 			output += Play(ToMakeup + "|drag MakeupTool Face|wait 2");
 			foreach (string tool in new[] { "TweezersTool", "NeedleTool", "CleanserTool", "ShowerTool", "TowelTool", "MakeupTool" })

@@ -24,11 +24,6 @@ namespace Tests
 			"click NextBtn", "wait 5.5", "click NextBtn", "wait 3", "click NextBtn", "wait 4"
 		};
 
-		static GameObject Go(string path)
-		{
-			return Player.Host.Find(path);
-		}
-
 		static string Text(string path)
 		{
 			return Go(path).GetComponent<Text>().text;
@@ -43,18 +38,10 @@ namespace Tests
 			Run(story);
 		}
 
-		/// <summary>Opens the level locked, checks the lock screen, and passes it by a video watched in the mini shop.</summary>
+		/// <summary>Opens the level through its lock screen (a video watched in the mini shop).</summary>
 		void OpenThroughLock(string level)
 		{
-			Boot(level);
-			Run("wait 3");
-			Assert.NotNull(Go("Canvas/SceneLocked(Clone)"));
-			Assert.False(Go("TalkUI").activeSelf);
-			PluginManager.Instance.TestAdReady = true;
-			Run("click btn_video");
-			PluginManager.Instance.TestRaiseReward();
-			PluginManager.Instance.TestAdReady = false;
-			Run("wait 6");
+			OpenThroughLock(level, 6);
 			Assert.Null(Go("SceneLocked(Clone)"));
 		}
 

@@ -9,11 +9,6 @@ namespace Tests
 	/// <summary>Issue 6: Level5, wing care (CureWingManager).</summary>
 	public class Level5Tests : PlayerSession
 	{
-		static GameObject Go(string path)
-		{
-			return Player.Host.Find(path);
-		}
-
 		static CureWingUiController Ui
 		{
 			get { return CureWingManager.Instance.uiController; }
@@ -41,15 +36,7 @@ namespace Tests
 		[Fact]
 		public void WingCareFromLockScreenToMap()
 		{
-			Boot("Level5");
-			Run("wait 3");
-			Assert.NotNull(Go("Canvas/SceneLocked(Clone)"));
-			Assert.False(Go("TalkUI").activeSelf);
-			PluginManager.Instance.TestAdReady = true;
-			Run("click btn_video");
-			PluginManager.Instance.TestRaiseReward();
-			PluginManager.Instance.TestAdReady = false;
-			Run("wait 2");
+			OpenThroughLock("Level5", 2);
 			Assert.Null(Go("SceneLocked(Clone)"));
 			Assert.Contains("I plucked my feather", Go("TalkUI/Text").GetComponent<Text>().text);
 

@@ -17,19 +17,6 @@ namespace Tests
 		static readonly int[] Level6Lines = { 5, 8, 3, 4, 7, 3, 2, 4 };
 		static readonly int[] Level7Lines = { 7, 4, 6, 4 };
 
-		/// <summary>Boots the level and passes its lock screen by a video watched on the mini shop.</summary>
-		string BootUnlocked(string scene)
-		{
-			Boot(scene);
-			string output = Run("wait 3");
-			Assert.NotNull(Host.Find("SceneLocked(Clone)"));
-			PluginManager.Instance.TestAdReady = true;
-			output += Run("click btn_video");
-			PluginManager.Instance.TestRaiseReward();
-			PluginManager.Instance.TestAdReady = false;
-			return output + Run("wait 2");
-		}
-
 		/// <summary>Plays the dialogue: each line is shown, then Next; returns the lines.</summary>
 		List<string> PlayDialogue(int[] waits)
 		{
@@ -59,7 +46,7 @@ namespace Tests
 		[Fact]
 		public void Level6_MakeupFromStoryToMap()
 		{
-			string output = BootUnlocked("Level6");
+			string output = OpenThroughLock("Level6", 2);
 			List<string> lines = PlayDialogue(Level6Lines);
 			output += Run("wait 4");
 			output += Choose("CombTool", "HairArea", "HairIconsBar/Icon2");
@@ -85,7 +72,7 @@ namespace Tests
 		[Fact]
 		public void Level7_DessertToEndingStory()
 		{
-			string output = BootUnlocked("Level7");
+			string output = OpenThroughLock("Level7", 2);
 			output += Run("wait 2");
 			output += Choose("CupTool", null, "CupIconsBar/Icon2");
 			output += Choose("CakeTool", null, "CakeIconsBar/Icon3");

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using Player;
+using UnityEngine;
 using Xunit;
 
 // The engine is one static world: tests run one at a time.
@@ -41,6 +42,29 @@ namespace Tests
 				Console.SetOut(console);
 			}
 			return output.ToString();
+		}
+
+		/// <summary>The object at path in the running game (Host.Find), inactive ones too.</summary>
+		protected static GameObject Go(string path)
+		{
+			return Host.Find(path);
+		}
+
+		/// <summary>
+		/// Opens a locked level, checks its lock screen, and passes it by a video watched in the mini shop;
+		/// returns what was printed, the settle seconds after the reward included.
+		/// </summary>
+		protected string OpenThroughLock(string level, double settle)
+		{
+			Boot(level);
+			string output = Run("wait 3");
+			Assert.NotNull(Go("Canvas/SceneLocked(Clone)"));
+			Assert.False(Go("Canvas/TalkUI").activeSelf);
+			PluginManager.Instance.TestAdReady = true;
+			output += Run("click MiniIapPopup(Clone)/content/btn_video");
+			PluginManager.Instance.TestRaiseReward();
+			PluginManager.Instance.TestAdReady = false;
+			return output + Run("wait " + settle);
 		}
 
 		/// <summary>Runs the commands; returns all they printed.</summary>

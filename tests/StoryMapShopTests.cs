@@ -18,11 +18,6 @@ namespace Tests
 			return Run("wait 7", "click Canvas/PlayBtn", "wait 3", "wait 8", Next, "wait 11", Next, "wait 10", Next, "wait 10", Next, "wait 4");
 		}
 
-		static GameObject Go(string path)
-		{
-			return Player.Host.Find(path);
-		}
-
 		static Color ColorOf(string path)
 		{
 			return Go(path).GetComponent<Graphic>() != null ? Go(path).GetComponent<Graphic>().color : Go(path).GetComponent<SpriteRenderer>().color;
