@@ -247,12 +247,6 @@ namespace NORTATRA
 
 		public void OnPointerClick(PointerEventData eventData)
 		{
-			// Unity's raycaster skips a graphic whose raycastTarget is off.
-			Graphic graphic = GetComponent<Graphic>();
-			if (graphic != null && !graphic.raycastTarget)
-			{
-				return;
-			}
 			if (m_isLocked)
 			{
 				ShowMiniShop(transform, iapShopType, lockType == LockType.Video ? id : null, OnVideoUnlocked);

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace NORTATRA
 {
@@ -9,7 +10,7 @@ namespace NORTATRA
 	/// the same enabled Collider2D; it is reported through onClick as a TouchEvent whose
 	/// pointerOnObject is the collider's GameObject. Objects without a collider, or with the
 	/// collider switched off, do not react. When several colliders lie under the pointer, the one
-	/// nearest the camera (smallest z) is taken.
+	/// nearest the camera (smallest z) is taken. A press while the pointer is over UI is no tap.
 	/// </summary>
 	public class SpriteLayerInputManager : MonoBehaviour
 	{
@@ -41,7 +42,9 @@ namespace NORTATRA
 		{
 			if (Input.GetMouseButtonDown(0))
 			{
-				m_pressedObject = ObjectUnderPointer();
+				// A press on UI (a button, a popup, a block layer) is not a tap on the world below it.
+				bool overUi = EventSystem.current != null && EventSystem.current.IsPointerOverGameObject();
+				m_pressedObject = overUi ? null : ObjectUnderPointer();
 			}
 
 			if (Input.GetMouseButtonUp(0))

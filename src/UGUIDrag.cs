@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using DG.Tweening;
 
 namespace NORTATRA
@@ -136,17 +135,9 @@ namespace NORTATRA
 			}
 		}
 
-		// Unity's raycaster skips a graphic whose raycastTarget is off, so such a tool can't be
-		// picked up.
-		bool IsRaycastTarget()
-		{
-			Graphic graphic = GetComponent<Graphic>();
-			return graphic == null || graphic.raycastTarget;
-		}
-
 		public void OnBeginDrag(PointerEventData eventData)
 		{
-			if (!enabled || m_isDragging || !m_dragEnable || isBacking || !IsRaycastTarget())
+			if (!enabled || m_isDragging || !m_dragEnable || isBacking)
 			{
 				return;
 			}

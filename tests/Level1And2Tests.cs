@@ -67,7 +67,7 @@ namespace Tests
 			Boot("Level1");
 			string output = Play(Story1 + "|click Top_Anchor/StoreBtn|wait 1");
 			Assert.NotNull(Go("Canvas/IapPopUp(Clone)"));
-			output += Play("click IapPopUp(Clone)/content/btn_close|wait 1|click Top_Anchor/MapBtn|wait 1");
+			output += Play("click IapPopUp(Clone)/content/btn_close|wait 2|click Top_Anchor/MapBtn|wait 1");
 			Assert.NotNull(Go("Canvas/ConfirmPopUp(Clone)"));
 			output += Play("click BtnNo|wait 3");
 			Assert.DoesNotContain("Scene loaded: MapScene", output);

@@ -40,7 +40,7 @@ namespace Tests
 			Assert.Null(Go("SceneLocked(Clone)"));
 			Assert.Contains("I plucked my feather", Go("TalkUI/Text").GetComponent<Text>().text);
 
-			string output = Run("wait 5", "click NextBtn", "wait 5");
+			string output = Run("wait 7", "click NextBtn", "wait 5");
 			Assert.Null(Go("View1"));
 			Assert.True(Go("View2").activeSelf);
 			output += Rub("SoapTool", 2.5, "Foam1", "Foam2", "Foam3", "Foam4", "Foam5", "Foam6");

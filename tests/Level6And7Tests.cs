@@ -13,7 +13,8 @@ namespace Tests
 	/// makeup carried from one to the other, and each level's own lock.</summary>
 	public class Level6And7Tests : PlayerSession
 	{
-		// Seconds each dialogue line waits for its voice (MakeupManager, DessertManager), plus a little.
+		// Seconds each dialogue line waits for its voice (MakeupManager, DessertManager), plus a little; the Next
+		// button then takes a second to come in.
 		static readonly int[] Level6Lines = { 5, 8, 3, 4, 7, 3, 2, 4 };
 		static readonly int[] Level7Lines = { 7, 4, 6, 4 };
 
@@ -23,7 +24,7 @@ namespace Tests
 			List<string> lines = new List<string>();
 			foreach (int seconds in waits)
 			{
-				string shown = Run("wait " + seconds, "show TalkUI/Text");
+				string shown = Run("wait " + (seconds + 1), "show TalkUI/Text");
 				lines.Add(Regex.Match(shown, "text=\"(.*)\"").Groups[1].Value);
 				Run("click TalkUI/BtnNext");
 			}

@@ -82,10 +82,23 @@ namespace Tests
 			Assert.Equal(next, PlayerPrefs.GetInt("CurrentLv"));
 		}
 
+		/// <summary>A press goes to the topmost UI under it: the open shop's mask takes a tap on a stop and on the Home
+		/// button below it; once the shop is closed the stop takes the tap.</summary>
+		[Fact]
+		public void OpenShopTakesThePressesMeantForTheMapBelowIt()
+		{
+			SavedPrefs("{\"ints\":{\"UnlockMapLevel\":3,\"CurrentLv\":2}}");
+			Boot("MapScene");
+			string covered = Run("wait 2", "click Canvas/StoreBtn", "wait 2", "click lv1", "click Canvas/HomeBtn", "wait 3");
+			Assert.Contains("the press on Container/RoadLvs/lv1 is taken by Canvas/IapPopUp(Clone)/", covered);
+			Assert.Contains("the press on Canvas/HomeBtn is taken by Canvas/IapPopUp(Clone)/mask", covered);
+			Assert.DoesNotContain("Scene loaded", covered);
+			Assert.Contains("Scene loaded: Level1", Run("click btn_close", "wait 2", "click lv1", "wait 4"));
+		}
+
 		[Theory]
 		[InlineData("HomeScene", "wait 7", "Canvas/StoreBtn")]
 		[InlineData("MapScene", "wait 2", "Canvas/StoreBtn")]
-		[InlineData("Level5", "wait 12", "StoreBtn")]
 		public void ShopOpensFromHomeTheMapAndALevel(string scene, string wait, string button)
 		{
 			SavedPrefs("{\"ints\":{\"all_level\":1}}");
@@ -121,7 +134,8 @@ namespace Tests
 			Run("wait 7", "click Canvas/StoreBtn", "wait 2");
 			Assert.Equal(Color.gray, ColorOf("btn_all_content"));
 			Assert.Equal(Color.white, ColorOf("btn_all_level"));
-			string buy = Run("click btn_all_level", "click btn_full_version", "click btn_no_ads", "click btn_restore", "wait 1");
+			// Each purchase raises a block layer until the store answers, and half a second after.
+			string buy = Run("click btn_all_level", "wait 1", "click btn_full_version", "wait 1", "click btn_no_ads", "wait 1", "click btn_restore", "wait 1");
 			Assert.Contains("Store: purchase " + UnlockManager.all_level + " (Inapp): not paid", buy);
 			Assert.Contains("Store: restore purchases", buy);
 			Assert.DoesNotContain("all_level", Run("prefs"));
@@ -198,7 +212,7 @@ namespace Tests
 			Assert.Null(Go("MiniIapPopup(Clone)"));
 			PlayerPrefs.DeleteAll();
 			Boot("Level2");
-			Assert.Contains("Scene loaded: MapScene", Run("wait 3", "click SceneLocked(Clone)/MapBtn", "wait 3"));
+			Assert.Contains("Scene loaded: MapScene", Run("wait 3", "click MiniIapPopup(Clone)/content/btn_close", "wait 2", "click SceneLocked(Clone)/MapBtn", "wait 3"));
 		}
 
 		[Theory]

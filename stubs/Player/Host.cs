@@ -214,6 +214,29 @@ namespace Player
 			return go.GetComponent<RectTransform>() != null;
 		}
 
+		/// <summary>
+		/// The UI object a press at p goes to, as Unity's raycaster finds it: the topmost graphic there. When that is
+		/// not go or inside it, says what took the press (or that no UI did, for a UI object).
+		/// </summary>
+		static GameObject Pressed(GameObject go, Vector2 p)
+		{
+			GameObject hit = PointerDispatch.Raycast(p);
+			Transform t = hit != null ? hit.transform : null;
+			while (t != null && t != go.transform)
+			{
+				t = t.parent;
+			}
+			if (t == null && hit != null)
+			{
+				Console.WriteLine("the press on " + PathOf(go.transform) + " is taken by " + PathOf(hit.transform));
+			}
+			else if (hit == null && IsUi(go))
+			{
+				Console.WriteLine("the press on " + PathOf(go.transform) + " meets no UI that takes it");
+			}
+			return hit;
+		}
+
 		static void Click(string path)
 		{
 			GameObject go = FindOrReport(path);
@@ -222,20 +245,14 @@ namespace Player
 				return;
 			}
 			Vector2 p = ScreenPoint(go);
-			bool ui = IsUi(go);
+			GameObject hit = Pressed(go, p);
 			Input.SetMousePosition(new Vector3(p.x, p.y, 0));
 			Input.SetMouseButton(0, true);
-			if (ui)
-			{
-				PointerDispatch.Down(go, p);
-			}
+			PointerDispatch.Down(hit, p);
 			Engine.Frame();
 			Input.SetMouseButton(0, false);
-			if (ui)
-			{
-				PointerDispatch.Up(go, p);
-				PointerDispatch.Click(go, p);
-			}
+			PointerDispatch.Up(hit, p);
+			PointerDispatch.Click(hit, p);
 			Frames(4);
 		}
 
@@ -257,16 +274,13 @@ namespace Player
 			{
 				return;
 			}
-			bool ui = IsUi(go);
 			Vector2 from = ScreenPoint(go);
 			Vector2 to = from;
+			GameObject hit = Pressed(go, from);
 			Input.SetMousePosition(new Vector3(from.x, from.y, 0));
 			Input.SetMouseButton(0, true);
-			if (ui)
-			{
-				PointerDispatch.Down(go, from);
-				PointerDispatch.BeginDrag(go, from);
-			}
+			PointerDispatch.Down(hit, from);
+			PointerDispatch.BeginDrag(hit, from);
 			Engine.Frame();
 			foreach (GameObject target in targets)
 			{
@@ -275,7 +289,7 @@ namespace Player
 				for (int i = 1; i <= steps; i++)
 				{
 					to = Aim(target, to);
-					MoveTo(go, ui, Vector2.Lerp(start, to, i / (float)steps));
+					MoveTo(hit, Vector2.Lerp(start, to, i / (float)steps));
 				}
 				int rub = (int)Math.Round(seconds * 60);
 				for (int i = 0; i < rub; i++)
@@ -284,19 +298,15 @@ namespace Player
 					float dx = (i % 4 < 2 ? 6f : -6f);
 					float dy = (i % 8 < 4 ? 3f : -3f);
 					to = Aim(target, to);
-					MoveTo(go, ui, to + new Vector2(dx, dy));
+					MoveTo(hit, to + new Vector2(dx, dy));
 				}
 			}
-			GameObject last = targets[targets.Length - 1];
 			Input.SetMousePosition(new Vector3(to.x, to.y, 0));
 			Input.SetMouseButton(0, false);
-			if (ui)
-			{
-				// Unity's order on release: PointerUp to the pressed object, Drop under the pointer, EndDrag to the dragged one.
-				PointerDispatch.Up(go, to);
-				PointerDispatch.Drop(last, to);
-				PointerDispatch.EndDrag(go, to);
-			}
+			// Unity's order on release: PointerUp to the pressed object, Drop under the pointer, EndDrag to the dragged one.
+			PointerDispatch.Up(hit, to);
+			PointerDispatch.Drop(PointerDispatch.Raycast(to), to);
+			PointerDispatch.EndDrag(hit, to);
 			Frames(4);
 		}
 
@@ -307,13 +317,10 @@ namespace Player
 			return target != null ? ScreenPoint(target) : last;
 		}
 
-		static void MoveTo(GameObject go, bool ui, Vector2 p)
+		static void MoveTo(GameObject hit, Vector2 p)
 		{
 			Input.SetMousePosition(new Vector3(p.x, p.y, 0));
-			if (ui && go != null)
-			{
-				PointerDispatch.Drag(go, p);
-			}
+			PointerDispatch.Drag(hit, p);
 			Engine.Frame();
 		}
 

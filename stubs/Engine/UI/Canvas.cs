@@ -1,5 +1,5 @@
 // Stand-in for Unity's Canvas, CanvasGroup and RectTransformUtility. UI and world share one space here:
-// every canvas is seen through the camera like a Screen Space - Camera canvas (see the contract).
+// every canvas is seen through the camera like a Screen Space - Camera canvas.
 using System;
 using System.Collections.Generic;
 
@@ -8,6 +8,7 @@ namespace UnityEngine
 	public sealed class Canvas : Behaviour
 	{
 		public Camera worldCamera;
+		public int sortingOrder;
 	}
 
 	public sealed class CanvasGroup : Behaviour

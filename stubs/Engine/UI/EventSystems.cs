@@ -50,10 +50,9 @@ namespace UnityEngine.EventSystems
 			}
 		}
 
-		// No raycasts here: the player targets objects by path, so the pointer is never "over" UI for scripts.
 		public bool IsPointerOverGameObject()
 		{
-			return false;
+			return PointerDispatch.Raycast(Input.mousePosition) != null;
 		}
 
 		protected override void OnEnable()

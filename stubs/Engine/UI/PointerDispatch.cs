@@ -95,6 +95,44 @@ namespace UnityEngine.EventSystems
 			return ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.dropHandler);
 		}
 
+		// Stand-in for the graphic raycasters: the topmost active Graphic with raycastTarget on whose rect holds the
+		// screen point, on a canvas (higher canvas sortingOrder first, then later in hierarchy order); null when none.
+		public static GameObject Raycast(Vector2 screen)
+		{
+			GameObject top = null;
+			int topOrder = 0;
+			foreach (GameObject go in Engine.AllLiveObjects())
+			{
+				UI.Graphic graphic = go.GetComponent<UI.Graphic>();
+				Canvas canvas = CanvasOf(go.transform);
+				if (graphic == null || !graphic.IsActive() || !graphic.raycastTarget || canvas == null || !canvas.enabled
+					|| graphic.rectTransform == null || (top != null && canvas.sortingOrder < topOrder))
+					continue;
+				// A graphic scaled to nothing covers no point.
+				Vector3 scale = go.transform.lossyScale;
+				Vector2 local;
+				Rect r = graphic.rectTransform.rect;
+				if (scale.x != 0f && scale.y != 0f && RectTransformUtility.ScreenPointToLocalPointInRectangle(graphic.rectTransform, screen, canvas.worldCamera, out local)
+					&& local.x >= r.x && local.x <= r.x + r.width && local.y >= r.y && local.y <= r.y + r.height)
+				{
+					top = go;
+					topOrder = canvas.sortingOrder;
+				}
+			}
+			return top;
+		}
+
+		private static Canvas CanvasOf(Transform t)
+		{
+			for (; t != null; t = t.parent)
+			{
+				Canvas canvas = t.GetComponent<Canvas>();
+				if (canvas != null)
+					return canvas;
+			}
+			return null;
+		}
+
 		// Only an active object can be under the pointer (Unity's raycasters never hit inactive ones).
 		private static bool IsLive(GameObject target)
 		{

@@ -22,7 +22,10 @@ namespace Player
 			Build.Ui("TelephoneClickZone", story1, 200, -60, 300, 400).GetComponent<Image>().color = new Color(1, 1, 1, 0);
 			ctrl.hand = Build.Ui("Hand", story1, 300, -160, 120, 120).transform;
 			ctrl.hand.gameObject.SetActive(false);
-			Build.Ui("Black", canvas, 0, 0, 1280, 720).GetComponent<Image>().color = new Color(0, 0, 0, 0);
+			Image black = Build.Ui("Black", canvas, 0, 0, 1280, 720).GetComponent<Image>();
+			// A fade cover: touches go through it.
+			black.color = new Color(0, 0, 0, 0);
+			black.raycastTarget = false;
 			ctrl.text = Build.Text("Text", canvas, 0, -250, 1100, 160, "", 36);
 			ctrl.text.gameObject.AddComponent<TypewriterEffect>();
 			ctrl.text.gameObject.SetActive(false);

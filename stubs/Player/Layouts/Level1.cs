@@ -226,7 +226,7 @@ namespace Player
 			for (int n = 1; n <= count; n++)
 			{
 				int i = n;
-				GameObject iconGo = Build.Ui("Icon" + i, bar, 0, 240 - (i - 1) * 140, 120, 120);
+				GameObject iconGo = Build.Ui("Icon" + i, bar, 0, 150 - (i - 1) * 130, 120, 120);
 				iconGo.AddComponent<Toggle>();
 				ToolIconButton icon = iconGo.AddComponent<ToolIconButton>();
 				icon.onClick.AddListener(() => choose(i));

@@ -56,8 +56,8 @@ namespace Player
 			GameObject messy = Build.Go("Messy", view2);
 			Build.Box(Build.Sprite("Messy1", messy, -2.3f, 1.7f).gameObject, 0.8f, 0.8f);
 			Build.Box(Build.Sprite("Messy2", messy, 1, -0.9f).gameObject, 0.8f, 0.8f);
-			// Added gems appear here, at the wing's lower left, and are dragged onto it.
-			ctrl.accessoryContainer = Build.Go("Accessories", view2, -4.5f, -0.5f).transform;
+			// Added gems appear here, left of the wing and above the gem bar, and are dragged onto it.
+			ctrl.accessoryContainer = Build.Go("Accessories", view2, -4.5f, 0.8f).transform;
 			GameObject hand = Build.Sprite("Hand", view2, 0, 0).gameObject;
 			hand.SetActive(false);
 			ctrl.hand = hand.transform;

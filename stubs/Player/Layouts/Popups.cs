@@ -9,9 +9,13 @@ namespace Player
 {
 	public static partial class Layouts
 	{
+		/// <summary>The sorting order of the loading screen's, the block layers' and the ad blocker's canvases: over the scene's.</summary>
+		const int Overlay = 100;
+
 		public static GameObject Prefab_Loading()
 		{
 			GameObject root = Build.Canvas("Loading", null, null);
+			root.GetComponent<Canvas>().sortingOrder = Overlay;
 			Loading loading = root.AddComponent<Loading>();
 			loading.cover = Build.Ui("Cover", root, 0, 0, 1280, 720).GetComponent<Image>();
 			loading.cover.color = Color.black;
@@ -32,6 +36,7 @@ namespace Player
 		static GameObject Blocker(string name)
 		{
 			GameObject root = Build.Canvas(name, null, null);
+			root.GetComponent<Canvas>().sortingOrder = Overlay;
 			root.AddComponent<BlockLayer>();
 			Build.Ui("Block", root, 0, 0, 1280, 720).GetComponent<Image>().color = new Color(0, 0, 0, 0);
 			return root;
@@ -40,6 +45,7 @@ namespace Player
 		public static GameObject Prefab_AdBlocker()
 		{
 			GameObject root = Build.Canvas("AdBlocker", null, null);
+			root.GetComponent<Canvas>().sortingOrder = Overlay;
 			root.AddComponent<AdBlocker>();
 			// Clear until an ad shows (AdBlocker turns it black).
 			Build.Ui("Block", root, 0, 0, 1280, 720).GetComponent<Image>().color = new Color(0, 0, 0, 0);
