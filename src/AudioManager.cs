@@ -14,19 +14,19 @@ namespace NORTATRA
 	/// </summary>
 	public class AudioManager : MonoBehaviour
 	{
-		private static AudioManager s_instance;
+		private static AudioManager m_instance;
 
 		public static AudioManager Instance
 		{
 			get
 			{
-				if (s_instance == null)
+				if (m_instance == null)
 				{
 					GameObject go = new GameObject("AudioManager");
 					DontDestroyOnLoad(go);
-					s_instance = go.AddComponent<AudioManager>();
+					m_instance = go.AddComponent<AudioManager>();
 				}
-				return s_instance;
+				return m_instance;
 			}
 		}
 
@@ -47,11 +47,6 @@ namespace NORTATRA
 			public string path;
 			public bool cancelled;
 		}
-
-		/// <summary>
-		/// Seconds a music started with fadeIn takes to reach its volume.
-		/// </summary>
-		private const float FadeInTime = 1f;
 
 		private float m_bgMusicVolume = 1f;
 		private AudioSource m_bgSource;
@@ -155,8 +150,8 @@ namespace NORTATRA
 
 		/// <summary>
 		/// Starts the clip at path at once and returns the id that StopMusicByGUID takes, or an
-		/// empty string when there is no such clip. fadeIn raises the volume from 0 over a
-		/// second; cache keeps the loaded clip.
+		/// empty string when there is no such clip. cache keeps the loaded clip; fadeIn is taken
+		/// and not used (the game never asks for it).
 		/// </summary>
 		public string PlayMusic(string path, float volume = 1f, bool loop = false, bool fadeIn = false, bool cache = false)
 		{
@@ -165,7 +160,7 @@ namespace NORTATRA
 			{
 				return string.Empty;
 			}
-			return StartMusic(clip, path, volume, loop, fadeIn);
+			return StartMusic(clip, path, volume, loop);
 		}
 
 		public string PlayMusic(AudioClip clip, float volume = 1f, bool loop = false, bool fadeIn = false)
@@ -174,7 +169,7 @@ namespace NORTATRA
 			{
 				return string.Empty;
 			}
-			return StartMusic(clip, null, volume, loop, fadeIn);
+			return StartMusic(clip, null, volume, loop);
 		}
 
 		/// <summary>
@@ -273,38 +268,19 @@ namespace NORTATRA
 			}
 		}
 
-		private string StartMusic(AudioClip clip, string path, float volume, bool loop, bool fadeIn)
+		private string StartMusic(AudioClip clip, string path, float volume, bool loop)
 		{
 			AudioSource source = FreeSource();
 			source.clip = clip;
 			source.loop = loop;
-			source.volume = fadeIn ? 0f : volume;
+			source.volume = volume;
 			source.Play();
 			Music music = new Music();
 			music.source = source;
 			music.path = path;
 			string id = Guid.NewGuid().ToString();
 			m_musics[id] = music;
-			if (fadeIn)
-			{
-				StartCoroutine(FadeIn(music, volume));
-			}
 			return id;
-		}
-
-		private IEnumerator FadeIn(Music music, float volume)
-		{
-			float time = 0f;
-			while (time < FadeInTime)
-			{
-				yield return null;
-				if (!m_musics.ContainsValue(music) || music.source == null)
-				{
-					yield break;
-				}
-				time += Time.unscaledDeltaTime;
-				music.source.volume = volume * Mathf.Clamp01(time / FadeInTime);
-			}
 		}
 
 		/// <summary>

@@ -114,14 +114,6 @@ namespace NORTATRA
 			get { return m_drag; }
 		}
 
-		/// <summary>
-		/// Locked: no dragging, a tap opens the mini shop.
-		/// </summary>
-		public bool isLocked
-		{
-			get { return m_isLocked; }
-		}
-
 		void Awake()
 		{
 			m_drag = GetComponent<UGUIDrag>();
@@ -203,7 +195,7 @@ namespace NORTATRA
 		/// Hides the "Lock" child of a tool or icon: shrinking away with the unlock sound when
 		/// showEffect is set, else at once.
 		/// </summary>
-		internal static void HideLockMark(Transform owner, bool showEffect)
+		public static void HideLockMark(Transform owner, bool showEffect)
 		{
 			Transform lockMark = owner.Find("Lock");
 			if (!lockMark)
@@ -228,7 +220,7 @@ namespace NORTATRA
 		/// The mini shop of a locked tool or icon at owner; its video button (videoId, null for
 		/// none) calls onVideoUnlocked.
 		/// </summary>
-		internal static void ShowMiniShop(Transform owner, IapPopUp.IapShopType shopType, string videoId, System.Action onVideoUnlocked)
+		public static void ShowMiniShop(Transform owner, IapPopUp.IapShopType shopType, string videoId, System.Action onVideoUnlocked)
 		{
 			AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "UI/button_common");
 			IapPopUp shop = BasePopUp.Show<IapPopUp>(FileUtil.pathPrex + "MiniIapPopup", owner);

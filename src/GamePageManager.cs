@@ -24,7 +24,7 @@ namespace NORTATRA
 
         private void OnAdsShowHandler(AdType at)
         {
-            if (at == AdType.Interstitial || at == AdType.Cross)
+            if (at == AdType.Interstitial)
             {
                 // Freezes time-scaled updates and tweens while the interstitial covers the screen.
                 Time.timeScale = 0;
@@ -34,7 +34,7 @@ namespace NORTATRA
         private void OnAdsRemoveHandler(AdType at)
         {
 
-            if (at == AdType.Interstitial || at == AdType.Cross)
+            if (at == AdType.Interstitial)
             {
                 Time.timeScale = 1;
             }

@@ -48,7 +48,7 @@ namespace NORTATRA
 			/// The texture under sprite, destroyed with it.
 			/// </summary>
 			[NonSerialized]
-			internal Texture2D texture;
+			public Texture2D texture;
 
 			public Asset()
 			{
@@ -62,19 +62,19 @@ namespace NORTATRA
 			}
 		}
 
-		private static ResManager s_instance;
+		private static ResManager m_instance;
 
 		public static ResManager Instance
 		{
 			get
 			{
-				if (s_instance == null)
+				if (m_instance == null)
 				{
 					GameObject go = new GameObject("ResManager");
 					DontDestroyOnLoad(go);
-					s_instance = go.AddComponent<ResManager>();
+					m_instance = go.AddComponent<ResManager>();
 				}
-				return s_instance;
+				return m_instance;
 			}
 		}
 
@@ -120,21 +120,14 @@ namespace NORTATRA
 		}
 
 		/// <summary>
-		/// Reads the picture at path into a new Texture2D and calls onComplete with it (null for a
-		/// missing file, after onError if given). mipChain gives the texture mipmaps; cache keeps
-		/// it (a later load of the path gets the same texture, DisposeAll destroys it); async
-		/// defers the callback to a later frame, else it runs before this returns.
+		/// Reads the picture at path into a new Texture2D and calls onComplete with it on a later
+		/// frame (null for a missing file). mipChain gives the texture mipmaps; cache keeps it (a
+		/// later load of the path gets the same texture, DisposeAll destroys it). onError and async
+		/// are taken and not used (the game passes null and true).
 		/// </summary>
 		public void LoadTexture2DFromStreamingAsset(string path, Action<Texture2D> onComplete, bool mipChain = false, bool cache = false, Action<string> onError = null, bool async = true)
 		{
-			if (async)
-			{
-				StartCoroutine(LoadTextureLater(path, onComplete, mipChain, cache, onError));
-			}
-			else
-			{
-				LoadTextureNow(path, onComplete, mipChain, cache, onError);
-			}
+			StartCoroutine(LoadTextureLater(path, onComplete, mipChain, cache));
 		}
 
 		/// <summary>
@@ -218,26 +211,14 @@ namespace NORTATRA
 			}
 		}
 
-		private IEnumerator LoadTextureLater(string path, Action<Texture2D> onComplete, bool mipChain, bool cache, Action<string> onError)
+		private IEnumerator LoadTextureLater(string path, Action<Texture2D> onComplete, bool mipChain, bool cache)
 		{
 			yield return null;
-			LoadTextureNow(path, onComplete, mipChain, cache, onError);
-		}
-
-		private void LoadTextureNow(string path, Action<Texture2D> onComplete, bool mipChain, bool cache, Action<string> onError)
-		{
 			Texture2D texture;
 			if (!m_textures.TryGetValue(path, out texture) || texture == null)
 			{
 				texture = ReadTexture(path, mipChain);
-				if (texture == null)
-				{
-					if (onError != null)
-					{
-						onError(path);
-					}
-				}
-				else if (cache)
+				if (texture != null && cache)
 				{
 					m_textures[path] = texture;
 				}

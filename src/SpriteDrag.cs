@@ -41,7 +41,7 @@ namespace NORTATRA
 		public event Action<GameObject> OnEndDragAction;
 
 		// The object being dragged, if any.
-		private static SpriteDrag s_current;
+		private static SpriteDrag m_current;
 
 		private bool m_isDragging = false;
 		private Vector3 m_grabOffset;
@@ -51,10 +51,10 @@ namespace NORTATRA
 		{
 			if (!m_isDragging)
 			{
-				if (Input.GetMouseButtonDown(0) && s_current == null && IsPressedOnThis())
+				if (Input.GetMouseButtonDown(0) && m_current == null && IsPressedOnThis())
 				{
 					m_isDragging = true;
-					s_current = this;
+					m_current = this;
 					Vector3 pointer = PointerWorld();
 					m_grabOffset = transform.position - pointer;
 					m_startZ = transform.position.z;
@@ -92,9 +92,9 @@ namespace NORTATRA
 		void EndDrag()
 		{
 			m_isDragging = false;
-			if (s_current == this)
+			if (m_current == this)
 			{
-				s_current = null;
+				m_current = null;
 			}
 			Vector3 p = transform.position;
 			transform.position = new Vector3(p.x, p.y, m_startZ);
@@ -110,9 +110,9 @@ namespace NORTATRA
 			if (m_isDragging)
 			{
 				m_isDragging = false;
-				if (s_current == this)
+				if (m_current == this)
 				{
-					s_current = null;
+					m_current = null;
 				}
 			}
 		}

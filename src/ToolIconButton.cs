@@ -44,14 +44,6 @@ namespace NORTATRA
 
 		private bool m_isLocked = false;
 
-		/// <summary>
-		/// Locked: a tap opens the mini shop instead of choosing.
-		/// </summary>
-		public bool isLocked
-		{
-			get { return m_isLocked; }
-		}
-
 		void Start()
 		{
 			m_isLocked = lockType != LockType.None && !UnlockManager.instance.GetSideIconUnlockStatus(this);

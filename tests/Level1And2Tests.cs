@@ -111,7 +111,6 @@ namespace Tests
 			foreach (string icon in new[] { "ChainIconsBar/Icon3", "ChainIconsBar/Icon4" })
 			{
 				Assert.False(Go(icon + "/Lock").activeSelf);
-				Assert.False(Go(icon).GetComponent<ToolIconButton>().isLocked);
 			}
 			// The purchase closes the mini shop.
 			Assert.Null(Go("Canvas/MiniIapPopup(Clone)"));
@@ -130,12 +129,10 @@ namespace Tests
 			tool.name = "LockedTool";
 			tool.lockType = BaseTool.LockType.IAP;
 			Play(Story1 + "|click LockedTool|wait 1");
-			Assert.True(tool.isLocked);
 			Assert.False(tool.drager.enabled);
 			Assert.NotNull(Go("Canvas/MiniIapPopup(Clone)"));
 			PluginManager.Instance.TestRaisePurchaseSuccess(UnlockManager.all_level);
 			Run("wait 2");
-			Assert.False(tool.isLocked);
 			Assert.True(tool.drager.enabled);
 			Assert.Null(Go("Canvas/MiniIapPopup(Clone)"));
 		}

@@ -210,7 +210,7 @@ namespace Tests
 			Assert.Contains("ShowStartStory", Run("wait 3"));
 			Assert.Null(Go("SceneLocked(Clone)"));
 			Assert.Null(Go("MiniIapPopup(Clone)"));
-			PlayerPrefs.DeleteAll();
+			SavedPrefs("{}");
 			Boot("Level2");
 			Assert.Contains("Scene loaded: MapScene", Run("wait 3", "click MiniIapPopup(Clone)/content/btn_close", "wait 2", "click SceneLocked(Clone)/MapBtn", "wait 3"));
 		}
@@ -258,7 +258,7 @@ namespace Tests
 			Run("click Canvas/RateUsBtn", "wait 1.5", "click RateUsWhy(Clone)/content/btn_why", "wait 1.5");
 			Assert.Contains("Store: open the rating page", Run("click Rateus(Clone)/content/btn_ok", "wait 2.5"));
 			Assert.True(UnlockManager.instance.GetRateused());
-			PlayerPrefs.DeleteKey("rate_us");
+			PlayerPrefs.SetInt("rate_us", 0);
 			Assert.Contains("Store: open the rating page", Run("click Canvas/RateUsBtn", "wait 1.5", "click RateUsWhy(Clone)/content/btn_ok", "wait 1"));
 			Assert.Null(Go("RateUsWhy(Clone)"));
 			Assert.Null(Go("Rateus(Clone)"));
@@ -309,13 +309,16 @@ namespace Tests
 			}
 			PluginManager.Instance.TestShowAd();
 			Run("wait 6");
-			Assert.Equal(0f, Time.timeScale);
 			Assert.NotNull(Go("AdBlocker(Clone)"));
 			PluginManager.Instance.TestRemoveAd();
 			string after = Run("wait 2");
-			Assert.Equal(1f, Time.timeScale);
 			Assert.Null(Go("AdBlocker(Clone)"));
 			Assert.Contains("comb1.0_home", after);
+			// An interstitial pauses the page until it is removed.
+			PluginManager.Instance.TestShowAd(AdType.Interstitial);
+			Assert.Equal(0f, Time.timeScale);
+			PluginManager.Instance.TestRemoveAd(AdType.Interstitial);
+			Assert.Equal(1f, Time.timeScale);
 		}
 
 		[Fact]

@@ -251,7 +251,6 @@ namespace Player
 			PointerDispatch.Down(hit, p);
 			Engine.Frame();
 			Input.SetMouseButton(0, false);
-			PointerDispatch.Up(hit, p);
 			PointerDispatch.Click(hit, p);
 			Frames(4);
 		}
@@ -303,9 +302,6 @@ namespace Player
 			}
 			Input.SetMousePosition(new Vector3(to.x, to.y, 0));
 			Input.SetMouseButton(0, false);
-			// Unity's order on release: PointerUp to the pressed object, Drop under the pointer, EndDrag to the dragged one.
-			PointerDispatch.Up(hit, to);
-			PointerDispatch.Drop(PointerDispatch.Raycast(to), to);
 			PointerDispatch.EndDrag(hit, to);
 			Frames(4);
 		}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Canvas, CanvasGroup and RectTransformUtility. UI and world share one space here:
+// Stand-in for Unity's Canvas and RectTransformUtility. UI and world share one space here:
 // every canvas is seen through the camera like a Screen Space - Camera canvas.
 using System;
 using System.Collections.Generic;
@@ -9,12 +9,6 @@ namespace UnityEngine
 	{
 		public Camera worldCamera;
 		public int sortingOrder;
-	}
-
-	public sealed class CanvasGroup : Behaviour
-	{
-		public bool interactable = true;
-		public bool ignoreParentGroups;
 	}
 
 	public static class RectTransformUtility

@@ -71,12 +71,6 @@ namespace UnityEngine.EventSystems
 
 	public abstract class AbstractEventData
 	{
-		protected bool m_Used;
-
-		public virtual void Reset()
-		{
-			m_Used = false;
-		}
 	}
 
 	public class BaseEventData : AbstractEventData
@@ -86,13 +80,6 @@ namespace UnityEngine.EventSystems
 		}
 	}
 
-	public struct RaycastResult
-	{
-		public GameObject gameObject;
-		public Vector3 worldPosition;
-		public Vector2 screenPosition;
-	}
-
 	public class PointerEventData : BaseEventData
 	{
 		public enum InputButton
@@ -100,46 +87,11 @@ namespace UnityEngine.EventSystems
 			Left = 0
 		}
 
-		public GameObject pointerEnter;
-		private GameObject m_PointerPress;
-		public GameObject lastPress;
-		public GameObject rawPointerPress;
-		public GameObject pointerDrag;
-		public RaycastResult pointerCurrentRaycast;
-		public RaycastResult pointerPressRaycast;
-		public bool eligibleForClick;
 		public Vector2 position;
-		public Vector2 delta;
-		public Vector2 pressPosition;
-		public float clickTime;
-		public int clickCount;
-		public bool useDragThreshold;
-		public bool dragging;
-		public InputButton button;
+		public InputButton button = InputButton.Left;
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
 		{
-			eligibleForClick = false;
-			useDragThreshold = true;
-			button = InputButton.Left;
-		}
-
-		public GameObject pointerPress
-		{
-			get { return m_PointerPress; }
-			set
-			{
-				if (m_PointerPress == value)
-					return;
-				lastPress = m_PointerPress;
-				m_PointerPress = value;
-			}
-		}
-
-		// No raycaster modules: every canvas is seen through the main camera.
-		public Camera pressEventCamera
-		{
-			get { return Camera.main; }
 		}
 	}
 
@@ -152,19 +104,9 @@ namespace UnityEngine.EventSystems
 		void OnPointerDown(PointerEventData eventData);
 	}
 
-	public interface IPointerUpHandler : IEventSystemHandler
-	{
-		void OnPointerUp(PointerEventData eventData);
-	}
-
 	public interface IPointerClickHandler : IEventSystemHandler
 	{
 		void OnPointerClick(PointerEventData eventData);
-	}
-
-	public interface IInitializePotentialDragHandler : IEventSystemHandler
-	{
-		void OnInitializePotentialDrag(PointerEventData eventData);
 	}
 
 	public interface IBeginDragHandler : IEventSystemHandler
@@ -180,10 +122,5 @@ namespace UnityEngine.EventSystems
 	public interface IEndDragHandler : IEventSystemHandler
 	{
 		void OnEndDrag(PointerEventData eventData);
-	}
-
-	public interface IDropHandler : IEventSystemHandler
-	{
-		void OnDrop(PointerEventData eventData);
 	}
 }

@@ -17,20 +17,14 @@ namespace UnityEngine.EventSystems
 
 		public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } =
 			(h, e) => h.OnPointerDown(ValidateEventData<PointerEventData>(e));
-		public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } =
-			(h, e) => h.OnPointerUp(ValidateEventData<PointerEventData>(e));
 		public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } =
 			(h, e) => h.OnPointerClick(ValidateEventData<PointerEventData>(e));
-		public static EventFunction<IInitializePotentialDragHandler> initializePotentialDrag { get; } =
-			(h, e) => h.OnInitializePotentialDrag(ValidateEventData<PointerEventData>(e));
 		public static EventFunction<IBeginDragHandler> beginDragHandler { get; } =
 			(h, e) => h.OnBeginDrag(ValidateEventData<PointerEventData>(e));
 		public static EventFunction<IDragHandler> dragHandler { get; } =
 			(h, e) => h.OnDrag(ValidateEventData<PointerEventData>(e));
 		public static EventFunction<IEndDragHandler> endDragHandler { get; } =
 			(h, e) => h.OnEndDrag(ValidateEventData<PointerEventData>(e));
-		public static EventFunction<IDropHandler> dropHandler { get; } =
-			(h, e) => h.OnDrop(ValidateEventData<PointerEventData>(e));
 
 		// The components of `go` that take events of type T: enabled Behaviours (or other Components) on an active object.
 		private static List<T> GetEventList<T>(GameObject go) where T : IEventSystemHandler
@@ -81,23 +75,6 @@ namespace UnityEngine.EventSystems
 			for (Transform t = root.transform; t != null; t = t.parent)
 			{
 				if (Execute(t.gameObject, eventData, callbackFunction))
-					return t.gameObject;
-			}
-			return null;
-		}
-
-		public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler
-		{
-			return GetEventList<T>(go).Count > 0;
-		}
-
-		public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
-		{
-			if (root == null)
-				return null;
-			for (Transform t = root.transform; t != null; t = t.parent)
-			{
-				if (CanHandleEvent<T>(t.gameObject))
 					return t.gameObject;
 			}
 			return null;

@@ -1,5 +1,6 @@
-// Stand-in for Unity's input module (StandaloneInputModule): the player's pointer events, sent like ExecuteEvents.ExecuteHierarchy
-// to the first object up from the target (itself, then its parents) that has an enabled handler. Not a Unity API.
+// Stand-in for Unity's input module (StandaloneInputModule) and graphic raycasters: what UI lies under a screen point, and
+// the player's pointer events, sent like ExecuteEvents.ExecuteHierarchy to the first object up from the target (itself,
+// then its parents) that has an enabled handler. Not a Unity API.
 using System;
 using System.Collections.Generic;
 
@@ -17,82 +18,40 @@ namespace UnityEngine.EventSystems
 
 		public static GameObject Down(GameObject target, Vector2 screen)
 		{
-			if (!IsLive(target))
-				return null;
 			s_Data = null;
-			PointerEventData data = Move(target, screen);
-			data.pressPosition = screen;
-			data.pointerPressRaycast = data.pointerCurrentRaycast;
-			data.eligibleForClick = true;
-			data.rawPointerPress = target;
-			data.pointerDrag = null;
-			data.dragging = false;
-			GameObject handled = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
-			data.pointerPress = handled != null ? handled : ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
-			return handled;
-		}
-
-		public static GameObject Up(GameObject target, Vector2 screen)
-		{
-			if (!IsLive(target))
-				return null;
-			PointerEventData data = Move(target, screen);
-			return ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
+			return Send(target, screen, ExecuteEvents.pointerDownHandler);
 		}
 
 		public static GameObject Click(GameObject target, Vector2 screen)
 		{
-			if (!IsLive(target))
-				return null;
-			PointerEventData data = Move(target, screen);
-			data.pointerPress = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
-			data.clickCount = 1;
-			data.clickTime = Time.unscaledTime;
-			GameObject handled = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
-			data.eligibleForClick = false;
-			return handled;
+			return Send(target, screen, ExecuteEvents.pointerClickHandler);
 		}
 
 		public static GameObject BeginDrag(GameObject target, Vector2 screen)
 		{
-			if (!IsLive(target))
-				return null;
-			PointerEventData data = Move(target, screen);
-			data.eligibleForClick = false;
-			ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.initializePotentialDrag);
-			data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(target);
-			data.dragging = true;
-			GameObject handled = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.beginDragHandler);
-			if (handled != null && data.pointerDrag == null)
-				data.pointerDrag = handled;
-			return handled;
+			return Send(target, screen, ExecuteEvents.beginDragHandler);
 		}
 
 		public static GameObject Drag(GameObject target, Vector2 screen)
 		{
-			if (!IsLive(target))
-				return null;
-			PointerEventData data = Move(target, screen);
-			data.dragging = true;
-			return ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.dragHandler);
+			return Send(target, screen, ExecuteEvents.dragHandler);
 		}
 
 		public static GameObject EndDrag(GameObject target, Vector2 screen)
 		{
-			if (!IsLive(target))
-				return null;
-			PointerEventData data = Move(target, screen);
-			GameObject handled = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.endDragHandler);
-			data.dragging = false;
-			return handled;
+			return Send(target, screen, ExecuteEvents.endDragHandler);
 		}
 
-		public static GameObject Drop(GameObject target, Vector2 screen)
+		// The pointer moves to `screen` and the event goes to target or the first parent that handles it; only an active
+		// object can be under the pointer (Unity's raycasters never hit inactive ones).
+		private static GameObject Send<T>(GameObject target, Vector2 screen, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
 		{
-			if (!IsLive(target))
+			if (target == null || !target.activeInHierarchy)
 				return null;
-			PointerEventData data = Move(target, screen);
-			return ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.dropHandler);
+			if (s_Data == null)
+				s_Data = new PointerEventData(EventSystem.current);
+			s_Data.position = screen;
+			return ExecuteEvents.ExecuteHierarchy(target, s_Data, handler);
 		}
 
 		// Stand-in for the graphic raycasters: the topmost active Graphic with raycastTarget on whose rect holds the
@@ -131,38 +90,6 @@ namespace UnityEngine.EventSystems
 					return canvas;
 			}
 			return null;
-		}
-
-		// Only an active object can be under the pointer (Unity's raycasters never hit inactive ones).
-		private static bool IsLive(GameObject target)
-		{
-			return target != null && target.activeInHierarchy;
-		}
-
-		// Moves the pointer to `screen` over `target`: position, delta since the previous event, pointerEnter and the raycast.
-		private static PointerEventData Move(GameObject target, Vector2 screen)
-		{
-			if (s_Data == null)
-			{
-				s_Data = new PointerEventData(EventSystem.current);
-				s_Data.position = screen;
-				s_Data.pressPosition = screen;
-			}
-			PointerEventData data = s_Data;
-			data.delta = screen - data.position;
-			data.position = screen;
-			data.pointerEnter = target;
-			data.button = PointerEventData.InputButton.Left;
-			data.useDragThreshold = true;
-			data.Reset();
-			RaycastResult hit = new RaycastResult();
-			hit.gameObject = target;
-			hit.screenPosition = screen;
-			Vector3 world;
-			hit.worldPosition = RectTransformUtility.ScreenPointToPlane(target.transform, screen, Camera.main, out world)
-				? world : target.transform.position;
-			data.pointerCurrentRaycast = hit;
-			return data;
 		}
 	}
 }

@@ -1,5 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI.ScrollRect: content moved by normalized positions and by pointer drags.
-// No inertia and no elastic or clamped pull-back (content stays where it is put).
+// Stand-in for Unity's UnityEngine.UI.ScrollRect: content moved by normalized positions.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -7,16 +6,10 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler
+	public class ScrollRect : UIBehaviour
 	{
 		[SerializeField] private RectTransform m_Content;
-		[SerializeField] private bool m_Horizontal = true;
-		[SerializeField] private bool m_Vertical = true;
 		[SerializeField] private RectTransform m_Viewport;
-
-		private Vector2 m_PointerStartLocalCursor;
-		private Vector2 m_ContentStartPosition;
-		private bool m_Dragging;
 
 		protected RectTransform viewRect
 		{
@@ -95,48 +88,6 @@ namespace UnityEngine.UI
 				else
 					anchoredPosition.y = newAnchoredPosition;
 				m_Content.anchoredPosition = anchoredPosition;
-			}
-		}
-
-		public virtual void OnInitializePotentialDrag(PointerEventData eventData)
-		{
-			if (eventData.button != PointerEventData.InputButton.Left)
-				return;
-		}
-
-		public virtual void OnBeginDrag(PointerEventData eventData)
-		{
-			if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || m_Content == null)
-				return;
-			m_PointerStartLocalCursor = Vector2.zero;
-			RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out m_PointerStartLocalCursor);
-			m_ContentStartPosition = m_Content.anchoredPosition;
-			m_Dragging = true;
-		}
-
-		public virtual void OnEndDrag(PointerEventData eventData)
-		{
-			if (eventData.button != PointerEventData.InputButton.Left)
-				return;
-			m_Dragging = false;
-		}
-
-		public virtual void OnDrag(PointerEventData eventData)
-		{
-			if (!m_Dragging || eventData.button != PointerEventData.InputButton.Left || !IsActive() || m_Content == null)
-				return;
-			Vector2 localCursor;
-			if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out localCursor))
-				return;
-			Vector2 position = m_ContentStartPosition + (localCursor - m_PointerStartLocalCursor);
-			Vector2 old = m_Content.anchoredPosition;
-			if (!m_Horizontal)
-				position.x = old.x;
-			if (!m_Vertical)
-				position.y = old.y;
-			if (position != old)
-			{
-				m_Content.anchoredPosition = position;
 			}
 		}
 	}

@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
+	public class Selectable : UIBehaviour
 	{
 		[SerializeField] private bool m_Interactable = true;
 
@@ -17,33 +17,9 @@ namespace UnityEngine.UI
 			set { m_Interactable = value; }
 		}
 
-		// Interactable, and no enabled CanvasGroup above (up to one that ignores parent groups) forbids interaction.
 		public virtual bool IsInteractable()
 		{
-			return m_Interactable && ParentGroupAllowsInteraction();
-		}
-
-		private bool ParentGroupAllowsInteraction()
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				foreach (CanvasGroup group in t.GetComponents<CanvasGroup>())
-				{
-					if (group.enabled && !group.interactable)
-						return false;
-					if (group.ignoreParentGroups)
-						return true;
-				}
-			}
-			return true;
-		}
-
-		public virtual void OnPointerDown(PointerEventData eventData)
-		{
-		}
-
-		public virtual void OnPointerUp(PointerEventData eventData)
-		{
+			return m_Interactable;
 		}
 	}
 
@@ -94,12 +70,7 @@ namespace UnityEngine.UI
 		public bool isOn
 		{
 			get { return m_IsOn; }
-			set { Set(value, true); }
-		}
-
-		public void SetIsOnWithoutNotify(bool value)
-		{
-			Set(value, false);
+			set { Set(value); }
 		}
 
 		protected override void OnEnable()
@@ -126,7 +97,7 @@ namespace UnityEngine.UI
 				newGroup.NotifyToggleOn(this);
 		}
 
-		private void Set(bool value, bool sendCallback)
+		private void Set(bool value)
 		{
 			if (m_IsOn == value)
 				return;
@@ -136,7 +107,7 @@ namespace UnityEngine.UI
 				if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
 				{
 					m_IsOn = true;
-					m_Group.NotifyToggleOn(this, sendCallback);
+					m_Group.NotifyToggleOn(this);
 				}
 			}
 		}
@@ -167,16 +138,12 @@ namespace UnityEngine.UI
 			set { m_AllowSwitchOff = value; }
 		}
 
-		public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+		public void NotifyToggleOn(Toggle toggle)
 		{
 			foreach (Toggle other in m_Toggles.ToArray())
 			{
-				if (other == toggle)
-					continue;
-				if (sendCallback)
+				if (other != toggle)
 					other.isOn = false;
-				else
-					other.SetIsOnWithoutNotify(false);
 			}
 		}
 
@@ -200,9 +167,6 @@ namespace UnityEngine.UI
 	public class Slider : Selectable
 	{
 		[SerializeField] private RectTransform m_FillRect;
-		[SerializeField] private float m_MinValue = 0f;
-		[SerializeField] private float m_MaxValue = 1f;
-		[SerializeField] private bool m_WholeNumbers;
 		[SerializeField] protected float m_Value;
 
 		public RectTransform fillRect
@@ -211,56 +175,11 @@ namespace UnityEngine.UI
 			set { m_FillRect = value; }
 		}
 
-		public float minValue
-		{
-			get { return m_MinValue; }
-			set
-			{
-				m_MinValue = value;
-				Set(m_Value);
-			}
-		}
-
-		public float maxValue
-		{
-			get { return m_MaxValue; }
-			set
-			{
-				m_MaxValue = value;
-				Set(m_Value);
-			}
-		}
-
-		public bool wholeNumbers
-		{
-			get { return m_WholeNumbers; }
-			set
-			{
-				m_WholeNumbers = value;
-				Set(m_Value);
-			}
-		}
-
+		// Kept in 0..1 (the default range).
 		public virtual float value
 		{
-			get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
-			set { Set(value); }
-		}
-
-		private float ClampValue(float input)
-		{
-			float newValue = Mathf.Clamp(input, minValue, maxValue);
-			if (wholeNumbers)
-				newValue = Mathf.Round(newValue);
-			return newValue;
-		}
-
-		protected virtual void Set(float input)
-		{
-			float newValue = ClampValue(input);
-			if (m_Value == newValue)
-				return;
-			m_Value = newValue;
+			get { return m_Value; }
+			set { m_Value = Mathf.Clamp01(value); }
 		}
 	}
 }

@@ -6,11 +6,8 @@ namespace UnityEngine
 {
 	public class AndroidJavaObject : IDisposable
 	{
-		readonly string m_ClassName;
-
 		public AndroidJavaObject(string className, params object[] args)
 		{
-			m_ClassName = className;
 		}
 
 		public void Call(string methodName, params object[] args)

@@ -42,7 +42,6 @@ namespace UnityEngine
 
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
 		bool m_Playing;
 		bool m_Paused;
@@ -109,7 +108,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				source.m_Time += Time.unscaledDeltaTime * Math.Abs(source.pitch);
+				source.m_Time += Time.unscaledDeltaTime;
 				float length = source.clip.length;
 				if (source.m_Time >= length)
 				{

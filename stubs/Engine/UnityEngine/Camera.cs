@@ -1,4 +1,4 @@
-// Stand-in for Unity's Camera: an orthographic (or perspective) view of the world over the 1280x720 screen,
+// Stand-in for Unity's Camera: an orthographic view of the world over the 1280x720 screen,
 // with Unity's screen/viewport/world point conversions; Render draws nothing.
 using System;
 using System.Collections.Generic;
@@ -7,9 +7,7 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public float fieldOfView = 60f;
 		public RenderTexture targetTexture;
 
 		// The first enabled camera on an active object tagged "MainCamera" (scene and DontDestroyOnLoad objects).
@@ -55,19 +53,9 @@ namespace UnityEngine
 		public int pixelHeight { get { return (object)targetTexture != null ? targetTexture.height : Screen.height; } }
 		public float aspect { get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; } }
 
-		// Half the view's height in world units at distance `distance` in front of the camera.
-		float HalfHeight(float distance)
-		{
-			if (orthographic)
-			{
-				return orthographicSize;
-			}
-			return distance * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-		}
-
 		public Vector3 ViewportToWorldPoint(Vector3 position)
 		{
-			float halfH = HalfHeight(position.z);
+			float halfH = orthographicSize;
 			float halfW = halfH * aspect;
 			Vector3 local = new Vector3((position.x * 2f - 1f) * halfW, (position.y * 2f - 1f) * halfH, position.z);
 			return transform.position + transform.rotation * local;
@@ -76,7 +64,7 @@ namespace UnityEngine
 		public Vector3 WorldToViewportPoint(Vector3 position)
 		{
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			float halfH = HalfHeight(local.z);
+			float halfH = orthographicSize;
 			float halfW = halfH * aspect;
 			float vx = halfW != 0f ? local.x / halfW * 0.5f + 0.5f : 0.5f;
 			float vy = halfH != 0f ? local.y / halfH * 0.5f + 0.5f : 0.5f;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutine types: Coroutine, YieldInstruction, WaitForSeconds (scaled time),
-// WaitForEndOfFrame, CustomYieldInstruction and AsyncOperation. The Engine runs them.
+// CustomYieldInstruction and AsyncOperation. The Engine runs them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,7 +24,6 @@ namespace UnityEngine
 		internal object m_Wait;
 		internal double m_WaitUntil;
 		internal int m_YieldFrame;
-		internal int m_YieldEndPhase;
 
 		internal Coroutine()
 		{
@@ -39,10 +38,6 @@ namespace UnityEngine
 		{
 			m_Seconds = seconds;
 		}
-	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
 	}
 
 	public abstract class CustomYieldInstruction : IEnumerator

@@ -36,11 +36,8 @@ namespace UnityEngine
 		static readonly List<DestroyEntry> s_DestroyQueue = new List<DestroyEntry>();
 		static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_MessageCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 		static readonly Dictionary<Type, FieldInfo[]> s_FieldCache = new Dictionary<Type, FieldInfo[]>();
-		static List<GameObject> s_MouseDownTargets = new List<GameObject>();
-		static List<GameObject> s_MouseHovered = new List<GameObject>();
 		static int s_BuildDepth;
 		static bool s_InFrame;
-		static int s_EndPhase;
 
 		sealed class InvokeEntry
 		{
@@ -63,7 +60,7 @@ namespace UnityEngine
 		// =====================================================================
 
 		/// <summary>One frame: time, input edges, pending scene load, Start, mouse messages, Update, Invoke timers,
-		/// coroutines, OnFrame, LateUpdate, end-of-frame coroutines, the Destroy queue, frameCount++.</summary>
+		/// coroutines, OnFrame, LateUpdate, the Destroy queue, frameCount++.</summary>
 		public static void Frame()
 		{
 			s_InFrame = true;
@@ -76,10 +73,9 @@ namespace UnityEngine
 				Guard(MousePass);
 				Guard(() => UpdatePass("Update"));
 				Guard(InvokePass);
-				Guard(() => CoroutinePass(false));
+				Guard(CoroutinePass);
 				RaiseAll(OnFrame);
 				Guard(() => UpdatePass("LateUpdate"));
-				Guard(() => CoroutinePass(true));
 				Guard(DestroyPass);
 			}
 			finally
@@ -103,11 +99,8 @@ namespace UnityEngine
 			s_Coroutines.Clear();
 			s_Invokes.Clear();
 			s_DestroyQueue.Clear();
-			s_MouseDownTargets.Clear();
-			s_MouseHovered.Clear();
 			s_BuildDepth = 0;
 			s_InFrame = false;
-			s_EndPhase = 0;
 			Resources.ResetState();
 			SceneManager.ResetState();
 			Time.ResetState();
@@ -255,8 +248,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>OnMouseEnter/Over/Exit for the objects whose Collider2D is under the mouse, OnMouseDown/Drag/Up for
-		/// the ones pressed.</summary>
+		/// <summary>OnMouseOver for the objects whose Collider2D is under the mouse.</summary>
 		static void MousePass()
 		{
 			List<GameObject> hits = new List<GameObject>();
@@ -278,50 +270,7 @@ namespace UnityEngine
 			}
 			foreach (GameObject go in hits)
 			{
-				if (IndexOfRef(s_MouseHovered, go) < 0)
-				{
-					SendToEnabled(go, "OnMouseEnter");
-				}
-			}
-			foreach (GameObject go in s_MouseHovered)
-			{
-				if (IndexOfRef(hits, go) < 0)
-				{
-					SendToEnabled(go, "OnMouseExit");
-				}
-			}
-			s_MouseHovered = hits;
-			foreach (GameObject go in hits)
-			{
 				SendToEnabled(go, "OnMouseOver");
-			}
-			if (Input.GetMouseButtonDown(0))
-			{
-				s_MouseDownTargets = new List<GameObject>(hits);
-				foreach (GameObject go in hits)
-				{
-					SendToEnabled(go, "OnMouseDown");
-				}
-			}
-			else if (Input.GetMouseButton(0))
-			{
-				foreach (GameObject go in s_MouseDownTargets.ToArray())
-				{
-					SendToEnabled(go, "OnMouseDrag");
-				}
-			}
-			if (Input.GetMouseButtonUp(0))
-			{
-				GameObject[] pressed = s_MouseDownTargets.ToArray();
-				s_MouseDownTargets.Clear();
-				foreach (GameObject go in pressed)
-				{
-					SendToEnabled(go, "OnMouseUp");
-					if (IndexOfRef(hits, go) >= 0)
-					{
-						SendToEnabled(go, "OnMouseUpAsButton");
-					}
-				}
 			}
 		}
 
@@ -855,7 +804,7 @@ namespace UnityEngine
 		// Coroutines
 		// =====================================================================
 
-		const int WaitFrame = 0, WaitSeconds = 1, WaitEndOfFrame = 2, WaitCoroutine = 3, WaitCustom = 4, WaitKeep = 5, WaitAsync = 6;
+		const int WaitFrame = 0, WaitSeconds = 1, WaitCoroutine = 3, WaitCustom = 4, WaitKeep = 5, WaitAsync = 6;
 
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
 		{
@@ -1003,7 +952,6 @@ namespace UnityEngine
 		static bool SetWait(Coroutine c, object y)
 		{
 			c.m_YieldFrame = s_InFrame ? Time.s_FrameCount : Time.s_FrameCount - 1;
-			c.m_YieldEndPhase = s_EndPhase;
 			c.m_Wait = y;
 			if (y == null)
 			{
@@ -1014,11 +962,6 @@ namespace UnityEngine
 			{
 				c.m_WaitKind = WaitSeconds;
 				c.m_WaitUntil = Time.s_Time + ((WaitForSeconds)y).m_Seconds;
-				return true;
-			}
-			if (y is WaitForEndOfFrame)
-			{
-				c.m_WaitKind = WaitEndOfFrame;
 				return true;
 			}
 			if (y is Coroutine)
@@ -1067,13 +1010,9 @@ namespace UnityEngine
 			return true;
 		}
 
-		static bool Ready(Coroutine c, bool endOfFrame)
+		static bool Ready(Coroutine c)
 		{
-			if (c.m_WaitKind == WaitEndOfFrame)
-			{
-				return endOfFrame && c.m_YieldEndPhase < s_EndPhase;
-			}
-			if (endOfFrame || Time.s_FrameCount <= c.m_YieldFrame)
+			if (Time.s_FrameCount <= c.m_YieldFrame)
 			{
 				return false;
 			}
@@ -1094,12 +1033,8 @@ namespace UnityEngine
 			}
 		}
 
-		static void CoroutinePass(bool endOfFrame)
+		static void CoroutinePass()
 		{
-			if (endOfFrame)
-			{
-				s_EndPhase++;
-			}
 			foreach (Coroutine c in s_Coroutines.ToArray())
 			{
 				if (c.m_Done)
@@ -1114,7 +1049,7 @@ namespace UnityEngine
 				bool ready;
 				try
 				{
-					ready = Ready(c, endOfFrame);
+					ready = Ready(c);
 				}
 				catch (Exception e)
 				{

@@ -115,18 +115,6 @@ namespace UnityEngine
 			return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
 		}
 
-		public static void DeleteKey(string key)
-		{
-			RemoveKey(key);
-			Write();
-		}
-
-		public static void DeleteAll()
-		{
-			s_Store = new Store();
-			Write();
-		}
-
 		/// <summary>Already saved on every change.</summary>
 		public static void Save()
 		{

@@ -25,7 +25,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
 		public static float unscaledTime { get { return (float)s_UnscaledTime; } }
 		public static int frameCount { get { return s_FrameCount; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 
 		internal static double s_LevelLoadTime;
 
@@ -61,7 +60,6 @@ namespace UnityEngine
 			s_FrameCount = 0;
 			s_TimeScale = 1f;
 			s_LevelLoadTime = 0;
-			fixedDeltaTime = 0.02f;
 		}
 	}
 

@@ -12,11 +12,6 @@ namespace UnityEngine
 		ARGB32 = 5,
 	}
 
-	public enum TextureWrapMode
-	{
-		Repeat = 0,
-	}
-
 	public enum RenderTextureFormat
 	{
 		Default = 7,
@@ -29,7 +24,6 @@ namespace UnityEngine
 
 		public virtual int width { get { return m_Width; } set { m_Width = value; } }
 		public virtual int height { get { return m_Height; } set { m_Height = value; } }
-		public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
 
 		// The pixels (bottom row first) when this texture has any, else null.
 		internal virtual Color32[] PixelData { get { return null; } }
@@ -59,74 +53,25 @@ namespace UnityEngine
 			m_Pixels = new Color32[m_Width * m_Height];
 		}
 
-		int Index(int x, int y)
-		{
-			if (wrapMode == TextureWrapMode.Repeat)
-			{
-				x = ((x % m_Width) + m_Width) % m_Width;
-				y = ((y % m_Height) + m_Height) % m_Height;
-			}
-			else
-			{
-				x = Math.Clamp(x, 0, m_Width - 1);
-				y = Math.Clamp(y, 0, m_Height - 1);
-			}
-			return y * m_Width + x;
-		}
-
-		public Color GetPixel(int x, int y)
-		{
-			if (m_Pixels.Length == 0)
-			{
-				return Color.clear;
-			}
-			return m_Pixels[Index(x, y)];
-		}
-
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (x < 0 || y < 0 || x >= m_Width || y >= m_Height)
-			{
-				return;
-			}
-			m_Pixels[y * m_Width + x] = color;
-		}
-
 		public Color[] GetPixels()
 		{
-			return GetPixels(0, 0, m_Width, m_Height);
-		}
-
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			Color[] result = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++)
+			Color[] result = new Color[m_Pixels.Length];
+			for (int i = 0; i < result.Length; i++)
 			{
-				for (int i = 0; i < blockWidth; i++)
-				{
-					result[j * blockWidth + i] = GetPixel(x + i, y + j);
-				}
+				result[i] = m_Pixels[i];
 			}
 			return result;
 		}
 
 		public void SetPixels(Color[] colors)
 		{
-			SetPixels(0, 0, m_Width, m_Height, colors);
-		}
-
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			if (colors == null || colors.Length < blockWidth * blockHeight)
+			if (colors == null || colors.Length < m_Pixels.Length)
 			{
 				throw new ArgumentException("Array size must be at least width*height");
 			}
-			for (int j = 0; j < blockHeight; j++)
+			for (int i = 0; i < m_Pixels.Length; i++)
 			{
-				for (int i = 0; i < blockWidth; i++)
-				{
-					SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-				}
+				m_Pixels[i] = colors[i];
 			}
 		}
 
