@@ -80,13 +80,18 @@ namespace Tests
 			output += Choose("DecorationTool", null, "DecorationIconsBar/Icon2");
 			output += Choose("SpoonTool", null, "SpoonIconsBar/Icon3");
 			output += Run("show Cake/CupFront", "show Cake/Spoon");
-			List<string> lines = PlayDialogue(Level7Lines);
+			List<string> lines = PlayDialogue(Level7Lines[..2]);
+			// Harley's line: she talks, and the end of her talk clip brings her back to standby.
+			string harley = Run("wait 0.5", "show Harley");
+			lines.AddRange(PlayDialogue(Level7Lines[2..]));
+			harley += Run("show Harley");
 			output += Run("wait 7");
 
 			Assert.Contains("sprite=cup_front2", output);
 			Assert.Contains("sprite=spoon3", output);
 			Assert.StartsWith("You're completely different", lines[0]);
 			Assert.StartsWith("I don't care.", lines[3]);
+			Assert.Matches("(?s)state=Lv7_talk.*state=Lv7_standby", harley);
 			Assert.Contains("Scene loaded: EndingStoryScene", output);
 			// The video unlocked level 7 under its own id.
 			Assert.True(PlayerPrefs.HasKey(MyScenesConfigs.LevelScenes[6]));

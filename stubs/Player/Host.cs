@@ -355,6 +355,11 @@ namespace Player
 			{
 				sb.Append("\n  slider value=").Append(slider.value.ToString("0.###", CultureInfo.InvariantCulture));
 			}
+			Animator animator = go.GetComponent<Animator>();
+			if (animator != null)
+			{
+				sb.Append("\n  animator state=").Append(animator.stateName);
+			}
 			Button button = go.GetComponent<Button>();
 			if (button != null)
 			{

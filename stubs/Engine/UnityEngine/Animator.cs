@@ -1,5 +1,6 @@
 // Stand-in for Unity's Animator: no controller data, only the current state's name and time (each state lasts one
-// second: normalizedTime grows by speed per second of game time) and the parameters the scripts set.
+// second: normalizedTime grows by speed per second of game time), the parameters the scripts set, and the clip end
+// events a layout registers (as a clip asset's animation event at its last frame would send them).
 using System;
 using System.Collections.Generic;
 
@@ -22,6 +23,9 @@ namespace UnityEngine
 		// Parameters by name (bools and triggers as 0/1); lists so a copied Animator gets its own.
 		List<string> m_ParamNames = new List<string>();
 		List<float> m_ParamValues = new List<float>();
+		// Clip end events: the method sent when the state's normalizedTime reaches 1, by state name.
+		List<string> m_EndStates = new List<string>();
+		List<string> m_EndMethods = new List<string>();
 
 		static Animator()
 		{
@@ -48,6 +52,20 @@ namespace UnityEngine
 				m_Time = normalizedTime;
 			}
 			m_State = state;
+		}
+
+		/// <summary>For the layouts (the clip asset's part): when stateName's clip reaches its end (normalizedTime 1),
+		/// methodName is sent to this GameObject by SendMessage.</summary>
+		public void AddEndEvent(string stateName, string methodName)
+		{
+			m_EndStates.Add(stateName);
+			m_EndMethods.Add(methodName);
+		}
+
+		/// <summary>The current state's name (for the player's show command).</summary>
+		public string stateName
+		{
+			get { return m_State; }
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -87,7 +105,13 @@ namespace UnityEngine
 				{
 					if (animator.enabled)
 					{
+						float before = animator.m_Time;
 						animator.m_Time += Time.deltaTime * animator.speed;
+						int index = animator.m_EndStates.IndexOf(animator.m_State);
+						if (index >= 0 && before < 1f && animator.m_Time >= 1f)
+						{
+							animator.gameObject.SendMessage(animator.m_EndMethods[index], SendMessageOptions.RequireReceiver);
+						}
 					}
 				}
 			}

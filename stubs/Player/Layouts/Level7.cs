@@ -29,6 +29,9 @@ namespace Player
 			GameObject harley = Build.Go("Harley", view1, -4, -1);
 			view.harley = harley.AddComponent<Animator>();
 			harley.AddComponent<HarleyAnimator>();
+			// As the controller and clips would: she starts in standby, and the talk clip's end sends PlayStandby.
+			view.harley.Play("Lv7_standby");
+			view.harley.AddEndEvent("Lv7_talk", "PlayStandby");
 			GameObject slots = Build.Go("slots", harley);
 			Build.Go("mesh", Build.Go("hair_down", slots, 0, 2.4f)).AddComponent<MeshRenderer>();
 			Build.Go("mesh", Build.Go("hair_up", slots, 0, 2.8f)).AddComponent<MeshRenderer>();
