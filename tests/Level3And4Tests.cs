@@ -63,6 +63,9 @@ namespace Tests
 				output += Run("click Droplet" + i);
 			}
 			output += Run("wait 5", "drag CupTool Mouth", "wait 8", "drag MagicTool Body", "wait 5");
+			// A piece dropped on another piece's slot goes back to its place below.
+			output += Run("drag TopTools/Piece2 Slot4", "wait 1.5");
+			Assert.Equal(Go("BottomTools/Piece2").transform.position, Go("TopTools/Piece2").transform.position);
 			for (int i = 1; i <= 5; i++)
 			{
 				output += Run("drag TopTools/Piece" + i + " Slot" + i, "wait 1.5");

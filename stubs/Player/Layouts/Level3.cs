@@ -211,7 +211,9 @@ namespace Player
 			popUp.line = Build.Ui("Line", content, 0, 150, 560, 20).GetComponent<Image>();
 			popUp.line.color = new Color(1, 1, 1, 0);
 			GameObject slots = Build.Rect("Slots", content, 0, 150, 600, 120);
-			GameObject bottom = Build.Rect("BottomTools", content, 0, -150, 800, 200);
+			// The scatter moves each piece to its spot's localPosition inside TopTools, so BottomTools shares
+			// TopTools' place and its spots lie below the slots, clear of them.
+			GameObject bottom = Build.Rect("BottomTools", content, 0, 150, 800, 200);
 			popUp.bottomToolsPos = bottom.GetComponent<RectTransform>();
 			GameObject top = Build.Rect("TopTools", content, 0, 150, 600, 120);
 			popUp.topTools = top.GetComponent<RectTransform>();
@@ -221,7 +223,7 @@ namespace Player
 				float x = -220 + i * 110;
 				GameObject slot = Build.Rect("Slot" + (i + 1), slots, x, 0, 100, 100);
 				BoxCollider2D slotBox = Build.Box(slot, 100, 100);
-				Build.Rect(name, bottom, -320 + i * 160, i % 2 == 0 ? 20 : -40, 100, 100);
+				Build.Rect(name, bottom, -320 + i * 160, i % 2 == 0 ? -280 : -340, 100, 100);
 				GameObject piece = Build.Ui(name, top, x, 0, 100, 100);
 				piece.AddComponent<UGUIDrag>();
 				CollisionTriggerTool tool = piece.AddComponent<CollisionTriggerTool>();
