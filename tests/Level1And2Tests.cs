@@ -82,7 +82,11 @@ namespace Tests
 			// The mini shop closes, then the lock fades away.
 			string output = OpenThroughLock("Level2", 3);
 			Assert.Null(Go("Canvas/SceneLocked(Clone)"));
-			output += Play(ToMakeup + "|drag MakeupTool Face|wait 2");
+			output += Play(ToMakeup + "|drag MakeupTool Face 0|wait 1");
+			// One touch paints a little of the face: the bar moves partway.
+			Assert.DoesNotContain("toolDone------>MakeupTool", output);
+			Assert.InRange(Go("ProgressSlider").GetComponent<Slider>().value, 0.01f, 0.5f);
+			output += Play("drag MakeupTool Eyes/Left,Eyes/Right,Cheeks/Right,Cheeks/Left,Lips/Left,Lips/Right|wait 2");
 			foreach (string tool in new[] { "TweezersTool", "NeedleTool", "CleanserTool", "ShowerTool", "TowelTool", "MakeupTool" })
 			{
 				Assert.Contains("toolDone------>" + tool, output);
@@ -225,7 +229,7 @@ namespace Tests
 			ctrl.OnMakeupToolBeginDrag(brush);
 			Assert.True(ctrl.progressSlider.gameObject.activeSelf);
 			PaintCompleteChecker face = brush.painterCanvas[3].GetComponent<PaintCompleteChecker>();
-			Assert.Equal(4, face.CheckPointCount);
+			Assert.Equal(480, face.CheckPointCount);
 			face.Drawing(Camera.main.WorldToScreenPoint(face.transform.position + new Vector3(0.2f, 0.2f, 0)), null, false);
 			ctrl.OnMakeupToolDrag(brush);
 			Assert.Equal(face.Progress / brush.completeRate, ctrl.progressSlider.value, 3);

@@ -50,9 +50,9 @@ namespace Tests
 			List<string> lines = PlayDialogue(Level6Lines);
 			output += Run("wait 4");
 			output += Choose("CombTool", "HairArea", "HairIconsBar/Icon2");
-			output += Choose("EyeshadowTool", "EyeshadowCanvas", "EyeshadowIconsBar/Icon3");
-			output += Choose("EyelashTool", "EyelashCanvas", "EyelashIconsBar/Icon2");
-			output += Choose("LipstickTool", "MouthCanvas", "LipstickIconsBar/Icon3");
+			output += Choose("EyeshadowTool", "EyeshadowCanvas/Left,EyeshadowCanvas/Right", "EyeshadowIconsBar/Icon3");
+			output += Choose("EyelashTool", "EyelashCanvas/Left,EyelashCanvas/Right", "EyelashIconsBar/Icon2");
+			output += Choose("LipstickTool", "MouthCanvas/Left,MouthCanvas/Right", "LipstickIconsBar/Icon3");
 			output += Run("drag ClothesTool clothing1", "wait 8");
 
 			Assert.Equal(8, new HashSet<string>(lines).Count);

@@ -62,20 +62,28 @@ namespace Player
 			LvWorldSpot(water, "Drop1", -0.4f, 1.6f, 0.6f, 0.6f, 0);
 			LvWorldSpot(water, "Drop2", 1.4f, 1.6f, 0.6f, 0.6f, 0);
 			LvWorldSpot(water, "Drop3", 0.5f, 0.2f, 0.6f, 0.6f, 0);
-			// Eyes, cheeks, lips and the whole face (index 3: drives the bar, its mesh hidden while painting).
+			// Eyes, cheeks, lips and the whole face (index 3: drives the bar, its mesh hidden while painting), each
+			// picture the size of its area (world y in hundredths, width and height in pixels, 100 a local unit);
+			// the three regions have their ends ("Left", "Right") for a rub across them.
 			GameObject makeup = Build.Go("Makeup", character);
 			string[] canvases = { "Eyes", "Cheeks", "Lips", "Face" };
+			int[,] areas = { { 260, 150, 30 }, { 160, 180, 30 }, { 70, 60, 24 }, { 190, 200, 240 } };
 			RenderTexturePainter[] painters = new RenderTexturePainter[canvases.Length];
 			for (int i = 0; i < canvases.Length; i++)
 			{
 				GameObject c = Build.Go(canvases[i], makeup);
-				c.transform.position = new Vector3(0.5f, 2.2f, 0);
+				c.transform.position = new Vector3(0.5f, areas[i, 0] / 100f, 0);
 				if (i == 3)
 				{
 					c.AddComponent<MeshRenderer>();
 				}
+				else
+				{
+					Build.Go("Left", c, -areas[i, 1] / 200f, 0);
+					Build.Go("Right", c, areas[i, 1] / 200f, 0);
+				}
 				painters[i] = c.AddComponent<RenderTexturePainter>();
-				Build.Set(painters[i], "m_sourceTexture", LvTexture(20, 20));
+				Build.Set(painters[i], "m_sourceTexture", LvTexture(areas[i, 1], areas[i, 2]));
 				c.AddComponent<PaintCompleteChecker>();
 				c.AddComponent<PaintCheckerFromTexture>();
 			}

@@ -53,9 +53,9 @@ namespace Player
 			view.eyeshadow = Build.Sprite("Eyeshadow", harley, 0, 5.2f);
 			view.eyelash = Build.Sprite("Eyelash", harley, 0, 5.15f);
 			view.lipstick = Build.Sprite("Lipstick", harley, 0, 4.7f);
-			view.eyeshadowCanvas = Lv67Painter("EyeshadowCanvas", harley, 0, 5.2f);
-			view.eyelashCanvas = Lv67Painter("EyelashCanvas", harley, 0, 5.1f);
-			view.mouthCanvas = Lv67Painter("MouthCanvas", harley, 0, 4.7f);
+			view.eyeshadowCanvas = Lv67Painter("EyeshadowCanvas", harley, 0, 5.2f, 1.2f);
+			view.eyelashCanvas = Lv67Painter("EyelashCanvas", harley, 0, 5.1f, 1.2f);
+			view.mouthCanvas = Lv67Painter("MouthCanvas", harley, 0, 4.7f, 0.6f);
 			BoxCollider2D hairArea = Build.Box(Build.Go("HairArea", harley, 0, 5.7f), 1.6f, 0.8f);
 			BoxCollider2D body = Build.Box(Build.Go("Body", harley, 0, 2.5f), 1.4f, 4.4f);
 
@@ -218,10 +218,13 @@ namespace Player
 			return brush;
 		}
 
-		/// <summary>A painter (its picture loaded by the level) with a checker that checks every second pixel.</summary>
-		static RenderTexturePainter Lv67Painter(string name, GameObject parent, float x, float y)
+		/// <summary>A painter (its picture loaded by the level, width units wide) with a checker that checks every
+		/// second pixel, and its ends ("Left", "Right") for a rub across it.</summary>
+		static RenderTexturePainter Lv67Painter(string name, GameObject parent, float x, float y, float width)
 		{
 			GameObject go = Build.Go(name, parent, x, y);
+			Build.Go("Left", go, -width / 2, 0);
+			Build.Go("Right", go, width / 2, 0);
 			RenderTexturePainter painter = go.AddComponent<RenderTexturePainter>();
 			PaintCompleteChecker checker = go.AddComponent<PaintCompleteChecker>();
 			checker.painter = painter;
