@@ -43,6 +43,7 @@ namespace Tests
 		public void Level1PlayedThroughUnlocksLevel2AndLoadsTheMap()
 		{
 			Boot("Level1");
+			Assert.Equal(Color.grey, Go("Circle/Dot6").GetComponent<Image>().color);
 			string output = Play(ToChainBar + "|click ChainIconsBar/Icon2|click DoneBtn|wait 3" +
 				"|drag ShapeTool Necklace|wait 4|click ShapeIconsBar/Icon2|click DoneBtn|wait 3" +
 				"|drag GemTool Necklace|wait 4|click GemIconsBar/Icon1|click DoneBtn|wait 3");
@@ -53,6 +54,7 @@ namespace Tests
 			// Six done open the last tool.
 			Assert.True(Go("ClothesTool").GetComponent<Image>().raycastTarget);
 			Assert.Equal(Color.white, Go("ClothesTool/Image").GetComponent<Image>().color);
+			Assert.Equal(Color.white, Go("Circle/Dot6").GetComponent<Image>().color);
 			Assert.Equal(1, PlayerPrefs.GetInt("UnlockMapLevel", 1));
 			string end = Play("drag ClothesTool Necklace|wait 6");
 			Assert.Contains("Scene loaded: MapScene", end);

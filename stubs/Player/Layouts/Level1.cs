@@ -56,6 +56,8 @@ namespace Player
 			ui.talkUI = LvTalkUI(canvas);
 			GameObject tools;
 			LvBars(canvas, ui, 6, true, out tools);
+			// The sixth dot waits grey until ClothesToolEnable lights it.
+			Build.Find(canvas, "Left_Anchor/FirstBar/Circle/Dot6").GetComponent<Image>().color = Color.grey;
 
 			CollisionTriggerTool sandpaper = LvTool<CollisionTriggerTool>(tools, "SandpaperTool", 0, 240);
 			sandpaper.collidersContainer = dirt.transform;
