@@ -178,6 +178,10 @@ namespace Tests
 			Assert.NotNull(Go("Canvas/SceneLocked(Clone)"));
 			Assert.False(Go("MiniIapPopup(Clone)/content/btn_all_content").activeSelf);
 			Assert.Contains("rewarded video: no ad (skipped)", Run("click btn_video", "wait 2"));
+			// The skipped video pays nothing later.
+			PluginManager.Instance.TestRaiseReward();
+			Run("wait 3");
+			Assert.NotNull(Go("Canvas/SceneLocked(Clone)"));
 			PluginManager.Instance.TestAdReady = true;
 			Run("click btn_video");
 			PluginManager.Instance.TestRaiseReward();

@@ -123,7 +123,8 @@ public class PluginManager
 	/// <summary>No rewarded video and no cross ad: the callback comes back at once as skipped (name, amount, isSkip).</summary>
 	public void ShowRewardAdOrShowCrossIfRewardNotReady(Action<string, int, bool> callback)
 	{
-		m_lastRewardCallback = callback;
+		// Only a video that is showing can pay later.
+		m_lastRewardCallback = TestAdReady ? callback : null;
 		if (TestAdReady)
 		{
 			Debug.Log("Ads: rewarded video showing");
@@ -198,8 +199,8 @@ public class PluginManager
 		if (OnAdsRemoveHandler != null) OnAdsRemoveHandler(t);
 	}
 
-	/// <summary>Test only: the rewarded video was watched: the last ShowRewardAdOrShowCrossIfRewardNotReady callback
-	/// gets (itemName, amount, false), then OnAdsRewardHandler(itemName, amount, false).</summary>
+	/// <summary>Test only: the rewarded video was watched: the last ShowRewardAdOrShowCrossIfRewardNotReady callback,
+	/// if its video was showing, gets (itemName, amount, false), then OnAdsRewardHandler(itemName, amount, false).</summary>
 	public void TestRaiseReward(string itemName = "reward", int amount = 1)
 	{
 		var cb = m_lastRewardCallback;
