@@ -327,28 +327,23 @@ namespace Tests
 			Assert.DoesNotContain("Error", end);
 		}
 
+		/// <summary>The progress popup over Level1, its first two tools done: the seven tools (icons by their first
+		/// letters), the two ticks, the unused slots hidden.</summary>
 		[Fact]
 		public void ProgressPopupListsTheLevelToolsAndTicksTheDoneOnes()
 		{
-			Boot("MapScene");
-			LevelUIController ui = new GameObject("LevelUI").AddComponent<LevelUIController>();
-			ui.toolsBar = new GameObject("Tools").transform;
-			foreach (string name in new[] { "Brush", "Comb", "Dryer" })
-			{
-				new GameObject(name).AddComponent<BaseTool>().transform.SetParent(ui.toolsBar);
-			}
-			ui.btnMap = new GameObject("MapBtn").AddComponent<RectTransform>();
-			ui.btnStore = new GameObject("StoreBtn").AddComponent<RectTransform>();
-			Run("wait 0.1");
-			Messenger.DispatchEvent("event_tool_done", "Comb");
+			Boot("Level1");
+			string shown = Run("wait 6", "click NextBtn", "wait 5", "drag SandpaperTool Dirt1", "wait 1", "drag SandpaperTool Dirt2",
+				"wait 1", "drag SandpaperTool Dirt3", "wait 1", "drag CleanTool Necklace", "wait 3");
 			BasePopUp.Show<ProgressPopup>(FileUtil.pathPrex + "ProgressPopup");
-			string shown = Run("wait 2.5");
+			shown += Run("wait 2.5");
 			Assert.DoesNotContain("Error", shown);
-			Assert.Equal("toolC", Go("Content/Tool2/IconTool").GetComponent<Image>().sprite.name);
-			Assert.Equal(Vector3.zero, Go("Content/Tool1/IconDone").transform.localScale);
-			Assert.Equal(Vector3.one, Go("Content/Tool2/IconDone").transform.localScale);
-			Assert.True(Go("Content/Tool3").activeSelf);
-			Assert.False(Go("Content/Tool4").activeSelf);
+			for (int i = 0; i < 7; i++)
+			{
+				Assert.Equal("tool" + "SCTCSGC"[i], Go("Content/Tool" + (i + 1) + "/IconTool").GetComponent<Image>().sprite.name);
+				Assert.Equal(i < 2 ? Vector3.one : Vector3.zero, Go("Content/Tool" + (i + 1) + "/IconDone").transform.localScale);
+			}
+			Assert.False(Go("Content/Tool8").activeSelf);
 		}
 
 		[Fact]
