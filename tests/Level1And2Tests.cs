@@ -43,6 +43,7 @@ namespace Tests
 		public void Level1PlayedThroughUnlocksLevel2AndLoadsTheMap()
 		{
 			Boot("Level1");
+			Assert.Equal(Color.grey, Go("Circle/Dot6").GetComponent<Image>().color);
 			string output = Play(ToChainBar + "|click ChainIconsBar/Icon2|click DoneBtn|wait 3" +
 				"|drag ShapeTool Necklace|wait 4|click ShapeIconsBar/Icon2|click DoneBtn|wait 3" +
 				"|drag GemTool Necklace|wait 4|click GemIconsBar/Icon1|click DoneBtn|wait 3");
@@ -53,6 +54,7 @@ namespace Tests
 			// Six done open the last tool.
 			Assert.True(Go("ClothesTool").GetComponent<Image>().raycastTarget);
 			Assert.Equal(Color.white, Go("ClothesTool/Image").GetComponent<Image>().color);
+			Assert.Equal(Color.white, Go("Circle/Dot6").GetComponent<Image>().color);
 			Assert.Equal(1, PlayerPrefs.GetInt("UnlockMapLevel", 1));
 			string end = Play("drag ClothesTool Necklace|wait 6");
 			Assert.Contains("Scene loaded: MapScene", end);
@@ -82,7 +84,11 @@ namespace Tests
 			// The mini shop closes, then the lock fades away.
 			string output = OpenThroughLock("Level2", 3);
 			Assert.Null(Go("Canvas/SceneLocked(Clone)"));
-			output += Play(ToMakeup + "|drag MakeupTool Face|wait 2");
+			output += Play(ToMakeup + "|drag MakeupTool Face 0|wait 1");
+			// One touch paints a little of the face: the bar moves partway.
+			Assert.DoesNotContain("toolDone------>MakeupTool", output);
+			Assert.InRange(Go("ProgressSlider").GetComponent<Slider>().value, 0.01f, 0.5f);
+			output += Play("drag MakeupTool Eyes/Left,Eyes/Right,Cheeks/Right,Cheeks/Left,Lips/Left,Lips/Right|wait 2");
 			foreach (string tool in new[] { "TweezersTool", "NeedleTool", "CleanserTool", "ShowerTool", "TowelTool", "MakeupTool" })
 			{
 				Assert.Contains("toolDone------>" + tool, output);
@@ -222,7 +228,7 @@ namespace Tests
 			ctrl.OnMakeupToolBeginDrag(brush);
 			Assert.True(ctrl.progressSlider.gameObject.activeSelf);
 			PaintCompleteChecker face = brush.painterCanvas[3].GetComponent<PaintCompleteChecker>();
-			Assert.Equal(4, face.CheckPointCount);
+			Assert.Equal(480, face.CheckPointCount);
 			face.Drawing(Camera.main.WorldToScreenPoint(face.transform.position + new Vector3(0.2f, 0.2f, 0)), null, false);
 			ctrl.OnMakeupToolDrag(brush);
 			Assert.Equal(face.Progress / brush.completeRate, ctrl.progressSlider.value, 3);
