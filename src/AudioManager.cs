@@ -5,319 +5,319 @@ using UnityEngine;
 
 namespace NORTATRA
 {
-	/// <summary>
-	/// Plays the game's sounds through AudioSource components on one object that is created on
-	/// first use and kept across scenes. There are three kinds of sound: the background music
-	/// (one at a time), music (each play gets an id to stop it by) and sound effects (fire and
-	/// forget, optionally after a delay). Clips given by path are loaded with
-	/// Resources.Load&lt;AudioClip&gt;.
-	/// </summary>
-	public class AudioManager : MonoBehaviour
-	{
-		private static AudioManager m_instance;
+    /// <summary>
+    /// Plays the game's sounds through AudioSource components on one object that is created on
+    /// first use and kept across scenes. There are three kinds of sound: the background music
+    /// (one at a time), music (each play gets an id to stop it by) and sound effects (fire and
+    /// forget, optionally after a delay). Clips given by path are loaded with
+    /// Resources.Load&lt;AudioClip&gt;.
+    /// </summary>
+    public class AudioManager : MonoBehaviour
+    {
+        private static AudioManager m_instance;
 
-		public static AudioManager Instance
-		{
-			get
-			{
-				if (m_instance == null)
-				{
-					GameObject go = new GameObject("AudioManager");
-					DontDestroyOnLoad(go);
-					m_instance = go.AddComponent<AudioManager>();
-				}
-				return m_instance;
-			}
-		}
+        public static AudioManager Instance
+        {
+            get
+            {
+                if (m_instance == null)
+                {
+                    GameObject go = new GameObject("AudioManager");
+                    DontDestroyOnLoad(go);
+                    m_instance = go.AddComponent<AudioManager>();
+                }
+                return m_instance;
+            }
+        }
 
-		/// <summary>
-		/// A playing music: its speaker and the path it was started with (null for a clip).
-		/// </summary>
-		private class Music
-		{
-			public AudioSource source;
-			public string path;
-		}
+        /// <summary>
+        /// A playing music: its speaker and the path it was started with (null for a clip).
+        /// </summary>
+        private class Music
+        {
+            public AudioSource source;
+            public string path;
+        }
 
-		/// <summary>
-		/// A sound effect that waits out its delay; StopSoundEffect cancels it.
-		/// </summary>
-		private class PendingEffect
-		{
-			public string path;
-			public bool cancelled;
-		}
+        /// <summary>
+        /// A sound effect that waits out its delay; StopSoundEffect cancels it.
+        /// </summary>
+        private class PendingEffect
+        {
+            public string path;
+            public bool cancelled;
+        }
 
-		private float m_bgMusicVolume = 1f;
-		private AudioSource m_bgSource;
-		private List<AudioSource> m_sources = new List<AudioSource>();
-		private Dictionary<string, Music> m_musics = new Dictionary<string, Music>();
-		private Dictionary<AudioSource, string> m_effectPaths = new Dictionary<AudioSource, string>();
-		private List<PendingEffect> m_pending = new List<PendingEffect>();
-		private Dictionary<string, AudioClip> m_clipCache = new Dictionary<string, AudioClip>();
+        private float m_bgMusicVolume = 1f;
+        private AudioSource m_bgSource;
+        private List<AudioSource> m_sources = new List<AudioSource>();
+        private Dictionary<string, Music> m_musics = new Dictionary<string, Music>();
+        private Dictionary<AudioSource, string> m_effectPaths = new Dictionary<AudioSource, string>();
+        private List<PendingEffect> m_pending = new List<PendingEffect>();
+        private Dictionary<string, AudioClip> m_clipCache = new Dictionary<string, AudioClip>();
 
-		/// <summary>
-		/// Volume of the background music; a change applies at once to the music playing.
-		/// </summary>
-		public float bgMusicVolume
-		{
-			get { return m_bgMusicVolume; }
-			set
-			{
-				m_bgMusicVolume = value;
-				if (m_bgSource != null)
-				{
-					m_bgSource.volume = value;
-				}
-			}
-		}
+        /// <summary>
+        /// Volume of the background music; a change applies at once to the music playing.
+        /// </summary>
+        public float bgMusicVolume
+        {
+            get { return m_bgMusicVolume; }
+            set
+            {
+                m_bgMusicVolume = value;
+                if (m_bgSource != null)
+                {
+                    m_bgSource.volume = value;
+                }
+            }
+        }
 
-		/// <summary>
-		/// Plays clip as the background music at bgMusicVolume. The same clip already playing
-		/// goes on without a restart; a null clip stops the background music.
-		/// </summary>
-		public void PlayBgMusic(AudioClip clip, bool loop = true)
-		{
-			if (m_bgSource == null)
-			{
-				m_bgSource = gameObject.AddComponent<AudioSource>();
-			}
-			if (clip == null)
-			{
-				m_bgSource.Stop();
-				m_bgSource.clip = null;
-				return;
-			}
-			m_bgSource.loop = loop;
-			m_bgSource.volume = m_bgMusicVolume;
-			if (m_bgSource.clip == clip && m_bgSource.isPlaying)
-			{
-				return;
-			}
-			m_bgSource.clip = clip;
-			m_bgSource.Play();
-		}
+        /// <summary>
+        /// Plays clip as the background music at bgMusicVolume. The same clip already playing
+        /// goes on without a restart; a null clip stops the background music.
+        /// </summary>
+        public void PlayBgMusic(AudioClip clip, bool loop = true)
+        {
+            if (m_bgSource == null)
+            {
+                m_bgSource = gameObject.AddComponent<AudioSource>();
+            }
+            if (clip == null)
+            {
+                m_bgSource.Stop();
+                m_bgSource.clip = null;
+                return;
+            }
+            m_bgSource.loop = loop;
+            m_bgSource.volume = m_bgMusicVolume;
+            if (m_bgSource.clip == clip && m_bgSource.isPlaying)
+            {
+                return;
+            }
+            m_bgSource.clip = clip;
+            m_bgSource.Play();
+        }
 
-		/// <summary>
-		/// Plays the clip at path once, after delay seconds (game time). cache keeps the loaded
-		/// clip for later plays.
-		/// </summary>
-		public void PlaySoundEffect(string path, float volume = 1f, float delay = 0f, bool cache = false)
-		{
-			AudioClip clip = LoadClip(path, cache);
-			if (clip == null)
-			{
-				return;
-			}
-			PlayEffect(clip, path, volume, delay);
-		}
+        /// <summary>
+        /// Plays the clip at path once, after delay seconds (game time). cache keeps the loaded
+        /// clip for later plays.
+        /// </summary>
+        public void PlaySoundEffect(string path, float volume = 1f, float delay = 0f, bool cache = false)
+        {
+            AudioClip clip = LoadClip(path, cache);
+            if (clip == null)
+            {
+                return;
+            }
+            PlayEffect(clip, path, volume, delay);
+        }
 
-		public void PlaySoundEffect(AudioClip clip, float volume = 1f, float delay = 0f)
-		{
-			if (clip == null)
-			{
-				return;
-			}
-			PlayEffect(clip, null, volume, delay);
-		}
+        public void PlaySoundEffect(AudioClip clip, float volume = 1f, float delay = 0f)
+        {
+            if (clip == null)
+            {
+                return;
+            }
+            PlayEffect(clip, null, volume, delay);
+        }
 
-		/// <summary>
-		/// Stops every sound effect of this path that plays or still waits for its delay.
-		/// </summary>
-		public void StopSoundEffect(string path)
-		{
-			foreach (PendingEffect pending in m_pending)
-			{
-				if (pending.path == path)
-				{
-					pending.cancelled = true;
-				}
-			}
-			List<AudioSource> stopped = new List<AudioSource>();
-			foreach (KeyValuePair<AudioSource, string> pair in m_effectPaths)
-			{
-				if (pair.Value == path)
-				{
-					stopped.Add(pair.Key);
-				}
-			}
-			foreach (AudioSource source in stopped)
-			{
-				source.Stop();
-				m_effectPaths.Remove(source);
-			}
-		}
+        /// <summary>
+        /// Stops every sound effect of this path that plays or still waits for its delay.
+        /// </summary>
+        public void StopSoundEffect(string path)
+        {
+            foreach (PendingEffect pending in m_pending)
+            {
+                if (pending.path == path)
+                {
+                    pending.cancelled = true;
+                }
+            }
+            List<AudioSource> stopped = new List<AudioSource>();
+            foreach (KeyValuePair<AudioSource, string> pair in m_effectPaths)
+            {
+                if (pair.Value == path)
+                {
+                    stopped.Add(pair.Key);
+                }
+            }
+            foreach (AudioSource source in stopped)
+            {
+                source.Stop();
+                m_effectPaths.Remove(source);
+            }
+        }
 
-		/// <summary>
-		/// Starts the clip at path at once and returns the id that StopMusicByGUID takes, or an
-		/// empty string when there is no such clip. cache keeps the loaded clip; fadeIn is taken
-		/// and not used (the game never asks for it).
-		/// </summary>
-		public string PlayMusic(string path, float volume = 1f, bool loop = false, bool fadeIn = false, bool cache = false)
-		{
-			AudioClip clip = LoadClip(path, cache);
-			if (clip == null)
-			{
-				return string.Empty;
-			}
-			return StartMusic(clip, path, volume, loop);
-		}
+        /// <summary>
+        /// Starts the clip at path at once and returns the id that StopMusicByGUID takes, or an
+        /// empty string when there is no such clip. cache keeps the loaded clip; fadeIn is taken
+        /// and not used (the game never asks for it).
+        /// </summary>
+        public string PlayMusic(string path, float volume = 1f, bool loop = false, bool fadeIn = false, bool cache = false)
+        {
+            AudioClip clip = LoadClip(path, cache);
+            if (clip == null)
+            {
+                return string.Empty;
+            }
+            return StartMusic(clip, path, volume, loop);
+        }
 
-		public string PlayMusic(AudioClip clip, float volume = 1f, bool loop = false, bool fadeIn = false)
-		{
-			if (clip == null)
-			{
-				return string.Empty;
-			}
-			return StartMusic(clip, null, volume, loop);
-		}
+        public string PlayMusic(AudioClip clip, float volume = 1f, bool loop = false, bool fadeIn = false)
+        {
+            if (clip == null)
+            {
+                return string.Empty;
+            }
+            return StartMusic(clip, null, volume, loop);
+        }
 
-		/// <summary>
-		/// Stops the music that PlayMusic returned id for; an unknown or empty id does nothing.
-		/// </summary>
-		public void StopMusicByGUID(string id)
-		{
-			Music music;
-			if (string.IsNullOrEmpty(id) || !m_musics.TryGetValue(id, out music))
-			{
-				return;
-			}
-			m_musics.Remove(id);
-			if (music.source != null)
-			{
-				music.source.Stop();
-			}
-		}
+        /// <summary>
+        /// Stops the music that PlayMusic returned id for; an unknown or empty id does nothing.
+        /// </summary>
+        public void StopMusicByGUID(string id)
+        {
+            Music music;
+            if (string.IsNullOrEmpty(id) || !m_musics.TryGetValue(id, out music))
+            {
+                return;
+            }
+            m_musics.Remove(id);
+            if (music.source != null)
+            {
+                music.source.Stop();
+            }
+        }
 
-		/// <summary>
-		/// Stops every music started from this path.
-		/// </summary>
-		public void StopMusicByPath(string path)
-		{
-			List<string> ids = new List<string>();
-			foreach (KeyValuePair<string, Music> pair in m_musics)
-			{
-				if (pair.Value.path == path)
-				{
-					ids.Add(pair.Key);
-				}
-			}
-			foreach (string id in ids)
-			{
-				StopMusicByGUID(id);
-			}
-		}
+        /// <summary>
+        /// Stops every music started from this path.
+        /// </summary>
+        public void StopMusicByPath(string path)
+        {
+            List<string> ids = new List<string>();
+            foreach (KeyValuePair<string, Music> pair in m_musics)
+            {
+                if (pair.Value.path == path)
+                {
+                    ids.Add(pair.Key);
+                }
+            }
+            foreach (string id in ids)
+            {
+                StopMusicByGUID(id);
+            }
+        }
 
-		private AudioClip LoadClip(string path, bool cache)
-		{
-			if (string.IsNullOrEmpty(path))
-			{
-				return null;
-			}
-			AudioClip clip;
-			if (m_clipCache.TryGetValue(path, out clip) && clip != null)
-			{
-				return clip;
-			}
-			clip = Resources.Load<AudioClip>(path);
-			if (clip == null)
-			{
-				Debug.LogWarning("AudioManager: no audio clip at " + path);
-				return null;
-			}
-			if (cache)
-			{
-				m_clipCache[path] = clip;
-			}
-			return clip;
-		}
+        private AudioClip LoadClip(string path, bool cache)
+        {
+            if (string.IsNullOrEmpty(path))
+            {
+                return null;
+            }
+            AudioClip clip;
+            if (m_clipCache.TryGetValue(path, out clip) && clip != null)
+            {
+                return clip;
+            }
+            clip = Resources.Load<AudioClip>(path);
+            if (clip == null)
+            {
+                Debug.LogWarning("AudioManager: no audio clip at " + path);
+                return null;
+            }
+            if (cache)
+            {
+                m_clipCache[path] = clip;
+            }
+            return clip;
+        }
 
-		private void PlayEffect(AudioClip clip, string path, float volume, float delay)
-		{
-			if (delay <= 0f)
-			{
-				StartEffect(clip, path, volume);
-				return;
-			}
-			PendingEffect pending = new PendingEffect();
-			pending.path = path;
-			m_pending.Add(pending);
-			StartCoroutine(PlayEffectLater(clip, pending, volume, delay));
-		}
+        private void PlayEffect(AudioClip clip, string path, float volume, float delay)
+        {
+            if (delay <= 0f)
+            {
+                StartEffect(clip, path, volume);
+                return;
+            }
+            PendingEffect pending = new PendingEffect();
+            pending.path = path;
+            m_pending.Add(pending);
+            StartCoroutine(PlayEffectLater(clip, pending, volume, delay));
+        }
 
-		private IEnumerator PlayEffectLater(AudioClip clip, PendingEffect pending, float volume, float delay)
-		{
-			yield return new WaitForSeconds(delay);
-			m_pending.Remove(pending);
-			if (!pending.cancelled)
-			{
-				StartEffect(clip, pending.path, volume);
-			}
-		}
+        private IEnumerator PlayEffectLater(AudioClip clip, PendingEffect pending, float volume, float delay)
+        {
+            yield return new WaitForSeconds(delay);
+            m_pending.Remove(pending);
+            if (!pending.cancelled)
+            {
+                StartEffect(clip, pending.path, volume);
+            }
+        }
 
-		private void StartEffect(AudioClip clip, string path, float volume)
-		{
-			AudioSource source = FreeSource();
-			source.clip = clip;
-			source.loop = false;
-			source.volume = volume;
-			source.Play();
-			if (path != null)
-			{
-				m_effectPaths[source] = path;
-			}
-		}
+        private void StartEffect(AudioClip clip, string path, float volume)
+        {
+            AudioSource source = FreeSource();
+            source.clip = clip;
+            source.loop = false;
+            source.volume = volume;
+            source.Play();
+            if (path != null)
+            {
+                m_effectPaths[source] = path;
+            }
+        }
 
-		private string StartMusic(AudioClip clip, string path, float volume, bool loop)
-		{
-			AudioSource source = FreeSource();
-			source.clip = clip;
-			source.loop = loop;
-			source.volume = volume;
-			source.Play();
-			Music music = new Music();
-			music.source = source;
-			music.path = path;
-			string id = Guid.NewGuid().ToString();
-			m_musics[id] = music;
-			return id;
-		}
+        private string StartMusic(AudioClip clip, string path, float volume, bool loop)
+        {
+            AudioSource source = FreeSource();
+            source.clip = clip;
+            source.loop = loop;
+            source.volume = volume;
+            source.Play();
+            Music music = new Music();
+            music.source = source;
+            music.path = path;
+            string id = Guid.NewGuid().ToString();
+            m_musics[id] = music;
+            return id;
+        }
 
-		/// <summary>
-		/// An effect or music speaker that has finished playing, or a new one. A speaker taken
-		/// again drops the finished music or effect it played before.
-		/// </summary>
-		private AudioSource FreeSource()
-		{
-			AudioSource free = null;
-			foreach (AudioSource source in m_sources)
-			{
-				if (source != null && !source.isPlaying)
-				{
-					free = source;
-					break;
-				}
-			}
-			if (free == null)
-			{
-				free = gameObject.AddComponent<AudioSource>();
-				m_sources.Add(free);
-				return free;
-			}
-			m_effectPaths.Remove(free);
-			List<string> ids = new List<string>();
-			foreach (KeyValuePair<string, Music> pair in m_musics)
-			{
-				if (pair.Value.source == free)
-				{
-					ids.Add(pair.Key);
-				}
-			}
-			foreach (string id in ids)
-			{
-				m_musics.Remove(id);
-			}
-			return free;
-		}
-	}
+        /// <summary>
+        /// An effect or music speaker that has finished playing, or a new one. A speaker taken
+        /// again drops the finished music or effect it played before.
+        /// </summary>
+        private AudioSource FreeSource()
+        {
+            AudioSource free = null;
+            foreach (AudioSource source in m_sources)
+            {
+                if (source != null && !source.isPlaying)
+                {
+                    free = source;
+                    break;
+                }
+            }
+            if (free == null)
+            {
+                free = gameObject.AddComponent<AudioSource>();
+                m_sources.Add(free);
+                return free;
+            }
+            m_effectPaths.Remove(free);
+            List<string> ids = new List<string>();
+            foreach (KeyValuePair<string, Music> pair in m_musics)
+            {
+                if (pair.Value.source == free)
+                {
+                    ids.Add(pair.Key);
+                }
+            }
+            foreach (string id in ids)
+            {
+                m_musics.Remove(id);
+            }
+            return free;
+        }
+    }
 }

@@ -6,298 +6,298 @@ using UnityEngine;
 
 namespace NORTATRA
 {
-	/// <summary>
-	/// Loads pictures from the StreamingAssets folder and keeps them until they are disposed.
-	/// Loading is asynchronous: the callback runs on a later frame, after the call returned.
-	/// Every picture becomes a Sprite with a centre pivot at 100 pixels per unit. A missing file
-	/// is reported with Debug.LogError and gives null.
-	/// </summary>
-	public class ResManager : MonoBehaviour
-	{
-		/// <summary>
-		/// What an asset is loaded as.
-		/// </summary>
-		public enum AssetType
-		{
-			Sprite,
-		}
+    /// <summary>
+    /// Loads pictures from the StreamingAssets folder and keeps them until they are disposed.
+    /// Loading is asynchronous: the callback runs on a later frame, after the call returned.
+    /// Every picture becomes a Sprite with a centre pivot at 100 pixels per unit. A missing file
+    /// is reported with Debug.LogError and gives null.
+    /// </summary>
+    public class ResManager : MonoBehaviour
+    {
+        /// <summary>
+        /// What an asset is loaded as.
+        /// </summary>
+        public enum AssetType
+        {
+            Sprite,
+        }
 
-		/// <summary>
-		/// Where an asset's path is rooted.
-		/// </summary>
-		public enum AssetPath
-		{
-			StreamingAssets,
-		}
+        /// <summary>
+        /// Where an asset's path is rooted.
+        /// </summary>
+        public enum AssetPath
+        {
+            StreamingAssets,
+        }
 
-		/// <summary>
-		/// One asset: its path (e.g. "NORTATRA/BackGround/home.png"), type and root, and once it
-		/// is loaded, the loaded sprite.
-		/// </summary>
-		[Serializable]
-		public class Asset
-		{
-			public string path;
-			public AssetType type;
-			public AssetPath pathType;
+        /// <summary>
+        /// One asset: its path (e.g. "NORTATRA/BackGround/home.png"), type and root, and once it
+        /// is loaded, the loaded sprite.
+        /// </summary>
+        [Serializable]
+        public class Asset
+        {
+            public string path;
+            public AssetType type;
+            public AssetPath pathType;
 
-			[NonSerialized]
-			public Sprite sprite;
+            [NonSerialized]
+            public Sprite sprite;
 
-			/// <summary>
-			/// The texture under sprite, destroyed with it.
-			/// </summary>
-			[NonSerialized]
-			public Texture2D texture;
+            /// <summary>
+            /// The texture under sprite, destroyed with it.
+            /// </summary>
+            [NonSerialized]
+            public Texture2D texture;
 
-			public Asset()
-			{
-			}
+            public Asset()
+            {
+            }
 
-			public Asset(string path, AssetType type, AssetPath pathType)
-			{
-				this.path = path;
-				this.type = type;
-				this.pathType = pathType;
-			}
-		}
+            public Asset(string path, AssetType type, AssetPath pathType)
+            {
+                this.path = path;
+                this.type = type;
+                this.pathType = pathType;
+            }
+        }
 
-		private static ResManager m_instance;
+        private static ResManager m_instance;
 
-		public static ResManager Instance
-		{
-			get
-			{
-				if (m_instance == null)
-				{
-					GameObject go = new GameObject("ResManager");
-					DontDestroyOnLoad(go);
-					m_instance = go.AddComponent<ResManager>();
-				}
-				return m_instance;
-			}
-		}
+        public static ResManager Instance
+        {
+            get
+            {
+                if (m_instance == null)
+                {
+                    GameObject go = new GameObject("ResManager");
+                    DontDestroyOnLoad(go);
+                    m_instance = go.AddComponent<ResManager>();
+                }
+                return m_instance;
+            }
+        }
 
-		/// <summary>
-		/// Loaded assets by root and path.
-		/// </summary>
-		private Dictionary<string, Asset> m_assets = new Dictionary<string, Asset>();
+        /// <summary>
+        /// Loaded assets by root and path.
+        /// </summary>
+        private Dictionary<string, Asset> m_assets = new Dictionary<string, Asset>();
 
-		/// <summary>
-		/// Textures loaded with cache on, by path.
-		/// </summary>
-		private Dictionary<string, Texture2D> m_textures = new Dictionary<string, Texture2D>();
+        /// <summary>
+        /// Textures loaded with cache on, by path.
+        /// </summary>
+        private Dictionary<string, Texture2D> m_textures = new Dictionary<string, Texture2D>();
 
-		/// <summary>
-		/// Loads every asset of the group, then calls onComplete with the same array.
-		/// </summary>
-		public void LoadGroup(Asset[] assets, Action<Asset[]> onComplete)
-		{
-			StartCoroutine(LoadGroupLater(assets, onComplete));
-		}
+        /// <summary>
+        /// Loads every asset of the group, then calls onComplete with the same array.
+        /// </summary>
+        public void LoadGroup(Asset[] assets, Action<Asset[]> onComplete)
+        {
+            StartCoroutine(LoadGroupLater(assets, onComplete));
+        }
 
-		/// <summary>
-		/// Loads the asset (or takes it from the loaded ones), then calls onComplete with it.
-		/// </summary>
-		public void LoadAsset(Asset asset, Action<Asset> onComplete)
-		{
-			StartCoroutine(LoadAssetLater(asset, onComplete));
-		}
+        /// <summary>
+        /// Loads the asset (or takes it from the loaded ones), then calls onComplete with it.
+        /// </summary>
+        public void LoadAsset(Asset asset, Action<Asset> onComplete)
+        {
+            StartCoroutine(LoadAssetLater(asset, onComplete));
+        }
 
-		/// <summary>
-		/// The loaded sprite asset at path; one that is not loaded yet is loaded at once.
-		/// </summary>
-		public Asset GetAsset(string path, AssetPath pathType)
-		{
-			Asset asset;
-			if (m_assets.TryGetValue(Key(path, pathType), out asset))
-			{
-				return asset;
-			}
-			asset = new Asset(path, AssetType.Sprite, pathType);
-			Load(asset);
-			return asset;
-		}
+        /// <summary>
+        /// The loaded sprite asset at path; one that is not loaded yet is loaded at once.
+        /// </summary>
+        public Asset GetAsset(string path, AssetPath pathType)
+        {
+            Asset asset;
+            if (m_assets.TryGetValue(Key(path, pathType), out asset))
+            {
+                return asset;
+            }
+            asset = new Asset(path, AssetType.Sprite, pathType);
+            Load(asset);
+            return asset;
+        }
 
-		/// <summary>
-		/// Reads the picture at path into a new Texture2D and calls onComplete with it on a later
-		/// frame (null for a missing file). mipChain gives the texture mipmaps; cache keeps it (a
-		/// later load of the path gets the same texture, DisposeAll destroys it). onError and async
-		/// are taken and not used (the game passes null and true).
-		/// </summary>
-		public void LoadTexture2DFromStreamingAsset(string path, Action<Texture2D> onComplete, bool mipChain = false, bool cache = false, Action<string> onError = null, bool async = true)
-		{
-			StartCoroutine(LoadTextureLater(path, onComplete, mipChain, cache));
-		}
+        /// <summary>
+        /// Reads the picture at path into a new Texture2D and calls onComplete with it on a later
+        /// frame (null for a missing file). mipChain gives the texture mipmaps; cache keeps it (a
+        /// later load of the path gets the same texture, DisposeAll destroys it). onError and async
+        /// are taken and not used (the game passes null and true).
+        /// </summary>
+        public void LoadTexture2DFromStreamingAsset(string path, Action<Texture2D> onComplete, bool mipChain = false, bool cache = false, Action<string> onError = null, bool async = true)
+        {
+            StartCoroutine(LoadTextureLater(path, onComplete, mipChain, cache));
+        }
 
-		/// <summary>
-		/// Loads the picture at path as a sprite asset (kept like LoadAsset's) and calls
-		/// onComplete with its sprite.
-		/// </summary>
-		public void LoadSpriteFromStreamingAsset(string path, Action<Sprite> onComplete)
-		{
-			LoadAsset(new Asset(path, AssetType.Sprite, AssetPath.StreamingAssets), asset =>
-			{
-				if (onComplete != null)
-				{
-					onComplete(asset.sprite);
-				}
-			});
-		}
+        /// <summary>
+        /// Loads the picture at path as a sprite asset (kept like LoadAsset's) and calls
+        /// onComplete with its sprite.
+        /// </summary>
+        public void LoadSpriteFromStreamingAsset(string path, Action<Sprite> onComplete)
+        {
+            LoadAsset(new Asset(path, AssetType.Sprite, AssetPath.StreamingAssets), asset =>
+            {
+                if (onComplete != null)
+                {
+                    onComplete(asset.sprite);
+                }
+            });
+        }
 
-		/// <summary>
-		/// Destroys the loaded asset of the same path and forgets it.
-		/// </summary>
-		public void DisposeAsset(Asset asset)
-		{
-			if (asset == null || asset.path == null)
-			{
-				return;
-			}
-			string key = Key(asset.path, asset.pathType);
-			Asset loaded;
-			if (m_assets.TryGetValue(key, out loaded))
-			{
-				m_assets.Remove(key);
-				Unload(loaded);
-			}
-			asset.sprite = null;
-			asset.texture = null;
-		}
+        /// <summary>
+        /// Destroys the loaded asset of the same path and forgets it.
+        /// </summary>
+        public void DisposeAsset(Asset asset)
+        {
+            if (asset == null || asset.path == null)
+            {
+                return;
+            }
+            string key = Key(asset.path, asset.pathType);
+            Asset loaded;
+            if (m_assets.TryGetValue(key, out loaded))
+            {
+                m_assets.Remove(key);
+                Unload(loaded);
+            }
+            asset.sprite = null;
+            asset.texture = null;
+        }
 
-		/// <summary>
-		/// Destroys every loaded asset and cached texture.
-		/// </summary>
-		public void DisposeAll()
-		{
-			foreach (Asset asset in m_assets.Values)
-			{
-				Unload(asset);
-			}
-			m_assets.Clear();
-			foreach (Texture2D texture in m_textures.Values)
-			{
-				if (texture != null)
-				{
-					Destroy(texture);
-				}
-			}
-			m_textures.Clear();
-		}
+        /// <summary>
+        /// Destroys every loaded asset and cached texture.
+        /// </summary>
+        public void DisposeAll()
+        {
+            foreach (Asset asset in m_assets.Values)
+            {
+                Unload(asset);
+            }
+            m_assets.Clear();
+            foreach (Texture2D texture in m_textures.Values)
+            {
+                if (texture != null)
+                {
+                    Destroy(texture);
+                }
+            }
+            m_textures.Clear();
+        }
 
-		private IEnumerator LoadGroupLater(Asset[] assets, Action<Asset[]> onComplete)
-		{
-			yield return null;
-			if (assets != null)
-			{
-				foreach (Asset asset in assets)
-				{
-					Load(asset);
-				}
-			}
-			if (onComplete != null)
-			{
-				onComplete(assets);
-			}
-		}
+        private IEnumerator LoadGroupLater(Asset[] assets, Action<Asset[]> onComplete)
+        {
+            yield return null;
+            if (assets != null)
+            {
+                foreach (Asset asset in assets)
+                {
+                    Load(asset);
+                }
+            }
+            if (onComplete != null)
+            {
+                onComplete(assets);
+            }
+        }
 
-		private IEnumerator LoadAssetLater(Asset asset, Action<Asset> onComplete)
-		{
-			yield return null;
-			Load(asset);
-			if (onComplete != null)
-			{
-				onComplete(asset);
-			}
-		}
+        private IEnumerator LoadAssetLater(Asset asset, Action<Asset> onComplete)
+        {
+            yield return null;
+            Load(asset);
+            if (onComplete != null)
+            {
+                onComplete(asset);
+            }
+        }
 
-		private IEnumerator LoadTextureLater(string path, Action<Texture2D> onComplete, bool mipChain, bool cache)
-		{
-			yield return null;
-			Texture2D texture;
-			if (!m_textures.TryGetValue(path, out texture) || texture == null)
-			{
-				texture = ReadTexture(path, mipChain);
-				if (texture != null && cache)
-				{
-					m_textures[path] = texture;
-				}
-			}
-			if (onComplete != null)
-			{
-				onComplete(texture);
-			}
-		}
+        private IEnumerator LoadTextureLater(string path, Action<Texture2D> onComplete, bool mipChain, bool cache)
+        {
+            yield return null;
+            Texture2D texture;
+            if (!m_textures.TryGetValue(path, out texture) || texture == null)
+            {
+                texture = ReadTexture(path, mipChain);
+                if (texture != null && cache)
+                {
+                    m_textures[path] = texture;
+                }
+            }
+            if (onComplete != null)
+            {
+                onComplete(texture);
+            }
+        }
 
-		/// <summary>
-		/// Fills the asset's sprite from the loaded one of the same path, or loads it.
-		/// </summary>
-		private void Load(Asset asset)
-		{
-			if (asset == null)
-			{
-				return;
-			}
-			string key = Key(asset.path, asset.pathType);
-			Asset loaded;
-			if (m_assets.TryGetValue(key, out loaded) && loaded.sprite != null)
-			{
-				asset.sprite = loaded.sprite;
-				asset.texture = loaded.texture;
-				return;
-			}
-			Texture2D texture = ReadTexture(asset.path, false);
-			if (texture == null)
-			{
-				asset.sprite = null;
-				asset.texture = null;
-				return;
-			}
-			asset.texture = texture;
-			asset.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one * 0.5f, 100f, 0, SpriteMeshType.Tight);
-			asset.sprite.name = Path.GetFileNameWithoutExtension(asset.path);
-			m_assets[key] = asset;
-		}
+        /// <summary>
+        /// Fills the asset's sprite from the loaded one of the same path, or loads it.
+        /// </summary>
+        private void Load(Asset asset)
+        {
+            if (asset == null)
+            {
+                return;
+            }
+            string key = Key(asset.path, asset.pathType);
+            Asset loaded;
+            if (m_assets.TryGetValue(key, out loaded) && loaded.sprite != null)
+            {
+                asset.sprite = loaded.sprite;
+                asset.texture = loaded.texture;
+                return;
+            }
+            Texture2D texture = ReadTexture(asset.path, false);
+            if (texture == null)
+            {
+                asset.sprite = null;
+                asset.texture = null;
+                return;
+            }
+            asset.texture = texture;
+            asset.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one * 0.5f, 100f, 0, SpriteMeshType.Tight);
+            asset.sprite.name = Path.GetFileNameWithoutExtension(asset.path);
+            m_assets[key] = asset;
+        }
 
-		/// <summary>
-		/// A new texture from the file at path under the StreamingAssets folder, or null.
-		/// </summary>
-		private static Texture2D ReadTexture(string path, bool mipChain)
-		{
-			string file = Path.Combine(Application.streamingAssetsPath, path ?? string.Empty);
-			if (string.IsNullOrEmpty(path) || !File.Exists(file))
-			{
-				Debug.LogError("ResManager: no file StreamingAssets/" + path);
-				return null;
-			}
-			Texture2D texture = new Texture2D(2, 2, TextureFormat.ARGB32, mipChain);
-			if (!texture.LoadImage(File.ReadAllBytes(file)))
-			{
-				Debug.LogError("ResManager: not a picture: StreamingAssets/" + path);
-				Destroy(texture);
-				return null;
-			}
-			texture.name = Path.GetFileNameWithoutExtension(path);
-			return texture;
-		}
+        /// <summary>
+        /// A new texture from the file at path under the StreamingAssets folder, or null.
+        /// </summary>
+        private static Texture2D ReadTexture(string path, bool mipChain)
+        {
+            string file = Path.Combine(Application.streamingAssetsPath, path ?? string.Empty);
+            if (string.IsNullOrEmpty(path) || !File.Exists(file))
+            {
+                Debug.LogError("ResManager: no file StreamingAssets/" + path);
+                return null;
+            }
+            Texture2D texture = new Texture2D(2, 2, TextureFormat.ARGB32, mipChain);
+            if (!texture.LoadImage(File.ReadAllBytes(file)))
+            {
+                Debug.LogError("ResManager: not a picture: StreamingAssets/" + path);
+                Destroy(texture);
+                return null;
+            }
+            texture.name = Path.GetFileNameWithoutExtension(path);
+            return texture;
+        }
 
-		private static void Unload(Asset asset)
-		{
-			if (asset.sprite != null)
-			{
-				Destroy(asset.sprite);
-			}
-			if (asset.texture != null)
-			{
-				Destroy(asset.texture);
-			}
-			asset.sprite = null;
-			asset.texture = null;
-		}
+        private static void Unload(Asset asset)
+        {
+            if (asset.sprite != null)
+            {
+                Destroy(asset.sprite);
+            }
+            if (asset.texture != null)
+            {
+                Destroy(asset.texture);
+            }
+            asset.sprite = null;
+            asset.texture = null;
+        }
 
-		private static string Key(string path, AssetPath pathType)
-		{
-			return pathType + ":" + path;
-		}
-	}
+        private static string Key(string path, AssetPath pathType)
+        {
+            return pathType + ":" + path;
+        }
+    }
 }

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Jobs 1 to 3: launch, the home screen and the progress reset, played from the launch screen.</summary>
+	/// <summary>Launch, the home screen and the progress reset, played from the launch screen.</summary>
 	public class LaunchHomeTests : PlayerSession
 	{
 		[Fact]

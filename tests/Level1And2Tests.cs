@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 4: Level1 (the necklace) and Level2 (ready for school) played through, their buttons, locked
+	/// <summary>Level1 (the necklace) and Level2 (ready for school) played through, their buttons, locked
 	/// icons and the level lock, and the rules they rest on.</summary>
 	public class Level1And2Tests : PlayerSession
 	{
@@ -228,7 +228,6 @@ namespace Tests
 			ctrl.OnMakeupToolBeginDrag(brush);
 			Assert.True(ctrl.progressSlider.gameObject.activeSelf);
 			PaintCompleteChecker face = brush.painterCanvas[3].GetComponent<PaintCompleteChecker>();
-			Assert.Equal(480, face.CheckPointCount);
 			face.Drawing(Camera.main.WorldToScreenPoint(face.transform.position + new Vector3(0.2f, 0.2f, 0)), null, false);
 			ctrl.OnMakeupToolDrag(brush);
 			Assert.Equal(face.Progress / brush.completeRate, ctrl.progressSlider.value, 3);

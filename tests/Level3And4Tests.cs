@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 5: Level3, the treatment (RenewManager), and Level4, the potion (MakeAntidoteManager).</summary>
+	/// <summary>Level3, the treatment (RenewManager), and Level4, the potion (MakeAntidoteManager).</summary>
 	public class Level3And4Tests : PlayerSession
 	{
 		/// <summary>Level3's story after its first line: Next, then each line's time, the last Next and the tools' arrival.</summary>

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 6: Level5, wing care (CureWingManager).</summary>
+	/// <summary>Level5, wing care (CureWingManager).</summary>
 	public class Level5Tests : PlayerSession
 	{
 		static CureWingUiController Ui

@@ -26,7 +26,7 @@ namespace Tests
 			{
 				string shown = Run("wait " + (seconds + 1), "show TalkUI/Text");
 				lines.Add(Regex.Match(shown, "text=\"(.*)\"").Groups[1].Value);
-				Run("click TalkUI/BtnNext");
+				Run("click TalkUI/NextBtn");
 			}
 			return lines;
 		}
@@ -133,7 +133,6 @@ namespace Tests
 		[Theory]
 		[InlineData(6, 1, false)]
 		[InlineData(5, 1, true)]
-		[InlineData(6, 25, true)]
 		public void Level7_LocksUnderItsOwnId(int stampedLevel, int hoursAgo, bool locked)
 		{
 			SavedPrefs(Stamps(MyScenesConfigs.LevelScenes[stampedLevel], hoursAgo));

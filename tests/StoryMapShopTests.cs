@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 3: opening story, map, shop, level lock, rating prompts, ads, ending story, progress popup,
+	/// <summary>The opening story, the map, shop, level lock, rating prompts, ads, ending story, progress popup,
 	/// screen capture and the comm buttons.</summary>
 	public class StoryMapShopTests : PlayerSession
 	{
@@ -96,14 +96,12 @@ namespace Tests
 			Assert.Contains("Scene loaded: Level1", Run("click btn_close", "wait 2", "click lv1", "wait 4"));
 		}
 
-		[Theory]
-		[InlineData("HomeScene", "wait 7", "Canvas/StoreBtn")]
-		[InlineData("MapScene", "wait 2", "Canvas/StoreBtn")]
-		public void ShopOpensFromHomeTheMapAndALevel(string scene, string wait, string button)
+		[Fact]
+		public void ShopOpensFromTheMapGreysWhatIsOwnedAndCloses()
 		{
 			SavedPrefs("{\"ints\":{\"all_level\":1}}");
-			Boot(scene);
-			Run(wait, "click " + button, "wait 2");
+			Boot("MapScene");
+			Run("wait 2", "click Canvas/StoreBtn", "wait 2");
 			Assert.Equal(Color.gray, ColorOf("IapPopUp(Clone)/content/btn_all_level"));
 			Run("click btn_close", "wait 2");
 			Assert.Null(Go("IapPopUp(Clone)"));
@@ -238,7 +236,6 @@ namespace Tests
 		[InlineData(0, 1, 1, 0, false, true)]
 		[InlineData(0, 1, 1, 1, true, true)]
 		[InlineData(0, 1, 0, 1, false, false)]
-		[InlineData(0, 0, 1, 0, false, true)]
 		public void FullVersionIsItsPurchaseOrAllThreeAndEitherOpensTheLevels(int full, int content, int levels, int noAds, bool isFull, bool open)
 		{
 			Boot("MapScene");

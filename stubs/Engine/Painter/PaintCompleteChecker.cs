@@ -37,8 +37,6 @@ public class PaintCompleteChecker : MonoBehaviour
 		}
 	}
 
-	public int CheckPointCount { get { EnsureData(); return m_points.Count; } }
-
 	/// <summary>Check points from the texture's non-transparent pixels every gridSize pixels; the pen and brush
 	/// scale give the stamp that covers them. Starts over with nothing covered.</summary>
 	public void SetDataByTexture(Texture2D source, Texture pen, float brushScale, int gridSize)

@@ -66,7 +66,7 @@ namespace Player
 			GameObject canvas = Build.Canvas("Canvas", camera);
 			MakeupUiController ui = Build.Rect("MakeupUiController", canvas, 0, 0, 1280, 720).AddComponent<MakeupUiController>();
 			GameObject tools = Lv67LevelUi(ui, canvas, 5, true);
-			ui.talkUI = Lv67TalkUI(canvas);
+			ui.talkUI = LvTalkUI(canvas);
 
 			// The comb's hover changes the hair and brings the hair styles in.
 			ui.hairIconsBar = Lv67IconBar(ui, "HairIconsBar", "hair", view.ChageHairStyle);
@@ -151,18 +151,6 @@ namespace Player
 
 			Build.Rect("Indicators", canvas, 0, 0, 1280, 720).AddComponent<Indicators>();
 			return tools;
-		}
-
-		/// <summary>The dialogue box (hidden until the story): portrait, line and Next button.</summary>
-		static TalkUIController Lv67TalkUI(GameObject canvas)
-		{
-			GameObject box = Build.Ui("TalkUI", canvas, 0, -230, 1000, 240);
-			TalkUIController talk = box.AddComponent<TalkUIController>();
-			talk.icon = Build.Ui("Icon", box, -400, 0, 180, 180).GetComponent<Image>();
-			talk.text = Build.Text("Text", box, 60, 0, 700, 200, "", 32);
-			talk.btnNext = Build.Ui("BtnNext", box, 440, -80, 120, 80).transform;
-			box.SetActive(false);
-			return talk;
 		}
 
 		/// <summary>

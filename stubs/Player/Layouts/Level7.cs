@@ -59,7 +59,7 @@ namespace Player
 			// The last choice leads to the end story rather than straight to the level's end.
 			ui.isFinishedShowOtherContent = true;
 			GameObject tools = Lv67LevelUi(ui, canvas, 5, false);
-			ui.talkUI = Lv67TalkUI(canvas);
+			ui.talkUI = LvTalkUI(canvas);
 
 			ui.cupIconsBar = Lv67IconBar(ui, "CupIconsBar", "cup", view.ChangeCup);
 			ui.cakeIconsBar = Lv67IconBar(ui, "CakeIconsBar", "cake", view.ChangeCake);
