@@ -6,11 +6,8 @@ using UnityEngine;
 namespace NORTATRA
 {
     /// <summary>
-    /// Plays the game's sounds through AudioSource components on one object that is created on
-    /// first use and kept across scenes. There are three kinds of sound: the background music
-    /// (one at a time), music (each play gets an id to stop it by) and sound effects (fire and
-    /// forget, optionally after a delay). Clips given by path are loaded with
-    /// Resources.Load&lt;AudioClip&gt;.
+    /// Three kinds of sound: the background music (one at a time), music (each play gets an id
+    /// to stop it by) and sound effects (fire and forget). Paths are Resources paths.
     /// </summary>
     public class AudioManager : MonoBehaviour
     {
@@ -31,7 +28,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// A playing music: its speaker and the path it was started with (null for a clip).
+        /// path is null for a music started from a clip.
         /// </summary>
         private class Music
         {
@@ -40,7 +37,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// A sound effect that waits out its delay; StopSoundEffect cancels it.
+        /// An effect waiting out its delay; StopSoundEffect cancels it.
         /// </summary>
         private class PendingEffect
         {
@@ -57,7 +54,7 @@ namespace NORTATRA
         private Dictionary<string, AudioClip> m_clipCache = new Dictionary<string, AudioClip>();
 
         /// <summary>
-        /// Volume of the background music; a change applies at once to the music playing.
+        /// Applies at once to the music playing.
         /// </summary>
         public float bgMusicVolume
         {
@@ -73,8 +70,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Plays clip as the background music at bgMusicVolume. The same clip already playing
-        /// goes on without a restart; a null clip stops the background music.
+        /// The same clip already playing goes on without a restart; a null clip stops it.
         /// </summary>
         public void PlayBgMusic(AudioClip clip, bool loop = true)
         {
@@ -99,8 +95,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Plays the clip at path once, after delay seconds (game time). cache keeps the loaded
-        /// clip for later plays.
+        /// delay is in game time; cache keeps the loaded clip for later plays.
         /// </summary>
         public void PlaySoundEffect(string path, float volume = 1f, float delay = 0f, bool cache = false)
         {
@@ -122,7 +117,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Stops every sound effect of this path that plays or still waits for its delay.
+        /// Also cancels effects of this path still waiting for their delay.
         /// </summary>
         public void StopSoundEffect(string path)
         {
@@ -149,9 +144,8 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Starts the clip at path at once and returns the id that StopMusicByGUID takes, or an
-        /// empty string when there is no such clip. cache keeps the loaded clip; fadeIn is taken
-        /// and not used (the game never asks for it).
+        /// Returns the id for StopMusicByGUID, or an empty string when there is no such clip.
+        /// fadeIn is not used (the game never asks for it).
         /// </summary>
         public string PlayMusic(string path, float volume = 1f, bool loop = false, bool fadeIn = false, bool cache = false)
         {
@@ -173,7 +167,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Stops the music that PlayMusic returned id for; an unknown or empty id does nothing.
+        /// An unknown or empty id does nothing.
         /// </summary>
         public void StopMusicByGUID(string id)
         {
@@ -189,9 +183,6 @@ namespace NORTATRA
             }
         }
 
-        /// <summary>
-        /// Stops every music started from this path.
-        /// </summary>
         public void StopMusicByPath(string path)
         {
             List<string> ids = new List<string>();
@@ -284,8 +275,8 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// An effect or music speaker that has finished playing, or a new one. A speaker taken
-        /// again drops the finished music or effect it played before.
+        /// A finished speaker, or a new one. A speaker taken again drops the finished music or
+        /// effect it played before.
         /// </summary>
         private AudioSource FreeSource()
         {

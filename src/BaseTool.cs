@@ -7,19 +7,14 @@ using DG.Tweening;
 namespace NORTATRA
 {
     /// <summary>
-    /// Base of every tool in a level's tool bar. The tool sits on a GameObject with a UGUIDrag,
-    /// whose drag events arrive here as OnDragToolBegin, OnDragTool, OnDragToolEnd and
-    /// OnDragToolTweenOver (after the tool is back home). The base plays the tool's sounds and
-    /// raises m_OnToolStart, m_OnToolDrag and m_OnToolEnd for them; a tap calls OnClickTool.
-    /// A tool may be locked (lockType): then it can't be dragged, shows its "Lock" child, and a
-    /// tap opens the mini shop, whose video unlocks it for 24 hours. FinishTool reports the tool
-    /// done to the level ("event_tool_done" with the GameObject's name) and raises onToolFinish.
+    /// Base of every tool in a level's tool bar; drag events come from the UGUIDrag on the same
+    /// GameObject. A locked tool can't be dragged, shows its "Lock" child, and a tap on it opens
+    /// the mini shop.
     /// </summary>
     public class BaseTool : MonoBehaviour, IPointerClickHandler
     {
         /// <summary>
-        /// How a locked tool can be unlocked besides a purchase: None is never locked, Video by a
-        /// rewarded video (24 hours), IAP by a purchase only.
+        /// Besides a purchase, Video unlocks by a rewarded video (24 hours). None is never locked.
         /// </summary>
         public enum LockType
         {
@@ -42,40 +37,39 @@ namespace NORTATRA
         public string id;
 
         /// <summary>
-        /// The tool's picture; the child "Image" (else this object's Image) when left empty.
+        /// The child "Image" (else this object's Image) when left empty.
         /// </summary>
         [Header("Tool")]
         public Image tool_default_Image;
 
         /// <summary>
-        /// The tool's animated form (with an Animator), shown by changeToolAnim while it works.
+        /// Animated form (with an Animator) that changeToolAnim shows.
         /// </summary>
         public Transform toolSkeleton;
 
         /// <summary>
-        /// When set, ResetStatus keeps what the tool has done.
+        /// ResetStatus keeps what the tool has done.
         /// </summary>
         public bool keepStatus = false;
 
         /// <summary>
-        /// Sound at each drag start (the clip, else the path).
+        /// Each sound plays its clip, else its path.
         /// </summary>
         [Header("Sound")]
         public AudioClip startDragSound;
         public string startDragSoundPath;
         /// <summary>
-        /// Looping sound while the tool is dragged.
+        /// Loops while the tool is dragged.
         /// </summary>
         public AudioClip dragingToolSound;
         public string dragingToolSoundPath;
         public AudioClip endDragSound;
         public string endDragSoundPath;
         /// <summary>
-        /// Voice line at each drag start; scripts clear it once the tool's work is done.
+        /// Scripts clear it once the tool's work is done.
         /// </summary>
         public string startDragVoicePath;
 
-        // Id of the looping drag sound while it plays.
         protected string m_dragingToolSoundId;
 
         /// <summary>
@@ -84,31 +78,24 @@ namespace NORTATRA
         public static BaseTool currentTool;
 
         /// <summary>
-        /// The tool's sprite at start, to put back after a script swapped it.
+        /// Sprite at start, to put back after a script swapped it.
         /// </summary>
         [HideInInspector]
         public Sprite cacheDefaultSprite;
 
         /// <summary>
-        /// Raised at each drag start, drag step and drag end (subclasses also raise them for their
-        /// own ways of working). Plain delegates, never null.
+        /// Subclasses also raise them for their own ways of working. Never null.
         /// </summary>
         public UnityAction m_OnToolStart = delegate { };
         public UnityAction m_OnToolDrag = delegate { };
         public UnityAction m_OnToolEnd = delegate { };
 
-        /// <summary>
-        /// Raised by FinishTool, after the level has counted the tool done.
-        /// </summary>
         public UnityEvent onToolFinish = new UnityEvent();
 
         protected UGUIDrag m_drag;
 
         private bool m_isLocked = false;
 
-        /// <summary>
-        /// The drag component on this GameObject.
-        /// </summary>
         public UGUIDrag drager
         {
             get { return m_drag; }
@@ -173,9 +160,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Unlocks a locked tool (a purchase or a video): dragging comes back and the lock mark goes,
-        /// shrinking away with the unlock sound when showEffect is set. An unlocked tool is left as
-        /// it is.
+        /// After a purchase or a video; an unlocked tool is left as it is.
         /// </summary>
         public void Unlock(bool showEffect = true)
         {
@@ -192,8 +177,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Hides the "Lock" child of a tool or icon: shrinking away with the unlock sound when
-        /// showEffect is set, else at once.
+        /// Hides the "Lock" child of a tool or icon; showEffect shrinks it with the unlock sound.
         /// </summary>
         public static void HideLockMark(Transform owner, bool showEffect)
         {
@@ -217,8 +201,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// The mini shop of a locked tool or icon at owner; its video button (videoId, null for
-        /// none) calls onVideoUnlocked.
+        /// For a locked tool or icon; its video button (videoId, null: none) calls onVideoUnlocked.
         /// </summary>
         public static void ShowMiniShop(Transform owner, IapPopUp.IapShopType shopType, string videoId, System.Action onVideoUnlocked)
         {
@@ -254,9 +237,6 @@ namespace NORTATRA
         {
         }
 
-        /// <summary>
-        /// Drag start: start sound, voice line, looping drag sound, then m_OnToolStart.
-        /// </summary>
         protected virtual void OnDragToolBegin(UGUIDrag drag, PointerEventData eventData)
         {
             if (startDragSound)
@@ -285,17 +265,13 @@ namespace NORTATRA
             m_OnToolStart.Invoke();
         }
 
-        /// <summary>
-        /// A drag step (the tool has moved): m_OnToolDrag.
-        /// </summary>
         protected virtual void OnDragTool(UGUIDrag drag, PointerEventData eventData)
         {
             m_OnToolDrag.Invoke();
         }
 
         /// <summary>
-        /// Drag end (eventData is null when a script ended the drag): the looping sound stops, the
-        /// end sound plays, then m_OnToolEnd.
+        /// eventData is null when a script ended the drag.
         /// </summary>
         protected virtual void OnDragToolEnd(UGUIDrag drag, PointerEventData eventData)
         {
@@ -323,8 +299,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Switches dragging off (the tool stops following the pointer; scripts then move it) or on.
-        /// The tool's next return home switches it on again.
+        /// Off: the tool stops following the pointer (scripts move it) until its next return home.
         /// </summary>
         public void SetDragEnable(bool enable)
         {
@@ -335,9 +310,8 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// The tool's work is done: the level counts it ("event_tool_done" with this GameObject's
-        /// name; a name already counted is ignored there), then onToolFinish is raised. With
-        /// showDone the tool's "Done" child pops in with a tick sound.
+        /// The level counts the tool done ("event_tool_done" with this GameObject's name, once per
+        /// name), then onToolFinish is raised. showDone pops in the "Done" child.
         /// </summary>
         public void FinishTool(bool showDone = true)
         {
@@ -356,10 +330,8 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Switches the tool's animation (toolSkeleton) on or off. On: the tool picture is hidden and
-        /// the skeleton's Animator runs; with isScale the skeleton scales in over 0.3 s. Off: the
-        /// Animator stops, the skeleton is hidden (scaled to zero, over 0.3 s with isScale) and the
-        /// picture comes back.
+        /// Shows toolSkeleton with its Animator running instead of the picture, or hides it (scaled
+        /// to zero). isScale tweens the scale.
         /// </summary>
         public void changeToolAnim(bool isPlay, bool isScale = false)
         {
@@ -402,7 +374,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Rocks the tool picture to show that the tool is picked.
+        /// Rocks the picture to show that the tool is picked.
         /// </summary>
         public void PlayRotateAnim()
         {
@@ -423,7 +395,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Puts the tool's work back (subclasses; keepStatus keeps it). The base stops the rocking.
+        /// Subclasses put the tool's work back unless keepStatus.
         /// </summary>
         public virtual void ResetStatus()
         {
@@ -431,7 +403,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Sets the tool's starting state; called from Start.
+        /// Called from Start.
         /// </summary>
         public virtual void InitStatus()
         {

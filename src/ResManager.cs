@@ -7,32 +7,24 @@ using UnityEngine;
 namespace NORTATRA
 {
     /// <summary>
-    /// Loads pictures from the StreamingAssets folder and keeps them until they are disposed.
-    /// Loading is asynchronous: the callback runs on a later frame, after the call returned.
-    /// Every picture becomes a Sprite with a centre pivot at 100 pixels per unit. A missing file
-    /// is reported with Debug.LogError and gives null.
+    /// Loads pictures from StreamingAssets and keeps them until they are disposed. Callbacks run
+    /// on a later frame, after the call returned. A missing file is logged as an error and gives
+    /// null.
     /// </summary>
     public class ResManager : MonoBehaviour
     {
-        /// <summary>
-        /// What an asset is loaded as.
-        /// </summary>
         public enum AssetType
         {
             Sprite,
         }
 
-        /// <summary>
-        /// Where an asset's path is rooted.
-        /// </summary>
         public enum AssetPath
         {
             StreamingAssets,
         }
 
         /// <summary>
-        /// One asset: its path (e.g. "NORTATRA/BackGround/home.png"), type and root, and once it
-        /// is loaded, the loaded sprite.
+        /// path is relative to its root, e.g. "NORTATRA/BackGround/home.png".
         /// </summary>
         [Serializable]
         public class Asset
@@ -78,18 +70,15 @@ namespace NORTATRA
             }
         }
 
-        /// <summary>
-        /// Loaded assets by root and path.
-        /// </summary>
         private Dictionary<string, Asset> m_assets = new Dictionary<string, Asset>();
 
         /// <summary>
-        /// Textures loaded with cache on, by path.
+        /// Textures loaded with cache on.
         /// </summary>
         private Dictionary<string, Texture2D> m_textures = new Dictionary<string, Texture2D>();
 
         /// <summary>
-        /// Loads every asset of the group, then calls onComplete with the same array.
+        /// onComplete gets the same array.
         /// </summary>
         public void LoadGroup(Asset[] assets, Action<Asset[]> onComplete)
         {
@@ -97,7 +86,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Loads the asset (or takes it from the loaded ones), then calls onComplete with it.
+        /// Takes the asset from the loaded ones when it can.
         /// </summary>
         public void LoadAsset(Asset asset, Action<Asset> onComplete)
         {
@@ -105,7 +94,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// The loaded sprite asset at path; one that is not loaded yet is loaded at once.
+        /// A sprite asset that is not loaded yet is loaded at once.
         /// </summary>
         public Asset GetAsset(string path, AssetPath pathType)
         {
@@ -120,10 +109,8 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Reads the picture at path into a new Texture2D and calls onComplete with it on a later
-        /// frame (null for a missing file). mipChain gives the texture mipmaps; cache keeps it (a
-        /// later load of the path gets the same texture, DisposeAll destroys it). onError and async
-        /// are taken and not used (the game passes null and true).
+        /// cache keeps the texture (a later load of the path gets it; DisposeAll destroys it).
+        /// onError and async are not used (the game passes null and true).
         /// </summary>
         public void LoadTexture2DFromStreamingAsset(string path, Action<Texture2D> onComplete, bool mipChain = false, bool cache = false, Action<string> onError = null, bool async = true)
         {
@@ -131,8 +118,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Loads the picture at path as a sprite asset (kept like LoadAsset's) and calls
-        /// onComplete with its sprite.
+        /// The sprite asset is kept like LoadAsset's.
         /// </summary>
         public void LoadSpriteFromStreamingAsset(string path, Action<Sprite> onComplete)
         {
@@ -146,7 +132,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Destroys the loaded asset of the same path and forgets it.
+        /// Destroys the loaded asset of the same path.
         /// </summary>
         public void DisposeAsset(Asset asset)
         {
@@ -230,7 +216,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Fills the asset's sprite from the loaded one of the same path, or loads it.
+        /// Shares the loaded sprite of the same path, else reads the file.
         /// </summary>
         private void Load(Asset asset)
         {
@@ -259,9 +245,6 @@ namespace NORTATRA
             m_assets[key] = asset;
         }
 
-        /// <summary>
-        /// A new texture from the file at path under the StreamingAssets folder, or null.
-        /// </summary>
         private static Texture2D ReadTexture(string path, bool mipChain)
         {
             string file = Path.Combine(Application.streamingAssetsPath, path ?? string.Empty);

@@ -6,58 +6,44 @@ using DG.Tweening;
 namespace NORTATRA
 {
     /// <summary>
-    /// Drags a UI tool with the pointer. The tool keeps the grab offset of its trigger point: while
-    /// dragged, dragTarget moves so that triggerPos stays where the pointer is. With sendHoverEvent,
-    /// every drag step looks up the Collider2Ds under triggerPos and sends onHoverMethodName (with
-    /// the Collider2D[] found) to this GameObject by SendMessage, and onHoverOutMethodName once when
-    /// none is left under it. On release the tool tweens home (BackPosition).
-    /// BaseTool on the same GameObject listens to the drag events below.
+    /// Drags a UI tool so that triggerPos stays under the pointer; on release it tweens home.
+    /// With sendHoverEvent, each drag step sends onHoverMethodName (with the Collider2D[] under
+    /// triggerPos) by SendMessage, and onHoverOutMethodName once none is left. BaseTool listens.
     /// </summary>
     public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         /// <summary>
-        /// The moved object; this object when left empty.
+        /// This object when left empty.
         /// </summary>
         public Transform dragTarget;
 
         /// <summary>
-        /// The tool's working point (a tip, a brush...): hovers are looked up here. Optional; without
-        /// it the hover point is dragTarget itself.
+        /// The tool's working point (a tip, a brush...); dragTarget itself when left empty.
         /// </summary>
         public Transform triggerPos;
 
-        /// <summary>
-        /// When set, drag steps report hovers by SendMessage.
-        /// </summary>
         public bool sendHoverEvent = false;
         public string onHoverMethodName = string.Empty;
         public string onHoverOutMethodName = string.Empty;
 
-        // Seconds the way home takes.
         private const float BackDuration = 0.5f;
 
         /// <summary>
-        /// Drag events, raised for an enabled drag only.
+        /// Raised for an enabled drag only.
         /// </summary>
         public event Action<UGUIDrag, PointerEventData> OnBeginDragAction;
         public event Action<UGUIDrag, PointerEventData> OnDragAction;
         public event Action<UGUIDrag, PointerEventData> OnEndDragAction;
 
-        /// <summary>
-        /// Raised when BackPosition starts its tween and when the tool is home.
-        /// </summary>
         public event Action<UGUIDrag> OnTweenStartAction;
         public event Action<UGUIDrag> OnTweenOverAction;
 
-        // A drag is in progress (begun and not yet ended).
         private bool m_isDragging = false;
-        // The tool follows the pointer in this drag; BackPosition and SetDragEnable(false) stop it.
+        // BackPosition and SetDragEnable(false) stop it.
         private bool m_isFollowing = false;
-        // New drags are allowed; switched off by SetDragEnable(false) until the next return home.
+        // Off from SetDragEnable(false) until the next return home.
         private bool m_dragEnable = true;
-        // The return tween, while it runs.
         private Tween m_backTween;
-        // Hover was reported and no hover-out since.
         private bool m_isHovering = false;
 
         // Home, taken at Start and again at each drag start.
@@ -67,8 +53,7 @@ namespace NORTATRA
         private bool m_hasHome = false;
 
         /// <summary>
-        /// Offset from the trigger point to the dragged object's origin: placing dragTarget at
-        /// (some point + orginToTriggerOffset) puts the trigger point on that point.
+        /// Placing dragTarget at (p + orginToTriggerOffset) puts the trigger point on p.
         /// </summary>
         public Vector3 orginToTriggerOffset
         {
@@ -82,7 +67,7 @@ namespace NORTATRA
             }
         }
 
-        // The return tween is running (a tween killed by someone else counts as over).
+        // A tween killed by someone else counts as over.
         bool isBacking
         {
             get { return m_backTween != null && m_backTween.IsActive(); }
@@ -106,8 +91,7 @@ namespace NORTATRA
 
         void OnDisable()
         {
-            // A disabled or hidden tool gets no more pointer events, so a drag in progress is
-            // dropped without its end event, as Unity does.
+            // No more pointer events come: the drag is dropped without its end event, as in Unity.
             m_isDragging = false;
             m_isFollowing = false;
             m_isHovering = false;
@@ -122,9 +106,8 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Switches dragging off or on. Off stops the tool following the pointer in the current drag
-        /// (its end event still comes on release, without the return home) and refuses new drags;
-        /// the end of the next BackPosition switches dragging on again.
+        /// Off: the tool stops following the pointer (its end event still comes, without the return
+        /// home) and new drags are refused until the next BackPosition ends.
         /// </summary>
         public void SetDragEnable(bool enable)
         {
@@ -206,9 +189,8 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Ends the drag. Scripts call it with null to end a drag by force while the pointer is still
-        /// down: the end event is raised now, the tool goes home (unless dragging was switched off or
-        /// it is already on its way), and the rest of that pointer drag is ignored.
+        /// Scripts pass null to end a drag by force while the pointer is down; the rest of that
+        /// pointer drag is then ignored.
         /// </summary>
         public void OnEndDrag(PointerEventData eventData)
         {
@@ -231,9 +213,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Tweens dragTarget back to its home position, rotation and scale. The tool stops following
-        /// the pointer at once; OnTweenStartAction is raised now and OnTweenOverAction when it is
-        /// home, where dragging is switched on again.
+        /// Dragging is switched on again once the tool is home.
         /// </summary>
         public void BackPosition()
         {

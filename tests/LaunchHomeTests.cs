@@ -14,7 +14,7 @@ namespace Tests
 			Assert.Contains("Screen: comb1.0_studio", output);
 			Assert.Contains("Scene loaded: HomeScene", output);
 			Assert.Null(LaunchPageController.launch);
-			Assert.Null(Object.FindObjectOfType<LaunchPageController>());
+			Assert.Null(Go("Canvas/Bg"));
 		}
 
 		[Fact]

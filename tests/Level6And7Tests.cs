@@ -121,7 +121,7 @@ namespace Tests
 			SceneManager.LoadScene("Level7");
 			string output = Run("wait 2", "show Harley/Eyeshadow", "show Harley/Eyelash", "show Harley/HairFront");
 
-			Assert.Single(UnityEngine.Object.FindObjectsOfType<GameData>());
+			Assert.Single(Engine.AllRoots(), root => root.name == "GameData");
 			Assert.Contains("sprite=eyeshadow" + eyeshadow, output);
 			Assert.Contains("sprite=eyelash" + eyelash, output);
 			Assert.Contains(hair != 0 ? "sprite=hair" + hair : "sprite=none", output);

@@ -308,10 +308,10 @@ namespace Tests
 				Assert.Null(Go("AdBlocker(Clone)"));
 				return;
 			}
-			PluginManager.Instance.TestShowAd();
+			PluginManager.Instance.TestShowAd(AdType.Cross);
 			Run("wait 6");
 			Assert.NotNull(Go("AdBlocker(Clone)"));
-			PluginManager.Instance.TestRemoveAd();
+			PluginManager.Instance.TestRemoveAd(AdType.Cross);
 			string after = Run("wait 2");
 			Assert.Null(Go("AdBlocker(Clone)"));
 			Assert.Contains("comb1.0_home", after);

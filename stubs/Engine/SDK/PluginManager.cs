@@ -32,7 +32,6 @@ public class AdsPlugin
 	/// <summary>Asks for an ad of the given AdType; true when one starts (only with TestAdReady).</summary>
 	public bool ShowAd(int adType)
 	{
-		owner.TestLastAdType = (AdType)adType;
 		bool shown = owner.TestAdReady;
 		Debug.Log("Ads: show " + (AdType)adType + " ad: " + (shown ? "ready" : "no ad"));
 		return shown;
@@ -159,9 +158,6 @@ public class PluginManager
 	/// <summary>Test only: while true an ad is ready: ShowAd answers true and a rewarded video waits for TestRaiseReward.</summary>
 	public bool TestAdReady;
 
-	/// <summary>Test only: the AdType of the last ShowAd request.</summary>
-	public AdType TestLastAdType = AdType.Interstitial;
-
 	/// <summary>Test only: the store reports that id bought (OnPurchaseSuccessEvent(id)), between its start and end events.</summary>
 	public void TestRaisePurchaseSuccess(string id)
 	{
@@ -184,19 +180,17 @@ public class PluginManager
 		if (OnEndIapEvent != null) OnEndIapEvent();
 	}
 
-	/// <summary>Test only: an ad appears: OnAdsShowHandler(type); type defaults to the last ShowAd request's.</summary>
-	public void TestShowAd(AdType? type = null)
+	/// <summary>Test only: an ad of that type appears: OnAdsShowHandler(type).</summary>
+	public void TestShowAd(AdType type)
 	{
-		var t = type ?? TestLastAdType;
-		if (OnAdsShowHandler != null) OnAdsShowHandler(t);
+		if (OnAdsShowHandler != null) OnAdsShowHandler(type);
 	}
 
-	/// <summary>Test only: the ad closes: OnAdsWillRemoveHandler(type), then OnAdsRemoveHandler(type); type defaults to the last ShowAd request's.</summary>
-	public void TestRemoveAd(AdType? type = null)
+	/// <summary>Test only: the ad closes: OnAdsWillRemoveHandler(type), then OnAdsRemoveHandler(type).</summary>
+	public void TestRemoveAd(AdType type)
 	{
-		var t = type ?? TestLastAdType;
-		if (OnAdsWillRemoveHandler != null) OnAdsWillRemoveHandler(t);
-		if (OnAdsRemoveHandler != null) OnAdsRemoveHandler(t);
+		if (OnAdsWillRemoveHandler != null) OnAdsWillRemoveHandler(type);
+		if (OnAdsRemoveHandler != null) OnAdsRemoveHandler(type);
 	}
 
 	/// <summary>Test only: the rewarded video was watched: the last ShowRewardAdOrShowCrossIfRewardNotReady callback,

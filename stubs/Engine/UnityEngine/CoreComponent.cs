@@ -98,7 +98,7 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time)
 		{
-			Engine.AddInvoke(this, methodName, time, -1f);
+			Engine.AddInvoke(this, methodName, time);
 		}
 	}
 }

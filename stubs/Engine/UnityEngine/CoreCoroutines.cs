@@ -62,38 +62,15 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		bool m_IsDone;
-		Action<AsyncOperation> m_Completed;
 
 		public bool isDone
 		{
 			get { return m_IsDone; }
 		}
 
-		public bool allowSceneActivation { get; set; } = true;
-
 		internal void Complete()
 		{
-			if (m_IsDone)
-			{
-				return;
-			}
 			m_IsDone = true;
-			Action<AsyncOperation> handlers = m_Completed;
-			m_Completed = null;
-			if (handlers != null)
-			{
-				foreach (Delegate d in handlers.GetInvocationList())
-				{
-					try
-					{
-						((Action<AsyncOperation>)d)(this);
-					}
-					catch (Exception e)
-					{
-						Debug.LogException(e);
-					}
-				}
-			}
 		}
 	}
 }

@@ -44,7 +44,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public double due;
-			public float rate;
 			public bool done;
 		}
 
@@ -804,7 +803,7 @@ namespace UnityEngine
 		// Coroutines
 		// =====================================================================
 
-		const int WaitFrame = 0, WaitSeconds = 1, WaitCoroutine = 3, WaitCustom = 4, WaitKeep = 5, WaitAsync = 6;
+		const int WaitFrame = 0, WaitSeconds = 1, WaitCoroutine = 3, WaitCustom = 4, WaitAsync = 6;
 
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
 		{
@@ -942,12 +941,6 @@ namespace UnityEngine
 			}
 		}
 
-		static PropertyInfo KeepWaitingProperty(object y)
-		{
-			PropertyInfo p = y.GetType().GetProperty("keepWaiting", BindingFlags.Instance | BindingFlags.Public);
-			return p != null && p.PropertyType == typeof(bool) && p.GetIndexParameters().Length == 0 ? p : null;
-		}
-
 		/// <summary>Records what the coroutine yielded; false when it can go on at once (nested enumerator, done wait).</summary>
 		static bool SetWait(Coroutine c, object y)
 		{
@@ -991,16 +984,6 @@ namespace UnityEngine
 				c.m_WaitKind = WaitCustom;
 				return true;
 			}
-			PropertyInfo keep = KeepWaitingProperty(y);
-			if (keep != null)
-			{
-				if (!(bool)keep.GetValue(y))
-				{
-					return false;
-				}
-				c.m_WaitKind = WaitKeep;
-				return true;
-			}
 			if (y is IEnumerator)
 			{
 				c.m_Stack.Push((IEnumerator)y);
@@ -1026,8 +1009,6 @@ namespace UnityEngine
 					return ((AsyncOperation)c.m_Wait).isDone;
 				case WaitCustom:
 					return !((CustomYieldInstruction)c.m_Wait).keepWaiting;
-				case WaitKeep:
-					return !(bool)KeepWaitingProperty(c.m_Wait).GetValue(c.m_Wait);
 				default:
 					return true;
 			}
@@ -1068,13 +1049,12 @@ namespace UnityEngine
 		// Invoke
 		// =====================================================================
 
-		internal static void AddInvoke(MonoBehaviour mb, string methodName, float time, float repeatRate)
+		internal static void AddInvoke(MonoBehaviour mb, string methodName, float time)
 		{
 			InvokeEntry e = new InvokeEntry();
 			e.owner = mb;
 			e.method = methodName;
 			e.due = Time.s_Time + time;
-			e.rate = repeatRate;
 			s_Invokes.Add(e);
 		}
 
@@ -1107,14 +1087,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				if (e.rate > 0f)
-				{
-					e.due += e.rate;
-				}
-				else
-				{
-					e.done = true;
-				}
+				e.done = true;
 				if (FindMethod(e.owner.GetType(), e.method, null, false) == null)
 				{
 					Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
@@ -1393,8 +1366,6 @@ namespace UnityEngine
 			copy.m_Transform.CopyFrom(source.m_Transform);
 			copy.tag = source.tag;
 			copy.layer = source.layer;
-			copy.isStatic = source.isStatic;
-			copy.hideFlags = source.hideFlags;
 			copy.m_ActiveSelf = source.m_ActiveSelf;
 			map[source] = copy;
 			map[source.m_Transform] = copy.m_Transform;
@@ -1413,7 +1384,6 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				cc.hideFlags = c.hideFlags;
 				if (c is Behaviour)
 				{
 					((Behaviour)cc).m_Enabled = ((Behaviour)c).m_Enabled;

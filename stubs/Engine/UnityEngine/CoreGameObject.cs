@@ -43,7 +43,6 @@ namespace UnityEngine
 
 		public int layer { get; set; }
 
-		public bool isStatic { get; set; }
 
 		// ---- active state ----
 

@@ -1,13 +1,9 @@
 // Stand-in for Unity's UnityEngine.Object: names, instance ids, destroyed-equals-null comparison,
-// Destroy / DestroyImmediate / DontDestroyOnLoad / Instantiate and FindObject(s)OfType.
+// Destroy / DestroyImmediate / DontDestroyOnLoad / Instantiate.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum HideFlags
-	{
-	}
-
 	public class Object
 	{
 		static int s_NextId = 1;
@@ -20,8 +16,6 @@ namespace UnityEngine
 		{
 			m_InstanceId = s_NextId++;
 		}
-
-		public HideFlags hideFlags { get; set; }
 
 		public string name
 		{
@@ -168,38 +162,6 @@ namespace UnityEngine
 			copy.m_Destroyed = false;
 			copy.m_Name = m_Name + "(Clone)";
 			return copy;
-		}
-
-		// ---- lookup ----
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			T[] all = FindObjectsOfType<T>();
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			List<T> result = new List<T>();
-			foreach (GameObject go in Engine.AllLiveObjects())
-			{
-				if (!go.activeInHierarchy)
-				{
-					continue;
-				}
-				if (go is T)
-				{
-					result.Add(go as T);
-				}
-				foreach (Component c in go.m_Components)
-				{
-					if (c is T && !c.m_Destroyed)
-					{
-						result.Add(c as T);
-					}
-				}
-			}
-			return result.ToArray();
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's PlayerPrefs: ints, floats and strings kept in prefs.json under
+// Stand-in for Unity's PlayerPrefs: ints and strings kept in prefs.json under
 // Application.persistentDataPath, saved on every Set and Delete.
 using System;
 using System.Collections.Generic;
@@ -15,7 +15,6 @@ namespace UnityEngine
 		sealed class Store
 		{
 			public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-			public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
 			public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
 		}
 
@@ -49,7 +48,6 @@ namespace UnityEngine
 					if (store != null)
 					{
 						store.ints = store.ints ?? new Dictionary<string, int>();
-						store.floats = store.floats ?? new Dictionary<string, float>();
 						store.strings = store.strings ?? new Dictionary<string, string>();
 						return store;
 					}
@@ -70,7 +68,6 @@ namespace UnityEngine
 		static void RemoveKey(string key)
 		{
 			Data.ints.Remove(key);
-			Data.floats.Remove(key);
 			Data.strings.Remove(key);
 		}
 
@@ -112,7 +109,7 @@ namespace UnityEngine
 
 		public static bool HasKey(string key)
 		{
-			return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
+			return Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key);
 		}
 
 		/// <summary>Already saved on every change.</summary>
@@ -125,10 +122,6 @@ namespace UnityEngine
 		{
 			SortedDictionary<string, string> all = new SortedDictionary<string, string>(StringComparer.Ordinal);
 			foreach (KeyValuePair<string, int> p in Data.ints)
-			{
-				all[p.Key] = p.Value.ToString(CultureInfo.InvariantCulture);
-			}
-			foreach (KeyValuePair<string, float> p in Data.floats)
 			{
 				all[p.Key] = p.Value.ToString(CultureInfo.InvariantCulture);
 			}

@@ -137,7 +137,7 @@ namespace UnityEngine.SceneManagement
 			s_Pending.Add(new PendingLoad { buildIndex = buildIndex, mode = mode, operation = op });
 		}
 
-		/// <summary>Start of a frame: runs the loads asked for before it (an async one waits for allowSceneActivation).</summary>
+		/// <summary>Start of a frame: runs the loads asked for before it.</summary>
 		internal static void ProcessPendingLoads()
 		{
 			if (s_Pending.Count == 0)
@@ -147,10 +147,6 @@ namespace UnityEngine.SceneManagement
 			PendingLoad[] pending = s_Pending.ToArray();
 			foreach (PendingLoad p in pending)
 			{
-				if (p.operation != null && !p.operation.allowSceneActivation)
-				{
-					break;
-				}
 				s_Pending.Remove(p);
 				LoadNow(p.buildIndex, p.mode);
 				if (p.operation != null)

@@ -17,13 +17,11 @@ namespace UnityEngine
 		internal static float s_DeltaTime;
 		internal static float s_UnscaledDeltaTime;
 		internal static double s_Time;
-		internal static double s_UnscaledTime;
 		internal static int s_FrameCount;
 		internal static float s_TimeScale = 1f;
 
 		public static float deltaTime { get { return s_DeltaTime; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-		public static float unscaledTime { get { return (float)s_UnscaledTime; } }
 		public static int frameCount { get { return s_FrameCount; } }
 
 		internal static double s_LevelLoadTime;
@@ -47,7 +45,6 @@ namespace UnityEngine
 		{
 			s_UnscaledDeltaTime = frameTime;
 			s_DeltaTime = frameTime * s_TimeScale;
-			s_UnscaledTime += frameTime;
 			s_Time += s_DeltaTime;
 		}
 
@@ -56,7 +53,6 @@ namespace UnityEngine
 			s_DeltaTime = 0f;
 			s_UnscaledDeltaTime = 0f;
 			s_Time = 0;
-			s_UnscaledTime = 0;
 			s_FrameCount = 0;
 			s_TimeScale = 1f;
 			s_LevelLoadTime = 0;
