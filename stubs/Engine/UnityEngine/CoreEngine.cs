@@ -803,7 +803,7 @@ namespace UnityEngine
 		// Coroutines
 		// =====================================================================
 
-		const int WaitFrame = 0, WaitSeconds = 1, WaitCoroutine = 3, WaitCustom = 4, WaitAsync = 6;
+		const int WaitFrame = 0, WaitSeconds = 1, WaitCoroutine = 2, WaitCustom = 3, WaitAsync = 4;
 
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
 		{
