@@ -78,6 +78,16 @@ namespace Tests
 			Assert.DoesNotContain("Error", output);
 		}
 
+		/// <summary>The greyed last tool takes no touch: its picture lets the press through, so it is not done.</summary>
+		[Fact]
+		public void GreyedToolDraggedFirstIsRefused()
+		{
+			Boot("Level1");
+			string output = Play(Story1 + "|drag ClothesTool Necklace|wait 2");
+			Assert.Contains("the press on Canvas/Left_Anchor/FirstBar/Tools/ClothesTool meets no UI that takes it", output);
+			Assert.DoesNotContain("toolDone------>ClothesTool", output);
+		}
+
 		[Fact]
 		public void Level2PassedByTheLocksRewardPlayedThroughUnlocksLevel3()
 		{

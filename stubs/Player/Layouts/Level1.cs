@@ -175,8 +175,9 @@ namespace Player
 		{
 			GameObject go = Build.Ui(name, tools, x, y, 110, 90);
 			go.GetComponent<Image>().color = new Color(1, 1, 1, 0);
-			Build.Ui("Image", go, 0, 0, 110, 90);
+			Build.Ui("Image", go, 0, 0, 110, 90).GetComponent<Image>().raycastTarget = false;
 			GameObject done = Build.Ui("Done", go, 40, -30, 40, 40);
+			done.GetComponent<Image>().raycastTarget = false;
 			done.transform.localScale = Vector3.zero;
 			done.SetActive(false);
 			go.AddComponent<UGUIDrag>();

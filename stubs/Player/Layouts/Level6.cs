@@ -185,8 +185,9 @@ namespace Player
 		static T Lv67Tool<T>(string name, GameObject tools, float y, bool dragged = true) where T : BaseTool
 		{
 			GameObject go = Build.Ui(name, tools, 0, y, 120, 120);
-			Build.Ui("Image", go, 0, 0, 110, 110);
+			Build.Ui("Image", go, 0, 0, 110, 110).GetComponent<Image>().raycastTarget = false;
 			GameObject done = Build.Ui("Done", go, 40, -40, 50, 50);
+			done.GetComponent<Image>().raycastTarget = false;
 			done.transform.localScale = Vector3.zero;
 			done.SetActive(false);
 			if (dragged)
