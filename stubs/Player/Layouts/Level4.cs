@@ -141,8 +141,7 @@ namespace Player
 			// (BottleToolEnable, for the stick).
 			foreach (BaseTool t in new BaseTool[] { tweezers, grassTool, doll, stick })
 			{
-				t.GetComponent<Image>().raycastTarget = false;
-				t.transform.Find("Image").GetComponent<Image>().color = Color.grey;
+				LvGrey(t);
 			}
 			foreach (BaseTool t in new BaseTool[] { glass, tweezers, grassTool, doll })
 			{

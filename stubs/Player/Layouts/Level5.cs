@@ -104,8 +104,7 @@ namespace Player
 			diamond.colliders = new Collider2D[] { wingCol };
 			diamond.sendHoverEvtOnce = true;
 			// Greyed and not draggable until the five care tools are done (DiamondToolEnable).
-			diamond.GetComponent<Image>().raycastTarget = false;
-			diamond.transform.Find("Image").GetComponent<Image>().color = Color.gray;
+			LvGrey(diamond);
 			ui.showerTool = shower;
 			ui.gemTool = diamond;
 

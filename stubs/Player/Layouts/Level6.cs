@@ -102,8 +102,7 @@ namespace Player
 			CollisionTriggerTool clothes = Lv67Tool<CollisionTriggerTool>("ClothesTool", tools, -240);
 			clothes.colliders = new Collider2D[] { body };
 			clothes.sendHoverEvtOnce = true;
-			clothes.GetComponent<Image>().raycastTarget = false;
-			clothes.transform.Find("Image").GetComponent<Image>().color = Color.gray;
+			LvGrey(clothes);
 			clothes.m_OnToolStart += () => view.OnClothesToolBegin(clothes);
 			clothes.m_OnToolEnd += () => view.OnClothesToolEnd(clothes);
 			clothes.onHoverCollisionsEvt.AddListener(() => view.OnClothesToolHover(clothes));
