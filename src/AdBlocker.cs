@@ -34,13 +34,13 @@ namespace NORTATRA
         /// </summary>
         public static bool ShowInterstitialAds(Action afterAds, bool isResume = false)
         {
-          if(isResume)
-            AdBlocker.block.color = Color.black;
             // Returns true only when the cross ad started. Otherwise the new overlay is destroyed
             // at once and afterAds runs before this method returns.
             Debug.Log("AdsSuccess enter");
             var prefab = Resources.Load<GameObject>(FileUtil.pathPrex + "AdBlocker");
             GameObject go = GameObject.Instantiate(prefab);
+          if(isResume)
+            AdBlocker.block.color = Color.black;
             bool show = false;
             Debug.Log("IsAdRemovedByIAP" + PluginManager.Instance.IsAdRemovedByIAP);
             if (!PluginManager.Instance.IsAdRemovedByIAP)
@@ -73,7 +73,7 @@ namespace NORTATRA
                     Action<AdType> adsShow = null;
                     // When the ad reports shown, the timeout flag is cleared, so the 5 second
                     // limit covers only the wait before the ad appears.
-                    adsShow = adType => { if (adType == AdType.Cross) { adBlocker.m_adsShowSuccess = false; PluginManager.Instance.OnAdsShowHandler -= adsShow; } };
+                    adsShow = adType => { if (adType == AdType.Cross) { if (adBlocker) adBlocker.m_adsShowSuccess = false; PluginManager.Instance.OnAdsShowHandler -= adsShow; } };
                     PluginManager.Instance.OnAdsShowHandler += adsShow;
                 }
                 else

@@ -16,6 +16,11 @@ namespace NORTATRA
             blocks.Add(this);
         }
 
+        void OnDestroy()
+        {
+            blocks.Remove(this);
+        }
+
         public static void Show(string name = "BlockLayer2")
         {
             Instantiate(Resources.Load<BlockLayer>(FileUtil.pathPrex + name));

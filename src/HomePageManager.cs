@@ -44,7 +44,9 @@ namespace NORTATRA
             // has attached the click handlers.
             BlockLayer.Show("BlockLayer2");
             StartCoroutine(ShowUI());
-            EventHelper.sendEventByScene("HomeScene");
+            // Through a loading screen, RemoveLoading has already reported the screen.
+            if (!Loading.current)
+                EventHelper.sendEventByScene("HomeScene");
         }
 
         /// <summary>
@@ -126,7 +128,7 @@ namespace NORTATRA
         private void OnClickPlay()
         {
             Effect.DisAppearUI();
-            AudioManager.Instance.PlaySoundEffect("Voice/HomePage/play");
+            AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "Voice/HomePage/play");
             btnPlay.GetComponentInChildren<Particle2DUGUI>().Play();
             Loading.Create("StoryScene", 1.6f);
         }

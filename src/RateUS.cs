@@ -36,8 +36,6 @@ namespace NORTATRA
         public void OnClickOk()
         {
             clickAction(1);
-            //保存用户评价状态
-            UnlockManager.instance.SaveRateused();
         }
 
         void clickAction(int actionType)
@@ -51,6 +49,8 @@ namespace NORTATRA
             {
               
                 PluginManager.Instance.RateUs();
+                //保存用户评价状态
+                UnlockManager.instance.SaveRateused();
             }
             CloseDelay(0.5f);
         }

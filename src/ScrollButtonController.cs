@@ -49,14 +49,14 @@ namespace NORTATRA
                         scrollRect.DOHorizontalNormalizedPos(scrollRect.horizontalNormalizedPosition + 0.1f, 0.4f);
                     }
                 }
-                else if (direction == Direction.TopBtn)
+                else if (direction == Direction.DownBtn)
                 {
                     if (scrollRect.verticalNormalizedPosition > 0)
                     {
                         scrollRect.DOVerticalNormalizedPos(scrollRect.verticalNormalizedPosition - 0.1f, 0.4f);
                     }
                 }
-                else if (direction == Direction.DownBtn)
+                else if (direction == Direction.TopBtn)
                 {
                     if (scrollRect.verticalNormalizedPosition < 1)
                     {

@@ -306,6 +306,10 @@ namespace Tests
 			{
 				Assert.Contains("RemoveBlocker--overtime", Run("wait 4.5"));
 				Assert.Null(Go("AdBlocker(Clone)"));
+				// The ad still comes up late, and its close lets home go on.
+				PluginManager.Instance.TestShowAd(AdType.Cross);
+				PluginManager.Instance.TestRemoveAd(AdType.Cross);
+				Assert.Contains("comb1.0_home", Run("wait 2"));
 				return;
 			}
 			PluginManager.Instance.TestShowAd(AdType.Cross);
