@@ -245,17 +245,12 @@ namespace NORTATRA
             // Water is faded in on every drag step. FadeWater kills running fades first, so
             // repeated calls restart the 1.5 s fade to alpha 1.
             FadeWater(1, 1.5f);
-            // The loop body does not use i. When cleared is true it repeats once per foam tool,
-            // but after the first pass the guard above stops later drags.
-            for (int i = 0; i < foamTools.Length; i++)
+            if (cleared)
             {
-                if (cleared)
-                {
-                    AudioManager.Instance.PlaySoundEffect("NORTATRA/Voice/Level2/fresh");
-                    m_foamCleanToolFinished = true;
-                    tool.FinishTool(false);
-                    tool.drager.OnTweenOverAction += OnFoamCleanToolBack;
-                }
+                AudioManager.Instance.PlaySoundEffect("NORTATRA/Voice/Level2/fresh");
+                m_foamCleanToolFinished = true;
+                tool.FinishTool(false);
+                tool.drager.OnTweenOverAction += OnFoamCleanToolBack;
             }
         }
 

@@ -20,12 +20,15 @@ namespace Tests
 			"|drag CleanTool Necklace|wait 3|drag TowelTool Drop1|wait 1|drag TowelTool Drop2|wait 1" +
 			"|drag TowelTool Drop3|wait 1|drag TowelTool Drop4|wait 1|drag ChainTool Necklace|wait 4";
 
-		/// <summary>Level 2 from the story to the towel's end (five tools done, the makeup opened).</summary>
-		const string ToMakeup = Story2 +
+		/// <summary>Level 2 from the story to the shower (tweezers, needle and cleanser done).</summary>
+		const string ToShower = Story2 +
 			"|drag TweezersTool Plate|wait 2|drag TweezersTool Plate|wait 2|drag TweezersTool Plate|wait 2|drag TweezersTool Plate|wait 2" +
 			"|drag NeedleTool Pimple1|wait 1|drag NeedleTool Pimple2|wait 1|drag NeedleTool Pimple3|wait 1" +
 			"|drag NeedleTool Pimple4|wait 1|drag NeedleTool Pimple5|wait 1" +
-			"|drag CleanserTool Foam|wait 2|drag ShowerTool Foam|wait 2" +
+			"|drag CleanserTool Foam|wait 2";
+
+		/// <summary>Level 2 from the story to the towel's end (five tools done, the makeup opened).</summary>
+		const string ToMakeup = ToShower + "|drag ShowerTool Foam|wait 2" +
 			"|drag TowelTool Drop1|wait 1|drag TowelTool Drop2|wait 1|drag TowelTool Drop3|wait 1";
 
 		string Play(string script)
@@ -223,6 +226,27 @@ namespace Tests
 			Assert.False(cleanser.isCleared());
 			cleanser.RemoveFoam(centre, 0.3f);
 			Assert.True(cleanser.isCleared());
+		}
+
+		/// <summary>The shower finishes once, when every foam zone the level lists is clear: with none listed the first
+		/// wash finishes it, with two (the second already clean) it finishes once, with one "fresh".</summary>
+		[Theory]
+		[InlineData(0)]
+		[InlineData(2)]
+		public void ShowerFinishesOnceWhateverTheFoamZones(int zones)
+		{
+			SaveLevel2Unlock();
+			Boot("Level2");
+			FoamToolNoHand cleanser = Go("CleanserTool").GetComponent<FoamToolNoHand>();
+			Go("MakeupView").GetComponent<MakeupForSchoolController>().foamTools =
+				zones == 0 ? new FoamToolNoHand[0] : new[] { cleanser, UnityEngine.Object.Instantiate(cleanser) };
+			Play(ToShower);
+			AudioSource.Played.Clear();
+			string output = Play("drag ShowerTool Foam|wait 2");
+			Assert.Contains("toolDone------>ShowerTool", output);
+			Assert.Single(AudioSource.Played.FindAll(name => name.EndsWith("Voice/Level2/fresh")));
+			Assert.True(Go("TowelTool").activeSelf);
+			Assert.DoesNotContain("Exception", output);
 		}
 
 		/// <summary>The makeup: the bar follows the face canvas's progress over completeRate; the third region
