@@ -309,11 +309,12 @@ namespace NORTATRA
                 StartCoroutine(DestroyHole(col));
 
                 m_needleToolCount++;
-                // Three holes finish the task. This counter is never reset, so after the first
-                // time it is higher than 3 and the check never matches again.
+                // Three holes finish the task, and the counter is reset so the next round needs
+                // three more.
                 if (m_needleToolCount == 3)
                 {
                     tool.FinishTool();
+                    m_needleToolCount = 0;
                     tool.startDragVoicePath = null;
                     m_needleTool = tool;
                     StartCoroutine(RenewHole());
@@ -335,21 +336,25 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Restores all three holes to full alpha and their base sprites. Their colliders stay off.
+        /// Restores all three holes to full alpha and their base sprites, and turns their colliders
+        /// back on.
         /// </summary>
         IEnumerator RenewHole()
         {
             yield return new WaitForSeconds(2f);
             AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "Voice/Level3/needle_no", 1f, 0.4f);            
             hole1.DOFade(1, 0.6f);
+            hole1.GetComponent<Collider2D>().enabled = true;
             SpriteLoader.LoadSpriteAndReplace(SpriteLoader.ResourceType.StreamingAssets, FileUtil.pathPrex + "Renew/" + hole1.name + ".png", hole1);
             ParticleManager.ParticlePlay(FileUtil.pathPrex + "RecoverParticle", hole1.transform, hole1.transform.position);
 
             hole2.DOFade(1, 0.6f);
+            hole2.GetComponent<Collider2D>().enabled = true;
             SpriteLoader.LoadSpriteAndReplace(SpriteLoader.ResourceType.StreamingAssets, FileUtil.pathPrex + "Renew/" + hole2.name + ".png", hole2);
             ParticleManager.ParticlePlay(FileUtil.pathPrex + "RecoverParticle", hole2.transform, hole2.transform.position);
 
             hole3.DOFade(1, 0.6f);
+            hole3.GetComponent<Collider2D>().enabled = true;
             SpriteLoader.LoadSpriteAndReplace(SpriteLoader.ResourceType.StreamingAssets, FileUtil.pathPrex + "Renew/" + hole3.name + ".png", hole3);
             ParticleManager.ParticlePlay(FileUtil.pathPrex + "RecoverParticle", hole3.transform, hole3.transform.position);
 

@@ -136,6 +136,32 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// Three holes sewn finish the needle and the holes come back whole two seconds later, open to the needle
+		/// again; a second round of three brings them back once more.
+		/// </summary>
+		[Fact]
+		public void SewnHolesComeBackAndCanBeSewnAgain()
+		{
+			OpenUnlocked("Level3", Story3);
+			string[] round =
+			{
+				"drag NeedleTool hole1", "wait 3.5", "drag NeedleTool hole2", "wait 3.5", "drag NeedleTool hole3", "wait 6"
+			};
+			SpriteRenderer hole = Go("hole1").GetComponent<SpriteRenderer>();
+			string output = Run(round);
+			Assert.Contains("toolDone------>NeedleTool", output);
+			Assert.True(hole.GetComponent<Collider2D>().enabled);
+
+			output += Run(round[0], round[1]);
+			Assert.Equal("hole1_4", hole.sprite.name);
+			output += Run(round[2], round[3], round[4], round[5]);
+			Assert.Equal("hole1", hole.sprite.name);
+			Assert.Equal(1f, hole.color.a);
+			Assert.True(hole.GetComponent<Collider2D>().enabled);
+			Assert.DoesNotContain("Exception", output);
+		}
+
+		/// <summary>
 		/// A feather goes into the pot only when it was picked up from the pile in the same drag: the pot alone does
 		/// nothing, and a new drag starts from the pile again; the third feather finishes the tweezers.
 		/// </summary>
