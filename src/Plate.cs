@@ -93,7 +93,7 @@ namespace NORTATRA
 			// tray after it has been shown again.
 			transform.DOKill();
 			
-			float normalPosOffset = 0.4f;
+			float normalPosOffset = plateType == PlateType.Left ? 0.4f : -0.4f;
 			transform.gameObject.SetActive(true);
 			Sequence mySequence = DOTween.Sequence();
 			// Slide in, overshoot by 0.4, then settle back: 0.5s + 0.2s + 0.1s, so OnShowEnd fires
@@ -148,9 +148,13 @@ namespace NORTATRA
 				float nodeItemOffsetX = plateWidth /(m_capacy+1);
 				float offsetx = desinationX - plateWidth/2 + nodeItemOffsetX * placeIndex;
 				Vector3 targetPos = new Vector3(offsetx,spritesLayer.position.y,spritesLayer.position.z);
-				// Clones the layer object itself to get a sprite holder, so anything under the
-				// layer at this moment is copied along.
+				// Clones the layer object itself to get a sprite holder; the copies of the sprites
+				// already placed under the layer are taken out of it.
 				GameObject nodeItem = Instantiate(spritesLayer.gameObject,targetPos,spritesLayer.rotation);
+				while(nodeItem.transform.childCount > 0)
+				{
+					DestroyImmediate(nodeItem.transform.GetChild(0).gameObject);
+				}
 				SpriteRenderer sr = nodeItem.GetComponent<SpriteRenderer>();
 				if(sr == null)
 				{
@@ -169,7 +173,7 @@ namespace NORTATRA
 					nodeItem.transform.DOMove(targetPos,0.5f).OnComplete(()=>
 					{
 						m_startRotate = false;
-						m_currentSprite.localEulerAngles = Vector3.zero;
+						nodeItem.transform.localEulerAngles = Vector3.zero;
 						m_currentSprite = null;
 						if(OnSetSpriteEnd != null)
 						{
