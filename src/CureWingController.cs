@@ -343,7 +343,7 @@ namespace NORTATRA
                         // Away from the wing, the gem's scale wobbles each frame to show that it
                         // will be dropped.
                         float temp = Mathf.Sin(Time.frameCount) * 0.1f;
-                        drager.transform.localScale += new Vector3(temp, temp, 1);
+                        drager.transform.localScale = new Vector3(1 + temp, 1 + temp, 1);
                     }
                     else
                     {

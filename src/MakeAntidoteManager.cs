@@ -137,11 +137,9 @@ namespace NORTATRA
                     pageViewController.willianTalk.state.ClearTrack(0);
                     pageViewController.willianTalk.skeleton.SetToSetupPose();
                     pageViewController.willianTalk.state.SetAnimation(0, "wilian-speak2", false);
-                    // This hooks harley's current entry rather than william's new one, so harley
-                    // returns to idle while william's speak animation stays on its last frame.
-                    pageViewController.harleyTalk.state.GetCurrent(0).Complete += delegate (Spine.TrackEntry track) {
-                        pageViewController.harleyTalk.state.ClearTrack(0);
-                        pageViewController.harleyTalk.state.SetAnimation(0, "Lv4_standby2", true);
+                    pageViewController.willianTalk.state.GetCurrent(0).Complete += delegate (Spine.TrackEntry track) {
+                        pageViewController.willianTalk.state.ClearTrack(0);
+                        pageViewController.willianTalk.state.SetAnimation(0, "huxi", true);
                     };
                     break;
                 case 3:
@@ -166,11 +164,9 @@ namespace NORTATRA
                     pageViewController.harleyTalk.state.ClearTrack(0);
                     pageViewController.harleyTalk.skeleton.SetToSetupPose();
                     pageViewController.harleyTalk.state.SetAnimation(0, "Lv4_talk3", false);
-                    // The hook is on william's current track, so it fires when william's entry
-                    // completes rather than harley's.
-                    pageViewController.willianTalk.state.GetCurrent(0).Complete += delegate (Spine.TrackEntry track) {
-                        pageViewController.willianTalk.state.ClearTrack(0);
-                        pageViewController.willianTalk.state.SetAnimation(0, "huxi", true);
+                    pageViewController.harleyTalk.state.GetCurrent(0).Complete += delegate (Spine.TrackEntry track) {
+                        pageViewController.harleyTalk.state.ClearTrack(0);
+                        pageViewController.harleyTalk.state.SetAnimation(0, "Lv4_standby2", true);
                     };
                     break;
                 case 6:

@@ -239,6 +239,9 @@ namespace NORTATRA
 
         public void OnClothesToolEnd(CollisionTriggerTool tool)
         { 
+            // A zoom still running is completed first, so its callback cannot show tooltips after
+            // the drag has ended.
+            harley.transform.parent.transform.DOKill(true);
             harley.transform.parent.transform.DOScale(Vector3.one * 1.8f, 0.3f);
             harley.transform.parent.transform.DOBlendableMoveBy(new Vector3(0, -5.5f, 0), 0.3f);
             tool.IsShowToolTips = false;

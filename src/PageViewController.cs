@@ -33,7 +33,7 @@ namespace NORTATRA
             while (true)
             {
                 var r = new System.Random();
-                var animationIdx = r.Next(0, animationName.Length - 1);
+                var animationIdx = r.Next(0, animationName.Length);
 
                 if (m_preId != animationIdx)
                 {
