@@ -300,8 +300,8 @@ namespace NORTATRA
                     pageViewController.harleyTalk.state.SetAnimation(0, "Lv4_talk5", false);
                     // Hides the bowknot and necklace attachments by setting their slot alpha to 0
                     // after the setup pose reset.
-                    pageViewController.harleyTalk.skeleton.FindSlot("bowknot").a = 0;
-                    pageViewController.harleyTalk.skeleton.FindSlot("necklace").a = 0;
+                    pageViewController.harleyTalk.skeleton.FindSlot("bowknot").A = 0;
+                    pageViewController.harleyTalk.skeleton.FindSlot("necklace").A = 0;
 
                     pageViewController.willianTalk.state.SetAnimation(0, "wilian-huxi", true);
                     break;
@@ -313,8 +313,8 @@ namespace NORTATRA
                 case 13:
                     pageViewController.harleyTalk.skeleton.SetToSetupPose();
                     pageViewController.harleyTalk.state.SetAnimation(0, "Lv4_talk6", false);
-                    pageViewController.harleyTalk.skeleton.FindSlot("bowknot").a = 0;
-                    pageViewController.harleyTalk.skeleton.FindSlot("necklace").a = 0;
+                    pageViewController.harleyTalk.skeleton.FindSlot("bowknot").A = 0;
+                    pageViewController.harleyTalk.skeleton.FindSlot("necklace").A = 0;
                     break;
             }
 

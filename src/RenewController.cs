@@ -446,7 +446,7 @@ namespace NORTATRA
                 RenewManager.Instance.uiController.magicTool.FinishTool();
                 AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "Voice/Level3/cream_no");
                 RenewManager.Instance.uiController.ShowFirstBar();
-                character.Find("Cici").GetComponent<SkeletonAnimation>().skeleton.FindSlot("image/weiba").a = 1;
+                character.Find("Cici").GetComponent<SkeletonAnimation>().skeleton.FindSlot("image/weiba").A = 1;
             });
         }
         #endregion

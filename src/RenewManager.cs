@@ -154,7 +154,7 @@ namespace NORTATRA
                         pageViewController.cici.timeScale = 0;
                         pageViewController.harley.state.ClearTrack(0);
                         pageViewController.harley.state.SetAnimation(0, "Lv3_standby", true);
-                        pageViewController.harley.skeleton.FindSlot("necklace").a = 0;
+                        pageViewController.harley.skeleton.FindSlot("necklace").A = 0;
                     };
                     break;
                 case 7:

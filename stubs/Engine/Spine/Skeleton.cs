@@ -7,7 +7,7 @@ namespace Spine
 {
 	public class Slot
 	{
-		public float a = 1f;
+		float a = 1f;
 		bool visible = true;
 
 		public Slot(string name)
