@@ -47,6 +47,9 @@ namespace NORTATRA
 
         protected Dictionary<string, int> _alphaDic = new Dictionary<string, int>();
 
+        //上一次截图生成的贴图和精灵，下一次截图时释放
+        protected List<Object> _lastCaptureObjects = new List<Object>();
+
         /// <summary>
         /// Copies the inspector list into the working list; with no inspector list, only targets
         /// added through AddCaptureTarget are captured.
@@ -89,25 +92,27 @@ namespace NORTATRA
             if (_captureList.Count == 0)
                 return null;
             
-            // Layers are recorded in the same order as _captureList so the restore loop below can
-            // pair target i with _captureListLayer[i].
+            // Layers are recorded for every object of each target, in the same order as the
+            // restore loop below walks them.
             _captureListLayer.Clear();
             for (int i = 0; i < _captureList.Count; i++)
             {
                 var target = _captureList[i];
-                _captureListLayer.Add(target.gameObject.layer);
-                // The whole hierarchy is moved to the "ScreenShot" layer by name, not by
-                // screenShotLayer; if that layer is missing, NameToLayer returns -1.
-                setLayer(target, LayerMask.NameToLayer("ScreenShot"));
+                foreach (var t in target.GetComponentsInChildren<Transform>(true))
+                    _captureListLayer.Add(t.gameObject.layer);
+                // The whole hierarchy is moved to the screenShotLayer layer by name; if that layer
+                // is missing, NameToLayer returns -1.
+                setLayer(target, LayerMask.NameToLayer(screenShotLayer));
             }
             
             var result = Test(isSaveToFile, name);
-            // Every child is restored to the root's recorded layer, so children that started on a
-            // different layer than their root do not get their own layer back.
+            // Every object gets its own recorded layer back.
+            int k = 0;
             for (int i = 0; i < _captureList.Count; i++)
             {
                 Transform target = _captureList[i];
-                setLayer(target, _captureListLayer[i]);
+                foreach (var t in target.GetComponentsInChildren<Transform>(true))
+                    t.gameObject.layer = _captureListLayer[k++];
             }
 
             
@@ -123,6 +128,9 @@ namespace NORTATRA
             // Each call renders a new capture and, through Test, reassigns it to every output
             // target.
             var pic = Capture();
+            // With no targets there is no capture, and nothing has changed.
+            if (pic == null)
+                return 1;
             var pixels = pic.GetPixels();
             int alphaCount = 0;
             for (int i = 0; i < pixels.Length; i++)
@@ -136,8 +144,8 @@ namespace NORTATRA
 
             // The first call for a key stores the baseline count and returns 1. Later calls return
             // the ratio to that baseline: a baseline of 2000 opaque pixels with 500 left gives
-            // 0.25. A baseline of zero yields infinity or NaN.
-            if(!_alphaDic.ContainsKey(key))
+            // 0.25. A baseline of zero is taken again on the next call.
+            if(!_alphaDic.ContainsKey(key) || _alphaDic[key] == 0)
             {
                 _alphaDic[key] = alphaCount;
                 Debug.Log("alphaCount: " + alphaCount);
@@ -226,6 +234,12 @@ namespace NORTATRA
            
             
             var tex = CaptureCamera(renderCamera, rect);
+            // Every output below takes the new capture, so the previous capture's texture and
+            // sprites are no longer shown and are freed.
+            foreach (var o in _lastCaptureObjects)
+                DestroyImmediate(o);
+            _lastCaptureObjects.Clear();
+            _lastCaptureObjects.Add(tex);
             if (isSaveToFile)
             {
                 var bytes = tex.EncodeToPNG();
@@ -237,13 +251,14 @@ namespace NORTATRA
                 // The pivot is the center at 100 pixels per unit, matching the 100 used for
                 // captureSize.
                 var sp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * 0.5f, 100f, 0, SpriteMeshType.Tight);
+                _lastCaptureObjects.Add(sp);
+                foreach (var s in outPutSprites)
+                    s.sprite = sp;
 
-                // When scaleOnce is set, the sprite array does not even receive the new sprite;
-                // only the single-target branches keep updating.
+                // Only the scale waits for scaleOnce; every capture's sprite is shown.
                 if(!scaleOnce)
                     foreach (var s in outPutSprites)
                     {
-                        s.sprite = sp;
                         var scale = s.transform.localScale;
                         // Scales by screen width in world units times 100 over screen pixels, so
                         // one capture pixel maps to one screen pixel at 100 pixels per unit.
@@ -255,6 +270,7 @@ namespace NORTATRA
             if (outPutSprite != null)
             {
                 var sp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * 0.5f, 100f, 0, SpriteMeshType.Tight);
+                _lastCaptureObjects.Add(sp);
                 outPutSprite.sprite = sp;
 
                 if (!scaleOnce)
@@ -270,10 +286,12 @@ namespace NORTATRA
             if (outPutImages != null)
             {
                 var sp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * 0.5f, 100f, 0, SpriteMeshType.Tight);
+                _lastCaptureObjects.Add(sp);
+                foreach (var s in outPutImages)
+                    s.sprite = sp;
                 if (!scaleOnce)
                     foreach (var s in outPutImages)
                     {
-                        s.sprite = sp;
                         var scale = s.transform.localScale;
                         scale.x *= Native2dScreenUtil.GetScreenWidth() * 100 / Screen.width;
                         scale.y *= Native2dScreenUtil.GetScreenHeight() * 100 / Screen.height;
@@ -283,6 +301,7 @@ namespace NORTATRA
             if (outPutImage != null)
             {
                 var sp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * 0.5f, 100f, 0, SpriteMeshType.Tight);
+                _lastCaptureObjects.Add(sp);
                 outPutImage.sprite = sp;
 
                 if (!scaleOnce)
@@ -298,10 +317,12 @@ namespace NORTATRA
             if (uSprites != null)
             {
                 var sp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * 0.5f, 100f, 0, SpriteMeshType.Tight);
+                _lastCaptureObjects.Add(sp);
+                foreach (var s in uSprites)
+                    s.sprite = sp;
                 if (!scaleOnce)
                     foreach (var s in uSprites)
                     {
-                        s.sprite = sp;
                         var scale = s.transform.localScale;
                         scale.x *= Native2dScreenUtil.GetScreenWidth() * 100 / Screen.width;
                         scale.y *= Native2dScreenUtil.GetScreenHeight() * 100 / Screen.height;
@@ -311,6 +332,7 @@ namespace NORTATRA
             if (uSprite != null)
             {
                 var sp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * 0.5f, 100f, 0, SpriteMeshType.Tight);
+                _lastCaptureObjects.Add(sp);
                 uSprite.sprite = sp;
 
                 if (!scaleOnce)
@@ -324,11 +346,12 @@ namespace NORTATRA
 
 
             //painter
+            if (outPutPainters != null)
+                foreach (var p in outPutPainters)
+                    p.sourceTexture = tex;
             if (outPutPainters != null && scaleOnce == false)
                 foreach (var p in outPutPainters)
                 {
-                    p.sourceTexture = tex;
-
                     var scale = p.transform.localScale;
                     scale.x *= Native2dScreenUtil.GetScreenWidth() * 100 / Screen.width;
                     scale.y *= Native2dScreenUtil.GetScreenHeight() * 100 / Screen.height;

@@ -367,8 +367,13 @@ namespace Tests
 			ScreenCaptureRect capture = new GameObject("Capture").AddComponent<ScreenCaptureRect>();
 			capture.renderCamera = Camera.main;
 			capture.outPutSprite = new GameObject("Out").AddComponent<SpriteRenderer>();
+			capture.outPutSprites = new[] { new GameObject("Outs").AddComponent<SpriteRenderer>() };
+			GameObject mark = new GameObject("Mark");
+			mark.transform.SetParent(Go("lv1").transform);
+			mark.layer = 5;
 			Run("wait 0.1");
 			Assert.Null(capture.Capture());
+			Assert.Equal(1f, capture.CaculateTransparentPercent("stain"));
 			capture.AddCaptureTarget(Go("lv1").transform);
 			Texture2D shot = capture.Capture(true, "shot.png");
 			Assert.Equal(50, shot.width);
@@ -376,10 +381,15 @@ namespace Tests
 			Assert.True(System.IO.File.Exists(Application.persistentDataPath + "/shot.png"));
 			Assert.NotNull(capture.outPutSprite.sprite);
 			Assert.Equal(0, Go("lv1").layer);
+			Assert.Equal(5, mark.layer);
 			Vector3 scale = capture.outPutSprite.transform.localScale;
 			Assert.Equal(17.78f * 100 / 1280, scale.x, 2);
-			capture.Capture();
+			Sprite first = capture.outPutSprite.sprite;
+			Texture2D second = capture.Capture();
 			Assert.Equal(scale, capture.outPutSprite.transform.localScale);
+			// Every output shows the new capture; the old one's texture and sprites are freed.
+			Assert.Same(second, capture.outPutSprites[0].sprite.texture);
+			Assert.True(shot == null && first == null);
 			Assert.Equal(1f, capture.CaculateTransparentPercent("stain"));
 		}
 
