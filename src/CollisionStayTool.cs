@@ -123,8 +123,8 @@ namespace NORTATRA {
         /// <param name="hoverObjs">Hover objects.</param>
         protected override void OnToolHover(Collider2D[] hoverObjs)
         {
-            // colliders must be assigned here. Each target is compared only with the first hover
-            // object, because the inner loop breaks after one item.
+            // colliders must be assigned here. The first target in colliders order that is hovered
+            // is taken, and the search stops there.
             for (int i = 0; i < colliders.Length; i++)
             {
                 foreach (Collider2D c in hoverObjs)
@@ -151,8 +151,8 @@ namespace NORTATRA {
                             m_preCollider = currentCollider;
                             toolInPlace(c.transform.position);
                         }
+                        return;
                     }
-                    break;
                 }
 
             }

@@ -155,7 +155,7 @@ namespace NORTATRA {
 
                 for (int j = i - 1; j >= 0; j--)
                 {
-                    if (data[j].transform.position.z < p.transform.localPosition.z)
+                    if (data[j].transform.position.z < p.transform.position.z)
                     {
                         data[j + 1] = data[j];
 
@@ -335,7 +335,13 @@ namespace NORTATRA {
 
         void OnDisable()
         {
-            
+            // ClearHoverSound dies with the disable, so the hover sound is stopped and its id
+            // cleared here, or it would block every later hover sound.
+            if (!m_hoverSoundId.Equals(string.Empty))
+            {
+                AudioManager.Instance.StopMusicByGUID(m_hoverSoundId);
+                m_hoverSoundId = string.Empty;
+            }
         }
 
         public override void InitStatus()

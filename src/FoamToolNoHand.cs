@@ -140,9 +140,9 @@ namespace NORTATRA
                 // The bar is full at 90% coverage: with 100 points, 45 blobs give 0.5.
                 progressSlider.value = foamsDictionary.Count / (totalCount * 0.9f);
             }
-            // This fires on every added blob once the threshold is met, not only the first time.
+            // This fires only on the blob that reaches the threshold, not on the blobs after it.
             // With no zone points the threshold is zero, so the first call fires it.
-            if (foamsDictionary.Count >= totalCount * 0.9f)
+            if (foamsDictionary.Count >= totalCount * 0.9f && foamsDictionary.Count - 1 < totalCount * 0.9f)
             {
                 m_onFoamToolFinish.Invoke();
                 if (progressSlider != null)

@@ -177,15 +177,14 @@ namespace NORTATRA {
                         canvas.Init();
                     }
 
-                    // This fires once per canvas. Three canvases fire it three times per drag
-                    // start.
-                    m_OnToolStart.Invoke();
-
                     if(canvas.GetComponent<PaintCompleteChecker>() != null)
                     {
                         checkList.Add(canvas.GetComponent<PaintCompleteChecker>());
                     }
                 }
+
+                // This fires once per drag start, after every canvas is set up.
+                m_OnToolStart.Invoke();
             }
         }
 
@@ -289,6 +288,10 @@ namespace NORTATRA {
 
                     foreach(var canvas in painterCanvas)
                     {
+                        if (!canvas.isInited)
+                        {
+                            canvas.Init();
+                        }
                         if (canvas.GetComponent<PaintCompleteChecker>() != null)
                         {
                             checkList.Add(canvas.GetComponent<PaintCompleteChecker>());
@@ -326,9 +329,14 @@ namespace NORTATRA {
                             {
                                 hand.rectTransform.anchoredPosition = pos;
                                 
-                                // Checkers take the hand's screen position, not the raw mouse
-                                // position.
+                                // Painters and checkers take the hand's screen position, not the raw
+                                // mouse position.
                                 Vector3 tempMP = Camera.main.WorldToScreenPoint(hand.transform.position);
+                                foreach(var canvas in painterCanvas)
+                                {
+                                    if (canvas)
+                                        canvas.Drawing(tempMP, null, false);
+                                }
                                 // 刮擦检测逻辑
                                 if (checkList.Count != 0)
                                 {

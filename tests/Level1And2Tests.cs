@@ -1,5 +1,7 @@
 using System;
+using System.Reflection;
 using NORTATRA;
+using Player;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -86,6 +88,31 @@ namespace Tests
 			string output = Play(Story1 + "|drag ClothesTool Necklace|wait 2");
 			Assert.Contains("the press on Canvas/Left_Anchor/FirstBar/Tools/ClothesTool meets no UI that takes it", output);
 			Assert.DoesNotContain("toolDone------>ClothesTool", output);
+		}
+
+		/// <summary>Tools over a dirt spot that lies on the necklace: a stay tool is placed on its target, though
+		/// the necklace is hovered first; with sorting, the sandpaper takes the spot of larger world z.</summary>
+		[Fact]
+		public void CollisionToolsTakeTheTargetTheyOverlap()
+		{
+			Boot("Level1");
+			Play(Story1);
+			GameObject go = Build.Ui("StayTool", Go("SandpaperTool").transform.parent.gameObject, 130, 240, 110, 90);
+			go.AddComponent<UGUIDrag>();
+			CollisionStayTool stay = go.AddComponent<CollisionStayTool>();
+			stay.colliders = new Collider2D[] { Go("Dirt3").GetComponent<Collider2D>() };
+			int stays = 0;
+			stay.onStayCollisionEvt.AddListener(() => stays++);
+			Run("wait 0.1", "drag StayTool Dirt3 2");
+			Assert.True(stays > 0);
+			// Dirt2 lies on Dirt1, both under a container moved back; Dirt1 is further back in the world.
+			Go("SandpaperTool").GetComponent<CollisionTriggerTool>().isCollidersSort = true;
+			Go("Dirt").transform.position += new Vector3(0, 0, -1);
+			Go("Dirt1").transform.localPosition += new Vector3(0, 0, 0.5f);
+			Go("Dirt2").transform.position = Go("Dirt1").transform.position + new Vector3(0, 0, -0.3f);
+			Run("drag SandpaperTool Dirt1");
+			Assert.True(Go("Dirt1") == null);
+			Assert.NotNull(Go("Dirt2"));
 		}
 
 		[Fact]
@@ -202,15 +229,20 @@ namespace Tests
 			Assert.False(Go("TweezersTool").GetComponent<Image>().raycastTarget);
 		}
 
-		/// <summary>The cleanser's foam: blobs only within reach of the zone's points, the finish once 90% are
-		/// covered; the shower's wipe clears only the blobs within its radius.</summary>
+		/// <summary>The cleanser's foam on a zone of ten points: blobs only within reach of the points, the finish
+		/// once, when 90% are covered, not again on the blob after; the shower's wipe clears only the blobs within
+		/// its radius.</summary>
 		[Fact]
-		public void FoamFinishesAtFullCoverAndIsClearedOnlyWithinTheRadius()
+		public void FoamFinishesOnceAtFullCoverAndIsClearedOnlyWithinTheRadius()
 		{
 			SaveLevel2Unlock();
 			Boot("Level2");
 			Play(Story2);
 			FoamToolNoHand cleanser = Go("CleanserTool").GetComponent<FoamToolNoHand>();
+			for (int i = 0; i < 6; i++)
+			{
+				cleanser.checkData.checkPoints.Add(new Vector2(0.01f * i, 0));
+			}
 			int finished = 0;
 			cleanser.onFoamToolFinish.AddListener(() => finished++);
 			Vector3 centre = Go("Character/Foam").transform.position;
@@ -218,11 +250,29 @@ namespace Tests
 			Assert.True(cleanser.isCleared());
 			cleanser.AddFoam(centre);
 			Assert.Equal(1, finished);
-			Assert.Equal(4, Go("Character/Foam").transform.childCount);
+			Assert.Equal(10, Go("Character/Foam").transform.childCount);
 			cleanser.RemoveFoam(centre + new Vector3(1, 0, 0), 0.3f);
 			Assert.False(cleanser.isCleared());
 			cleanser.RemoveFoam(centre, 0.3f);
 			Assert.True(cleanser.isCleared());
+		}
+
+		/// <summary>A brush in hand mode: tapped, its hand paints the lips while the mouse is held and moved over them.</summary>
+		[Fact]
+		public void HandBrushPaintsWhereTheMouseMoves()
+		{
+			SaveLevel2Unlock();
+			Boot("Level2");
+			Play(Story2);
+			GameObject go = Build.Ui("HandBrush", Go("MakeupTool").transform.parent.gameObject, 130, -120, 110, 90);
+			MultiScribbleTool brush = go.AddComponent<MultiScribbleTool>();
+			brush.hand = Build.Ui("Hand", Go("Canvas"), 0, 0, 50, 50).GetComponent<Image>();
+			RenderTexturePainter lips = Go("Makeup/Lips").GetComponent<RenderTexturePainter>();
+			brush.painterCanvas = new[] { lips };
+			string output = Run("wait 0.1", "click HandBrush", "drag Lips/Left Lips/Right 0.2");
+			float[] mask = (float[])typeof(RenderTexturePainter).GetField("m_mask", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lips);
+			Assert.Contains(mask ?? new float[0], a => a > 0);
+			Assert.DoesNotContain("Exception", output);
 		}
 
 		/// <summary>The makeup: the bar follows the face canvas's progress over completeRate; the third region
