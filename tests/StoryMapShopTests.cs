@@ -360,6 +360,8 @@ namespace Tests
 			Assert.False(Go("Content/Tool8").activeSelf);
 		}
 
+		/// <summary>The capture: none without a target (its percentage then 1), each object's layer back after it,
+		/// every output showing the latest capture and the one before freed.</summary>
 		[Fact]
 		public void ScreenCaptureRectCapturesItsRectOnTheRenderer()
 		{
