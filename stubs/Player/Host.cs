@@ -71,7 +71,7 @@ namespace Player
 			Engine.Frame();
 		}
 
-		/// <summary>A prefab with no layout yet: an empty object (a particle system for the particle prefabs).</summary>
+		/// <summary>A prefab with no layout: an empty object (a particle system for the particle prefabs).</summary>
 		static GameObject Placeholder(string name)
 		{
 			GameObject go = new GameObject(name);
@@ -419,7 +419,7 @@ namespace Player
 			GameObject inactive = null;
 			foreach (GameObject root in Engine.AllRoots())
 			{
-				GameObject go = Suffix(root.transform, "", path, ref inactive);
+				GameObject go = FindBySuffix(root.transform, "", path, ref inactive);
 				if (go != null)
 				{
 					return go;
@@ -446,7 +446,7 @@ namespace Player
 			return null;
 		}
 
-		static GameObject Suffix(Transform t, string prefix, string path, ref GameObject inactive)
+		static GameObject FindBySuffix(Transform t, string prefix, string path, ref GameObject inactive)
 		{
 			string full = prefix + t.name;
 			if (full == path || full.EndsWith("/" + path))
@@ -462,7 +462,7 @@ namespace Player
 			}
 			for (int c = 0; c < t.childCount; c++)
 			{
-				GameObject go = Suffix(t.GetChild(c), full + "/", path, ref inactive);
+				GameObject go = FindBySuffix(t.GetChild(c), full + "/", path, ref inactive);
 				if (go != null)
 				{
 					return go;

@@ -18,7 +18,7 @@ namespace Player
 			// The road winds from the lower left to the upper right.
 			GameObject road = Build.Go("RoadLvs", container);
 			float[,] stops = { { -6.2f, -2.6f }, { -4.3f, -1.2f }, { -2f, -2.8f }, { 0.2f, -0.8f }, { 2.4f, -2.4f }, { 4.5f, 0f }, { 6.4f, 2f } };
-			for (int i = 0; i < 7; i++)
+			for (int i = 0; i < MyScenesConfigs.LevelScenes.Length; i++)
 			{
 				SpriteRenderer stop = Build.Sprite("lv" + (i + 1), road, stops[i, 0], stops[i, 1]);
 				stop.color = Color.gray;
