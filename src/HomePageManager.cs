@@ -25,7 +25,6 @@ namespace NORTATRA
 
         public Spine.Unity.SkeletonGraphic logo;
 
-        private static Action<bool> gg;
         private static bool m_isFirstShow = true;
 
         protected override void Init()

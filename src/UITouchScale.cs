@@ -36,7 +36,6 @@ namespace NORTATRA
             m_btn = target.GetComponent<UnityEngine.UI.Button>();
             m_Toggle = target.GetComponent<UnityEngine.UI.Toggle>();
         }
-        static TweenCallback gd;
         /// <summary>
         /// A press only fires onTouchDown and, with downPlaySound, the sound. The squash waits for
         /// the click.
