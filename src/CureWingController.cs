@@ -297,20 +297,20 @@ namespace NORTATRA
             {
                 Image img = go.transform.Find("Icon").GetComponent<Image>();
 
-                GameObject go1 = new GameObject(img.sprite.name);
-                go1.transform.parent = accessoryContainer;
-                go1.transform.localPosition = new Vector3(0, 0, 0);
-                go1.transform.localScale = Vector3.one;
+                GameObject gem = new GameObject(img.sprite.name);
+                gem.transform.parent = accessoryContainer;
+                gem.transform.localPosition = new Vector3(0, 0, 0);
+                gem.transform.localScale = Vector3.one;
 
-                SpriteRenderer sp1 = go1.AddComponent<SpriteRenderer>();
-                sp1.transform.gameObject.layer = LayerMask.NameToLayer("SpriteDragLayer");
-                sp1.sprite = img.sprite;
-                sp1.sortingLayerName = "Default";
-                sp1.sortingOrder = 8;
-                BoxCollider2D bc2 = go1.AddComponent<BoxCollider2D>();
-                bc2.size = new Vector2(0.5f, 0.5f);
-                bc2.isTrigger = true;
-                SpriteDrag drager = go1.AddComponent<SpriteDrag>();
+                SpriteRenderer gemRenderer = gem.AddComponent<SpriteRenderer>();
+                gemRenderer.transform.gameObject.layer = LayerMask.NameToLayer("SpriteDragLayer");
+                gemRenderer.sprite = img.sprite;
+                gemRenderer.sortingLayerName = "Default";
+                gemRenderer.sortingOrder = 8;
+                BoxCollider2D gemCollider = gem.AddComponent<BoxCollider2D>();
+                gemCollider.size = new Vector2(0.5f, 0.5f);
+                gemCollider.isTrigger = true;
+                SpriteDrag drager = gem.AddComponent<SpriteDrag>();
                 // Dragging only hits objects on SpriteDragLayer, so gems do not pick up the wing
                 // or each other by accident.
                 drager.dragRayCastMask = 1 << LayerMask.NameToLayer("SpriteDragLayer");

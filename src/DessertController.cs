@@ -63,9 +63,9 @@ namespace NORTATRA
             System.Random random = new System.Random();
             // Next(0, 10) returns 0 to 9, so values 5 to 9 give the voice line about half the
             // time.
-            int index = random.Next(0, 10);
+            int roll = random.Next(0, 10);
 
-            if (index > 4)
+            if (roll > 4)
             {
                 AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "Voice/Level7/lovely", 1, 0, true);
             }
@@ -82,10 +82,10 @@ namespace NORTATRA
         public void ChangeCake(int i)
         {
             System.Random random = new System.Random();
-            int index = random.Next(0, 10);
+            int roll = random.Next(0, 10);
 
 
-            if (index > 4)
+            if (roll > 4)
             {
                 AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "Voice/Level7/tastes_good", 1, 0, true);
             }
@@ -108,9 +108,9 @@ namespace NORTATRA
         public void ChangeDecoration(int i)
         {
             System.Random random = new System.Random();
-            int index = random.Next(0, 10);
+            int roll = random.Next(0, 10);
 
-            if (index > 4)
+            if (roll > 4)
             {
                 AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "Voice/Level7/yummy", 1, 0, true);
             }

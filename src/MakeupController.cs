@@ -104,8 +104,8 @@ namespace NORTATRA
             System.Random rd = new System.Random();
             // With Next(0, 10) giving 0 to 9, values 4 to 9 play the voice, which is a 6 in 10
             // chance.
-            int num = rd.Next(0, 10);
-            if (num >= 4)
+            int roll = rd.Next(0, 10);
+            if (roll >= 4)
             {
                 AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "Voice/Level6/i_like_it");
             }
@@ -150,8 +150,8 @@ namespace NORTATRA
         public void ChangeEyelash(int i)
         {
             System.Random rd = new System.Random();
-            int num = rd.Next(0, 10);
-            if (num >= 4)
+            int roll = rd.Next(0, 10);
+            if (roll >= 4)
             {
                 AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "Voice/Level6/perfect");
             }
@@ -193,8 +193,8 @@ namespace NORTATRA
         public void ChangeLipstick(int i)
         {
             System.Random rd = new System.Random();
-            int num = rd.Next(0, 10);
-            if (num >= 4)
+            int roll = rd.Next(0, 10);
+            if (roll >= 4)
             {
                 AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "Voice/Level6/nice");
             }

@@ -92,8 +92,8 @@ namespace NORTATRA
 
             System.Random rd = new System.Random();
             // Next(0, 10) gives 0 to 9. Values 4 to 9 play the voice, so the chance is about 60%.
-            int ra = rd.Next(0, 10);
-            if (ra >= 4)
+            int roll = rd.Next(0, 10);
+            if (roll >= 4)
             {
                 AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "Voice/Level1/chain", 1f, 0.3f, true);
             }
@@ -130,8 +130,8 @@ namespace NORTATRA
         public void ChangeGem(int i)
         {
             System.Random rd = new System.Random();
-            int ra = rd.Next(0, 10);
-            if (ra >= 4)
+            int roll = rd.Next(0, 10);
+            if (roll >= 4)
             {
                 AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "Voice/Level1/gem", 1f, 0.3f, true);
             }

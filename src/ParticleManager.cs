@@ -10,11 +10,11 @@ namespace NORTATRA
         /// </summary>
         public static ParticleSystem ParticlePlay(string url, Transform parent, Vector3 position)
         {
-            ParticleSystem sj = UnityEngine.Object.Instantiate(Resources.Load<ParticleSystem>(url));
-            sj.transform.parent = parent;
+            ParticleSystem particle = UnityEngine.Object.Instantiate(Resources.Load<ParticleSystem>(url));
+            particle.transform.parent = parent;
             // Set after parenting, so position stays in world space.
-            sj.transform.position = position;
-            return sj;
+            particle.transform.position = position;
+            return particle;
         }
     }
 }

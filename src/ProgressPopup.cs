@@ -53,7 +53,7 @@ namespace NORTATRA
 		//这里有一个动画，顺序是从下往上
 		void ShowDoneImage(LevelUIController uiController, int currentLevel)
 		{
-			int num = 0;
+			int doneCount = 0;
 			float doneScaleDuration = 0.25f;
 			float damp = 0.15f;
 			for (int i = 0; i < uiController.tools.Length; i ++)
@@ -62,11 +62,11 @@ namespace NORTATRA
 				Transform icon = transform.Find ("Content/Tool" + (i + 1) + "/IconDone");
 				if(isToolDone)
 				{
-					// Only done tools are counted in num, so the ticks follow each other 0.15 s
+					// Only done tools are counted in doneCount, so the ticks follow each other 0.15 s
 					// apart with no gaps.
-					icon.DOScale (1, doneScaleDuration).SetDelay (damp * num).SetEase (Ease.OutBack);
-					AudioManager.Instance.PlaySoundEffect ("UI/ticking", 1.0f, damp * num);
-					num ++;
+					icon.DOScale (1, doneScaleDuration).SetDelay (damp * doneCount).SetEase (Ease.OutBack);
+					AudioManager.Instance.PlaySoundEffect ("UI/ticking", 1.0f, damp * doneCount);
+					doneCount ++;
 				}
 			}
 		}
