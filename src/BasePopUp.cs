@@ -105,10 +105,10 @@ namespace NORTATRA
             {
                 for (int i = 0; i < iconBars.childCount; i++)
                 {
-                    Transform transform = iconBars.GetChild(i);
-                    for (int j = 0; j < transform.childCount; j++)
+                    Transform bar = iconBars.GetChild(i);
+                    for (int j = 0; j < bar.childCount; j++)
                     {
-                        EventTriggerListener.Get(transform.GetChild(j).gameObject).OnClick += OnClickIcon;
+                        EventTriggerListener.Get(bar.GetChild(j).gameObject).OnClick += OnClickIcon;
                     }
                 }
             }

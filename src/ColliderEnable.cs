@@ -29,19 +29,19 @@ namespace NORTATRA {
             }
         }
         /// <summary>
-        /// Colliders the enable.
+        /// Turns the colliders on or off.
         /// </summary>
-        /// <param name="visible">If set to <c>true</c> visible.</param>
-        public  void SetColliderEnable(bool visible)
+        /// <param name="enable">If set to <c>true</c> the colliders are on.</param>
+        public  void SetColliderEnable(bool enable)
         {
             if (collider != null)
             {
-                collider.enabled = visible;
+                collider.enabled = enable;
             }
             if (colliders != null)
             {
                 foreach (var curCollider in colliders)
-                    curCollider.enabled = visible;
+                    curCollider.enabled = enable;
             }
         }
     }

@@ -105,7 +105,7 @@ namespace NORTATRA
                 setLayer(target, LayerMask.NameToLayer(screenShotLayer));
             }
             
-            var result = Test(isSaveToFile, name);
+            var result = CaptureToOutputs(isSaveToFile, name);
             // Every object gets its own recorded layer back.
             int k = 0;
             for (int i = 0; i < _captureList.Count; i++)
@@ -125,8 +125,8 @@ namespace NORTATRA
         /// </summary>
         public float CaculateTransparentPercent(string key)
         {
-            // Each call renders a new capture and, through Test, reassigns it to every output
-            // target.
+            // Each call renders a new capture and, through CaptureToOutputs, reassigns it to every
+            // output target.
             var pic = Capture();
             // With no targets there is no capture, and nothing has changed.
             if (pic == null)
@@ -192,7 +192,7 @@ namespace NORTATRA
         /// the flag; without it each capture would multiply the scale again.
         /// </summary>
         private bool scaleOnce = false;
-        Texture2D Test(bool isSaveToFile, string name)
+        Texture2D CaptureToOutputs(bool isSaveToFile, string name)
         {
             // captureSize is in world units at 100 pixels per unit, so 0.5 gives a 50 pixel side.
             var captureWidth = captureSize.x * 100;

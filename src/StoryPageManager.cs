@@ -42,17 +42,17 @@ namespace NORTATRA
 		}
 
 		/// <summary>
-		/// The parameter shadows the field, so the field only advances through the increment in
-		/// ShowNextBtn; index 4 means all four pages are done.
+		/// The field only advances through the increment in ShowNextBtn; index 4 means all four
+		/// pages are done.
 		/// </summary>
-		IEnumerator ShowStory(int m_storyIndex)
+		IEnumerator ShowStory(int storyIndex)
 		{
-			if(m_storyIndex == 4){
+			if(storyIndex == 4){
 				Loading.Create("MapScene",1);
 				yield break;
 			}
 			text.DOFade(0,0.5f);
-			if(m_storyIndex == 0){
+			if(storyIndex == 0){
 				story1.color = new Color (1,1,1,0);
 			}else{
 				story1.color = new Color (1,1,1,1);
@@ -60,7 +60,7 @@ namespace NORTATRA
 
 			story2.color = new Color (1,1,1,0);
 			story1.DOFade(0,2);
-            ResManager.Instance.LoadAsset(new ResManager.Asset(FileUtil.pathPrex + "Story/StartStory/story" + (m_storyIndex + 1) + ".png", ResManager.AssetType.Sprite, ResManager.AssetPath.StreamingAssets), delegate (ResManager.Asset obj)
+            ResManager.Instance.LoadAsset(new ResManager.Asset(FileUtil.pathPrex + "Story/StartStory/story" + (storyIndex + 1) + ".png", ResManager.AssetType.Sprite, ResManager.AssetPath.StreamingAssets), delegate (ResManager.Asset obj)
             {
                 story2.sprite = obj.sprite;
 
@@ -70,13 +70,13 @@ namespace NORTATRA
 				// Keeps the shown picture in story1 so the next page can cross-fade from it.
 				story1.sprite = story2.sprite;
 				text.DOFade(1,0.5f);
-				text.text = soundStr[m_storyIndex];
-                AudioManager.Instance.PlayMusic(FileUtil.pathPrex + "Voice/StartStory/story"+(m_storyIndex+1), 1, false, false,true);
+				text.text = soundStr[storyIndex];
+                AudioManager.Instance.PlayMusic(FileUtil.pathPrex + "Voice/StartStory/story"+(storyIndex+1), 1, false, false,true);
 				
 			});
 			// Waits out the 2 s picture fade plus the narration length, so for the first page the
 			// button appears after 5.1 + 2 = 7.1 s.
-			yield return new WaitForSeconds(soundTime[m_storyIndex] + 2);
+			yield return new WaitForSeconds(soundTime[storyIndex] + 2);
 			ShowNextBtn();
 		}
 
