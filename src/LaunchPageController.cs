@@ -34,10 +34,10 @@ namespace NORTATRA
             yield return new WaitForSeconds(3f);
             // Entry waits for the network check callback. Its message is ignored, and Enter then
             // waits another 5 s.
-            PluginManager.Instance.AddNetworkCheckCallBack(new System.Action<string>(msg =>
+            PluginManager.Instance.AddNetworkCheckCallBack(msg =>
             {
                 StartCoroutine(Enter());
-            }));
+            });
         }
 
         IEnumerator Enter()

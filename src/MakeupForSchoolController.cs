@@ -371,7 +371,7 @@ namespace NORTATRA
             // Only painterCanvas[3] drives the bar: its progress divided by completeRate. The
             // canvas list needs at least 4 entries. For example, progress 0.45 with completeRate
             // 0.9 gives 0.5.
-            progressSlider.value = (tool.painterCanvas[3].GetComponent<PaintCompleteChecker>()).Progress / tool.completeRate;
+            progressSlider.value = tool.painterCanvas[3].GetComponent<PaintCompleteChecker>().Progress / tool.completeRate;
             if (tool.painterCanvas[3].GetComponent<MeshRenderer>() != null)
             {
                 if (tool.painterCanvas[3].GetComponent<MeshRenderer>().enabled) 

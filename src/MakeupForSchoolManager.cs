@@ -49,7 +49,7 @@ namespace NORTATRA
             yield return new WaitForSeconds(6);
             Instance.uiController.talkUI.ShowNextBtn();
             // The subscription is added each time this coroutine runs and is never removed here.
-            Instance.uiController.talkUI.onNext += new System.Action(() =>
+            Instance.uiController.talkUI.onNext += () =>
             {
                 uiController.talkUI.Hide();
                 // The talking character slides off to x -8. Only after that does the UI start, the
@@ -61,7 +61,7 @@ namespace NORTATRA
                     pageViewController.transform.Find("View2").gameObject.SetActive(true);
                     pageViewController.harley.transform.parent.DOLocalMoveX(0.5f, 0.5f);
                 });
-            });
+            };
         }
 
     }

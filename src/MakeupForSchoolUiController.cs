@@ -36,8 +36,8 @@ namespace NORTATRA
                 GameObject firstBar = GameObject.Find("Canvas/Left_Anchor/FirstBar/Circle");
                 Image[] circles = firstBar.GetComponentsInChildren<Image>();
                 circles[3].color = Color.white;
-                (tools[5].transform.Find("Image").GetComponent<Image>()).color = Color.white;
-                (tools[5].GetComponent<Image>()).raycastTarget = true;
+                tools[5].transform.Find("Image").GetComponent<Image>().color = Color.white;
+                tools[5].GetComponent<Image>().raycastTarget = true;
             }
         }
 
@@ -51,8 +51,8 @@ namespace NORTATRA
                 GameObject firstBar = GameObject.Find("Canvas/Left_Anchor/FirstBar/Circle");
                 Image[] circles = firstBar.GetComponentsInChildren<Image>();
                 circles[4].color = Color.white;
-                (tools[6].transform.Find("Image").GetComponent<Image>()).color = Color.white;
-                (tools[6].GetComponent<Image>()).raycastTarget = true;
+                tools[6].transform.Find("Image").GetComponent<Image>().color = Color.white;
+                tools[6].GetComponent<Image>().raycastTarget = true;
             }
         }
 
@@ -66,8 +66,8 @@ namespace NORTATRA
                 GameObject firstBar = GameObject.Find("Canvas/Left_Anchor/FirstBar/Circle");
                 Image[] circles = firstBar.GetComponentsInChildren<Image>();
                 circles[2].color = Color.white;
-                (tools[2].transform.Find("Image").GetComponent<Image>()).color = Color.white;
-                (tools[2].GetComponent<Image>()).raycastTarget = true;
+                tools[2].transform.Find("Image").GetComponent<Image>().color = Color.white;
+                tools[2].GetComponent<Image>().raycastTarget = true;
             }
         }
 

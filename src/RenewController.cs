@@ -305,8 +305,7 @@ namespace NORTATRA
                 AudioManager.Instance.PlaySoundEffect(FileUtil.pathPrex + "UI/shiny");
                 tool.drager.BackPosition();
                 tool.currentCollider.enabled = false;
-                Collider2D col = tool.currentCollider;
-                StartCoroutine(DestroyHole(col));
+                StartCoroutine(DestroyHole(tool.currentCollider));
 
                 m_needleToolCount++;
                 // Three holes finish the task, and the counter is reset so the next round needs

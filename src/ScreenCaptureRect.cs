@@ -405,8 +405,7 @@ namespace NORTATRA
         /// </summary>
         private Texture2D CaptureCamera(Camera camera, Rect rect)
         {
-            Rect screenRect;
-            screenRect = new Rect();
+            Rect screenRect = new Rect();
             screenRect.size = new Vector2(Screen.width, Screen.height);
 
             // The render texture has the full screen size because the rect is given in screen

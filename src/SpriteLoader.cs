@@ -32,8 +32,7 @@ namespace NORTATRA
             var tex = Resources.Load<Texture2D>(url);
             if (tex)
             {
-                var sp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * 0.5f, 100f, 0, SpriteMeshType.Tight);
-                return sp;
+                return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * 0.5f, 100f, 0, SpriteMeshType.Tight);
             }
 
             return null;

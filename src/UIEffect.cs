@@ -180,9 +180,8 @@ namespace NORTATRA
             // overshoot point of (0, -0.9).
             if (this.showMoveBackEffect)
             {
-                Vector3 overPos = m_targetPos;
                 Vector3 finalPos = (m_targetPos - m_appearPos);
-                overPos = m_targetPos + new Vector3(finalPos.x * 0.1f, finalPos.y * 0.1f, 0);
+                Vector3 overPos = m_targetPos + new Vector3(finalPos.x * 0.1f, finalPos.y * 0.1f, 0);
                 Sequence mySequence = DOTween.Sequence();
                 mySequence.Append(effectTarget.DOMove(m_targetPos, tweenTime).SetEase(easeShow));
                 mySequence.Append(effectTarget.DOMove(overPos, 0.2f));
