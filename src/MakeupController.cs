@@ -120,7 +120,7 @@ namespace NORTATRA
         }
 
         /// <summary>
-        /// Unlike the handlers below, this is never subscribed in the code shown here.
+        /// Nothing subscribes this handler, nor OnEyelashToolBackStart and OnLipstickToolBackStart.
         /// </summary>
         void OnEyeshadowToolBackStart(UGUIDrag drag)
         {

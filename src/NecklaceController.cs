@@ -105,7 +105,7 @@ namespace NORTATRA
 
         public void OnShapeToolHover(CollisionTriggerTool tool)
         {
-            // The gem hover always loads gem1.png, whatever the tool.
+            // The shape hover always loads shape1.png, whatever the tool.
             tool.drager.BackPosition();
             tool.removeIndicators();
             ChangeShape(1);
