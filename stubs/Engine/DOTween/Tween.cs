@@ -49,7 +49,6 @@ namespace DG.Tweening
 		internal bool isPlaying = true;
 		internal bool isComplete;
 		internal bool startupDone;
-		internal bool started;
 		internal float delayElapsed;
 		internal float elapsed;
 
@@ -87,10 +86,6 @@ namespace DG.Tweening
 			{
 				startupDone = true;
 				Startup();
-			}
-			if (!started)
-			{
-				started = true;
 			}
 			float full = FullDuration;
 			bool done = time >= full;

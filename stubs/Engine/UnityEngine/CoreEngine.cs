@@ -478,7 +478,7 @@ namespace UnityEngine
 			}
 			old.m_Children.Clear();
 			old.m_Parent = null;
-			go.m_Components[IndexOfRef(go.m_Components, (Component)old)] = t;
+			go.m_Components[IndexOfRef(go.m_Components, old)] = t;
 			go.m_Transform = t;
 			old.m_Destroyed = true;
 		}
@@ -1091,7 +1091,6 @@ namespace UnityEngine
 				if (FindMethod(e.owner.GetType(), e.method, null, false) == null)
 				{
 					Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
-					e.done = true;
 					continue;
 				}
 				CallMessage(e.owner, e.method);

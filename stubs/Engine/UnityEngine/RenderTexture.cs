@@ -208,7 +208,7 @@ namespace UnityEngine
 			set { s_Active = value; }
 		}
 
-		// Pixels exist once something (GL.Clear, Graphics.Blit) has written them; a fresh target reads blank.
+		// Pixels exist once GL.Clear has written them; a fresh target reads blank.
 		internal override Color32[] PixelData { get { return m_Pixels; } }
 
 		internal Color32[] WritablePixels()
